@@ -1,0 +1,135 @@
+using System.Collections.Generic;
+
+using UnityEngine;
+
+public class BSCrewMember : BSObject
+{
+	public const string OBJECT_TYPE = "CrewMember";
+
+	protected int __type;
+	protected int __subType;
+	protected int __index;
+	protected string __name = "";
+
+	public BSCrewMember()
+	{
+	}
+
+	public BSCrewMember(int _type, int _index = 0, string _name = "")
+	{
+		setType(_type);
+		__index = _index;
+		__name = _name;
+	}
+
+	public BSCrewMember(JSONObject _json) : base(_json)
+	{
+	}
+
+	public override string getObjectType()
+	{
+		return OBJECT_TYPE;
+	}
+
+	public override Dictionary<string, string> getValues()
+	{
+		Dictionary<string, string> l_Values = base.getValues();
+
+		l_Values.Add("type", __type.ToString());
+		l_Values.Add("sub_type", __subType.ToString());
+		// The stored index is zero-based but written one-based, so index 0 saves as "1".
+		l_Values.Add("index", (__index + 1).ToString());
+		l_Values.Add("name", __name);
+
+		return (l_Values);
+	}
+
+	public override void setValues(Dictionary<string, string> _values)
+	{
+		base.setValues(_values);
+
+		if (_values.ContainsKey("type"))
+		{
+			__type = ISString.ParseInt(_values["type"], 0, false);
+		}
+
+		if (_values.ContainsKey("sub_type"))
+		{
+			__subType = ISString.ParseInt(_values["sub_type"], 0, false);
+		}
+
+		if (_values.ContainsKey("index"))
+		{
+			// Reverses the one-based save; a missing or unparsable value gives -1.
+			__index = ISString.ParseInt(_values["index"], 0, false) - 1;
+		}
+
+		if (_values.ContainsKey("name"))
+		{
+			__name = _values["name"];
+		}
+	}
+
+	public void setType(int _type)
+	{
+		// Roles 3 and 9 are stored as group -1 and roles 7, 8 and 10 as group -2, with the exact
+		// role kept in __subType; any other role has __subType 0.
+		if (_type == 3 || _type == 9)
+		{
+			__type = -1;
+			__subType = _type;
+		}
+		else if (_type == 8 || _type == 7 || _type == 10)
+		{
+			__type = -2;
+			__subType = _type;
+		}
+		else
+		{
+			__type = _type;
+			__subType = 0;
+		}
+	}
+
+	public int getType()
+	{
+		// Group codes -1 and -2 are never returned; the exact role from __subType is reported
+		// instead.
+		if (__type == -1 || __type == -2)
+		{
+			return (__subType);
+		}
+		return (__type);
+	}
+
+	public int getIndex()
+	{
+		return (__index);
+	}
+
+	public string getName()
+	{
+		return (__name);
+	}
+
+	public void setName(string _name)
+	{
+		__name = _name;
+	}
+
+	public static string BuildName(int _type, int _index = 0)
+	{
+		switch (_type)
+		{
+			// Labels are one-based, so judge index 0 becomes "J1". Roles without a case get an
+			// empty label.
+			case 1: return ("J" + (_index + 1) + "");
+			case 2: return ("PBP");
+			case 3: return ("P");
+			case 9: return ("PLED");
+			case 6: return ("BEACH");
+			case 8: return ("V" + (_index + 1) + "");
+		}
+		return ("");
+	}
+}

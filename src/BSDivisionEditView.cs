@@ -1,0 +1,10 @@
+using UnityEngine;
+using IpponNetwork;
+using IpponScore;
+
+/// <summary>
+/// Editing reuses the add form's view.
+/// </summary>
+public class BSDivisionEditView : BSDivisionAddView
+{
+}

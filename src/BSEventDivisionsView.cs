@@ -1,0 +1,13 @@
+using UnityEngine;
+using IpponNetwork;
+using IpponScore;
+
+public class BSEventDivisionsView : BSAppScreenPageListView
+{
+	//----------------------------------------------------------------------
+	protected override string getPrefabName()
+	{
+		// Each event division row uses this prefab.
+		return ("list_item_event_division");
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Reuses the add-event view layout unchanged for editing.
+/// </summary>
+public class BSEventEditView : BSEventAddView
+{
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+//----------------------------------------------------------------
+public class BSEventRegDiscountAddView : BSAppScreenPageFormView
+{
+	//----------------------------------------------------------------
+	public BSEventRegDiscountAddView()
+	{
+	} // BSEventRegDiscountAddView
+
+
+} // BSEventRegDiscountAddView

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+//-----------------------------------------------
+//-----------------------------------------------
+public class BSFormListTitleDescriptionToggle : BSListItem
+{
+	public const string PREFAB_NAME = "form_list_row_toggle_title_description";
+	
+	[SerializeField] public BSText		 m_title;
+	[SerializeField] public BSText       m_description;
+
+	protected        string            	 __id     = "";
+
+	//-----------------------------------------------
+	public void setId(string _id)
+	{
+		__id = _id;
+	}
+
+	//-----------------------------------------------
+	public void setContent(string _titleCode, string _descriptionCode, bool _translate = true)
+	{
+		m_title.setText(_titleCode, _translate);
+		m_description.setText(_descriptionCode, _translate);
+	}
+
+	//---------------------------------------
+	override public void setItem<T>(T _object)
+	{
+	}
+
+	//---------------------------------------
+	override public BSObject getItem()
+	{
+		return null;
+	}
+
+	//---------------------------------------
+	override public string getId()
+	{
+		return __id;
+	}
+
+}

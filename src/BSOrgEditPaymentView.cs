@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Page from values
+/// </summary>
+public class BSOrgEditPaymentView : BSOrgEditView
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Page from values
+/// </summary>
+public class BSOrgRewardAddView : BSAppScreenPageFormView
+{
+}

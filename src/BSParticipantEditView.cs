@@ -1,0 +1,10 @@
+using UnityEngine;
+using TMPro;
+using UnityEngine.UI;
+
+/// <summary>
+/// Adds nothing of its own to the base form view.
+/// </summary>
+public class BSParticipantEditView : BSAppScreenPageFormView
+{
+}
