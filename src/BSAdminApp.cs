@@ -72,7 +72,7 @@ public abstract class BSAdminApp : BSApp
 			{
 				winnerName = winner.getName();
 			}
-			event_editStatus( __eventMgr.getIdEvent(), _divisionId, BSEvent.STATUS_FINISHED, 0, winnerName, 
+			event_editStatus( __eventMgr.getIdEvent(), _divisionId, BSDelegationStatus.STATUS_FINISHED, 0, winnerName, 
 			delegate(BSEvent _event)
 			{
 				if( _event != null )
@@ -81,7 +81,7 @@ public abstract class BSAdminApp : BSApp
 					BSEventDivision division = __eventMgr.getDivision(_divisionId);
 					if( division != null )
 					{
-						division.updateStatus(BSEvent.STATUS_FINISHED, winnerName, 0);
+						division.updateStatus(BSDelegationStatus.STATUS_FINISHED, winnerName, 0);
 					}
 				}
 				// The callback gets true even when the status update returns no event.
@@ -652,23 +652,23 @@ public abstract class BSAdminApp : BSApp
 			return;
 		}
 		
-		string filter = BSEvents.FILTER_ORGANIZATION;
+		string filter = BSEventsRepository.PARAM_EVENTS_FIND_SEARCH_ORGANIZATION;
 		string filterContent = getUICtrl().getSelectedOrganization();
 		// Without a recognized filter, events are filtered by the selected organization. The live
 		// and finished filters instead filter on the finished status.
-		if( _filter == BSEvents.ADMIN_EVENTS_FILTER_LIVE )
+		if( _filter == BSAdminEventsController.FILTER_LIVE )
 		{
-			filter = BSEvents.FILTER_STATUS_NOT;
-			filterContent = BSEvent.STATUS_FINISHED.ToString();
+			filter = BSEventsRepository.PARAM_EVENTS_FIND_SEARCH_STATUS_NOK;
+			filterContent = BSDelegationStatus.STATUS_FINISHED.ToString();
 		}
-		else if( _filter == BSEvents.ADMIN_EVENTS_FILTER_FINISHED )
+		else if( _filter == BSAdminEventsController.FILTER_FINISHED )
 		{
-			filter = BSEvents.FILTER_STATUS;
-			filterContent = BSEvent.STATUS_FINISHED.ToString();
+			filter = BSEventsRepository.PARAM_EVENTS_FIND_SEARCH_STATUS_OK;
+			filterContent = BSDelegationStatus.STATUS_FINISHED.ToString();
 		}
-		else if( _filter == BSEvents.ADMIN_EVENTS_FILTER_TEST )
+		else if( _filter == BSAdminEventsController.FILTER_TEST )
 		{
-			filter = BSEvents.FILTER_TEST_EVENTS;
+			filter = BSEventsRepository.PARAM_EVENTS_FIND_SEARCH_TEST_EVENTS;
 			filterContent = "";
 		}
 
@@ -696,21 +696,21 @@ public abstract class BSAdminApp : BSApp
 			return;
 		}
 
-		string filter = BSEvents.FILTER_ORGANIZATION;
+		string filter = BSEventsRepository.PARAM_EVENTS_FIND_SEARCH_ORGANIZATION;
 		string filterContent = getUICtrl().getSelectedOrganization();
-		if( _filter == BSEvents.ADMIN_EVENTS_FILTER_LIVE )
+		if( _filter == BSAdminEventsController.FILTER_LIVE )
 		{
-			filter = BSEvents.FILTER_STATUS_NOT;
-			filterContent = BSEvent.STATUS_FINISHED.ToString();
+			filter = BSEventsRepository.PARAM_EVENTS_FIND_SEARCH_STATUS_NOK;
+			filterContent = BSDelegationStatus.STATUS_FINISHED.ToString();
 		}
-		else if( _filter == BSEvents.ADMIN_EVENTS_FILTER_FINISHED )
+		else if( _filter == BSAdminEventsController.FILTER_FINISHED )
 		{
-			filter = BSEvents.FILTER_STATUS;
-			filterContent = BSEvent.STATUS_FINISHED.ToString();
+			filter = BSEventsRepository.PARAM_EVENTS_FIND_SEARCH_STATUS_OK;
+			filterContent = BSDelegationStatus.STATUS_FINISHED.ToString();
 		}
-		else if( _filter == BSEvents.ADMIN_EVENTS_FILTER_TEST )
+		else if( _filter == BSAdminEventsController.FILTER_TEST )
 		{
-			filter = BSEvents.FILTER_TEST_EVENTS;
+			filter = BSEventsRepository.PARAM_EVENTS_FIND_SEARCH_TEST_EVENTS;
 			filterContent = "";
 		}
 		

@@ -198,9 +198,9 @@ public class BSAdminAppScoringCtrlJudge : BSAdminAppScoringCtrl
 
         // Input read is turned off while the popup is open and back on in the callback; the
         // callback must run for input to resume.
-        getWidget().activateReadInput(_activeGet: false, _activeSet: true);
+        getWidget().activateReadInput(_activate: false, _resetInput: true);
         getUICtrl().popupInputRunTricksScore(_runIndex, wRashguardColor, _judgeIndex, __heatJudging.getRules(), _run, (bool _ok, BSEventMgtHeatRun _runNew) => {
-            getWidget().activateReadInput(_activeGet: true, _activeSet: false);
+            getWidget().activateReadInput(_activate: true, _resetInput: false);
             if (_ok)
             {
                 if (_nbJudges > 0)
@@ -233,9 +233,9 @@ public class BSAdminAppScoringCtrlJudge : BSAdminAppScoringCtrl
 
         string wRashguardColor = __heatJudging.getRashguardColorAt(_riderIndex);
 
-        getWidget().activateReadInput(_activeGet: false, _activeSet: true);
+        getWidget().activateReadInput(_activate: false, _resetInput: true);
         getUICtrl().popupInputRunTricksScore(_runIndex, wRashguardColor, _judgeIndex, __heatJudging.getRules(), _run, (bool _ok, BSEventMgtHeatRun _runNew) => {
-            getWidget().activateReadInput(_activeGet: true, _activeSet: false);
+            getWidget().activateReadInput(_activate: true, _resetInput: false);
             if (_ok)
             {
                 if (_nbJudges > 0)
@@ -291,9 +291,9 @@ public class BSAdminAppScoringCtrlJudge : BSAdminAppScoringCtrl
 
         string wRashguardColor = __heatJudging.getRashguardColorAt(_riderIndex);
 
-        getWidget().activateReadInput(_activeGet: false, _activeSet: true);
+        getWidget().activateReadInput(_activate: false, _resetInput: true);
         getUICtrl().popupInputRunScore(_runIndex, wRashguardColor, _judgeIndex, wDefault, (bool _ok, int _judge, float _score) => {
-            getWidget().activateReadInput(_activeGet: true, _activeSet: false);
+            getWidget().activateReadInput(_activate: true, _resetInput: false);
             if (_ok)
             {
                 // Uses the judge picked in the popup, which can differ from _judgeIndex.

@@ -311,7 +311,7 @@ public class BSAdminAppScoringCtrlOperator : BSAdminAppScoringCtrlJudge
 
 						getApp().admin_addEventParticipant(participantValue, (int _error) =>
 						{
-                            if (_error == BSApp.ERROR_NO)
+                            if (_error == BSConfig.ERROR_CODE_OK)
 							{
 								reloadCurrentHeatThenChangeRider(_destinationHeatId, _slot, userId);
 							}
@@ -740,7 +740,7 @@ public class BSAdminAppScoringCtrlOperator : BSAdminAppScoringCtrlJudge
     {
         // This checks each team slot in turn. An empty lineup asks for confirmation, and any
         // refusal cancels the start.
-        if (_index >= BSEventMgtBvaldadorHeat.MAX_PARTICIPANT)
+        if (_index >= BSEventMgtHeatMgrScoring_bvaldador.MAX_PARTICIPANT)
         {
             _callback(true);
             return;
@@ -806,8 +806,8 @@ public class BSAdminAppScoringCtrlOperator : BSAdminAppScoringCtrlJudge
                 {
                     // Each participant gets the score string from its own side. Team 0 gets
                     // "s1<sep>s2" and team 1 gets the reversed order.
-                    string scores = _score1.ToString() + BSEventMgtBvaldadorHeat.SCORES_SEP + _score2.ToString();
-                    string scoresReversed = _score2.ToString() + BSEventMgtBvaldadorHeat.SCORES_SEP + _score1.ToString();
+                    string scores = _score1.ToString() + BSEventMgtHeatMgrScoring_bvaldador.SCORES_SEP + _score2.ToString();
+                    string scoresReversed = _score2.ToString() + BSEventMgtHeatMgrScoring_bvaldador.SCORES_SEP + _score1.ToString();
 
                     string[] scoresSet = new string[2] { scores, scoresReversed };
                     // Ranks default to team 0 winning. A draw ranks both first, and a lower score
@@ -2533,13 +2533,13 @@ public class BSAdminAppScoringCtrlOperator : BSAdminAppScoringCtrlJudge
 
 		switch (_action)
 		{
-            case BSEventMgtFeedEvent.TYPE_WORKOUT_STAGE_NEXT: actionWorkoutNext(rider, riderWorkout);break;
-            case BSEventMgtFeedEvent.TYPE_WORKOUT_STAGE_PREVIOUS: actionWorkoutPrevious(rider, riderWorkout);break;
-            case BSEventMgtFeedEvent.TYPE_WORKOUT_STAGE_FINISH: actionWorkoutFinish(rider, riderWorkout);break;
-            case BSEventMgtFeedEvent.TYPE_WORKOUT_PENALTY_LAP_ADD: actionWorkoutAddPenaltyTime(rider, riderWorkout); break;
-            case BSEventMgtFeedEvent.TYPE_WORKOUT_PENALTY_LAP_DEL: actionWorkoutDelPenaltyTime(rider, riderWorkout); break;
-            case BSEventMgtFeedEvent.TYPE_WORKOUT_RIDER_ELIMINATE: actionWorkoutEliminate(rider, riderWorkout); break;
-            case BSEventMgtFeedEvent.TYPE_WORKOUT_RIDER_RESTORE: actionWorkoutRestore(rider, riderWorkout); break;
+            case BSListItem_heat_participant_workout_edit.ACTION_NEXT: actionWorkoutNext(rider, riderWorkout);break;
+            case BSListItem_heat_participant_workout_edit.ACTION_UNDO: actionWorkoutPrevious(rider, riderWorkout);break;
+            case BSListItem_heat_participant_workout_edit.ACTION_FINISH: actionWorkoutFinish(rider, riderWorkout);break;
+            case BSListItem_heat_participant_workout_edit.ACTION_PENALTY_TIME_ADD: actionWorkoutAddPenaltyTime(rider, riderWorkout); break;
+            case BSListItem_heat_participant_workout_edit.ACTION_PENALTY_TIME_DEL: actionWorkoutDelPenaltyTime(rider, riderWorkout); break;
+            case BSListItem_heat_participant_workout_edit.ACTION_ELIMINATE: actionWorkoutEliminate(rider, riderWorkout); break;
+            case BSListItem_heat_participant_workout_edit.ACTION_RESTORE: actionWorkoutRestore(rider, riderWorkout); break;
             default: UnityEngine.Debug.LogError("[BSHeadJudgeScoring] error, can't handle action = " + _action); break;
 		}
 	}

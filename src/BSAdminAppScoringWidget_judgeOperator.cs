@@ -57,7 +57,7 @@ public class BSAdminAppScoringWidget_judgeOperator : BSAdminAppScoringWidget_ope
 		if (getScoring().isJudging())
 		{
 			// The judge count can only be changed while the heat is running.
-			bool isRunning = getScoring().getHeat().getStatus() == (int)BSEventMgtHeatConstants.EMgtHeatStatus.RUNNING;
+			bool isRunning = getScoring().getHeat().getStatus() == BSEventMgtHeat.STATUS_RUNNING;
 			int nbJudges = getScoring().getJudging().getNbJudges();
 
 			initJudgesDropdown(nbJudges, isRunning);

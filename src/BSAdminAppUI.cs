@@ -1075,12 +1075,12 @@ public abstract class BSAdminAppUI : BSAppUI {
     /// Always returns an object. When no head judge screen is current, it is an empty JSON object
     /// rather than null.
     /// </summary>
-    public SimpleJSON.JSONObject getActiveOperating() {
+    public JSONObject getActiveOperating() {
         BSHeadJudgeScoringController _ctrl = getCurrentHeadJudgeScreen();
         if (_ctrl != null) {
             return _ctrl.getActiveOperating();
         }
-        return new SimpleJSON.JSONObject();
+        return new JSONObject();
     }
 
     public List<BSAdminAppScoringCtrl> getScoringOperators(bool _saveStatus = false) {

@@ -74,7 +74,7 @@ public class BSAdminPrintMgr {
 		string eventId = getUICtrl().getSelectedEvent();				
 		getApp().getAllHeatsForEvent(eventId, false, false, delegate(int _error, List<BSEventMgtHeat> _heats) {
 			getUICtrl().stopLoading();			
-			if(_error == ISErrors.SUCCESS) {
+			if(_error == ISError.ERROR_CODE_OK) {
 				// ok
 				List<BSEventMgtHeat> finishedHeats = new List<BSEventMgtHeat>();
 				// Only finished heats can be printed as single results.

@@ -93,7 +93,8 @@ public abstract class BSApp : ISApplication
         footballflag,
         parkour_freestyle,
         parkour_speed,
-        parkour_skills
+        parkour_skills,
+        none
     }
     
     public enum SportGroup { surf, mx, bmx, scooter, skate, ski, snowboard, crossfit, tws, bodyboard, sup, windsurf, kiteboard, skimboard, bodysurf, flowboard, mountainbike, basketball, soccer, rugby, hockey, handball, football, parkour }

@@ -144,9 +144,9 @@ public class BSAppConfig : ISAppConfigMgr
         {
             string suffix = "";
             // The suffix is chosen from the requested width. Widths above the top step (1440 for
-            // stadium, 384 for profile) and any other image type get no suffix, so the full-size
+            // banner, 384 for profile) and any other image type get no suffix, so the full-size
             // file is used.
-            if (_type == BSImg.S3Image.stadium)
+            if (_type == BSImg.S3Image.banner)
             {
                 if (_width <= 240)
                     suffix = "-012";

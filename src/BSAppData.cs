@@ -11,6 +11,21 @@ public class BSAppData : ISPluginInterface
     //MARK: Constants                       ------------------------
 	public const string PLUGIN_NAME = "dorreria";
     public const string PLUGIN_SHORT_NAME = "bs";
+
+    /// Crew roles an app module runs as; the values are the judging network's client types.
+    public enum ModuleType
+    {
+        JudgeManual = BSJudgingNetworkClient.TYPE_JUDGE,
+        CommentatorPlayByPlay = BSJudgingNetworkClient.TYPE_PBP,
+        Priority = BSJudgingNetworkClient.TYPE_PRIORITY,
+        Gfx = BSJudgingNetworkClient.TYPE_GFX,
+        CommentatorBeach = BSJudgingNetworkClient.TYPE_BEACH_COMMENTATOR,
+        ReplayRecorderStation = BSJudgingNetworkClient.TYPE_REPLAY_RECORDER,
+        ReplayRecorder = BSJudgingNetworkClient.TYPE_REPLAY_CTRL,
+        PriorityDisplay = BSJudgingNetworkClient.TYPE_PRIORITY_LED,
+        ReplayViewer = BSJudgingNetworkClient.TYPE_REPLAY_VIEWER,
+        Livestreaming = BSJudgingNetworkClient.TYPE_LIVE_STREAMING
+    }
     
     //MARK: Constructor                     ------------------------
     public BSAppData(){

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 
-using RenteFen.GE;
-using RenteFen.Utilities;
 
 /// <summary>
 /// Base controller for replay viewer pages, giving typed access to the app, UI controller and view.

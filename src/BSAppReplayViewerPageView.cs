@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using RenteFen.Maths;
 
 /// <summary>
 /// Base view for replay viewer pages with typed accessors to its controller and UI controller.

@@ -37,7 +37,7 @@ public abstract class BSAppScreenPageCtrl : ISUIScreenController
         getUICtrl().hideMenu();
         string title = getTopbarTitle();
         getUICtrl().showTopBar(title, true);
-        float topMargin = getUICtrl().showMenuInTopBar(BSMenuController.Menu.None);
+        float topMargin = getUICtrl().showMenuInTopBar(BSMenuController.Menu.None, getScreenCode());
         getView().resizeContent(0f, topMargin);
     }
     public virtual void initAdditionalTopBarActions()

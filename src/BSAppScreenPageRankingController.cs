@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
-using SimpleJSON;
-using I2.Loc;
 
 public abstract class BSAppScreenPageRankingController : BSAppScreenPageListCtrl {
 

@@ -6,6 +6,25 @@ public class BSCrewMember : BSObject
 {
 	public const string OBJECT_TYPE = "CrewMember";
 
+	// Roles and their group codes are the judging network's client types (see setType).
+	public enum CrewMemberType
+	{
+		name = BSJudgingNetworkClient.TYPE_MANAGER,
+		judge = BSJudgingNetworkClient.TYPE_JUDGE,
+		gfx = BSJudgingNetworkClient.TYPE_GFX,
+		casterBeach = BSJudgingNetworkClient.TYPE_BEACH_COMMENTATOR,
+		group_priority = BSJudgingNetworkClient.TYPE_GROUP_PRIORITY,
+		group_replay = BSJudgingNetworkClient.TYPE_GROUP_REPLAY
+	}
+	public enum CrewMemberSubType
+	{
+		priority = BSJudgingNetworkClient.TYPE_PRIORITY,
+		priority_light = BSJudgingNetworkClient.TYPE_PRIORITY_LED,
+		replay_recorder = BSJudgingNetworkClient.TYPE_REPLAY_RECORDER,
+		replay_control = BSJudgingNetworkClient.TYPE_REPLAY_CTRL,
+		replay_viewer = BSJudgingNetworkClient.TYPE_REPLAY_VIEWER
+	}
+
 	protected int __type;
 	protected int __subType;
 	protected int __index;

@@ -186,6 +186,7 @@ public class BSDelegationRegistrationRules
         notactivated,
         notopened,
         opened,
-        closed
+        closed,
+        externe
     }
 }

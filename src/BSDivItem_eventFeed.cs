@@ -150,7 +150,7 @@ public class BSDivItem_eventFeed : BSDivItem
             for (int i = _events.Count - 1; i >= 0; i--)
             {
                 bool addEvent = true;
-                if (m_showPlaysOnly && _events[i].getType() != (int)BSReefCheckModel.EventType.heatRunPlay)
+                if (m_showPlaysOnly && _events[i].getType() != BSEventMgtFeedEvent.TYPE_BVALDADOR_ADD_PLAY)
                 {
                     addEvent = false;
                 }

@@ -30,7 +30,7 @@ public class BSDivItem_heatJudges : BSDivItem_heatWidgetUpdate
         if (getHeatJudging() != null)
         {
             __nbRunsMax = getHeatJudging().getNbRunsMax();
-            __labels = ISUtils.CreateArray<string>(__nbRunsMax, "");
+            __labels = ISUtils.CreateArray(__nbRunsMax, "");
             for(int i=0; i<__nbRunsMax; i++)
             {
                 __labels[i] = getHeatJudging().getCategoryNameAndIndexForRun(i);

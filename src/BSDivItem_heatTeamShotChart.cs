@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using BraraFen;
 
 /// <summary>
 /// Shot chart for one team or one player of a heat, shown on a court as shot locations, shot areas

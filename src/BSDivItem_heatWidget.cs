@@ -1,4 +1,3 @@
-using BraraFen;
 using UnityEngine;
 using UnityEngine.UI;
 

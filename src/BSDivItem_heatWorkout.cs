@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using BraraFen;
 
 /// <summary>
 /// Lists one workout widget per heat participant, rebuilt only when the heat id changes and

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using BraraFen;
 
 /// <summary>
 /// Editable variant of the workout list whose rows forward actions to one shared callback.

@@ -65,7 +65,7 @@ public class BSDivItem_raceStatus : BSDivItem {
         }
         // Connection changes update only the connection button; any other event redraws the
         // status.
-        if (_eventType == (int)BSReader.Event.connection_changed) {
+        if (_eventType == BSRaceModelCtrl.EVENT_TYPE_CONNECTION) {
             setConnectionStatus(_ctrl.getConnectionStatus());
         } else {
             refreshStatus(_ctrl);

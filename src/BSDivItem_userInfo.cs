@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BraraFen;
 
 public class BSDivItem_userInfo : BSDivItem_entityInfo {
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using BraraFen;
 
 public class BSDivItem_userStatus : BSDivItem_entityInfo {
 

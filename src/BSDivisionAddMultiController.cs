@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using IpponScore;
 
 /// <summary>
 /// Screen for creating several divisions at once from the root organisation's division templates,

@@ -1,5 +1,4 @@
 using UnityEngine;
-using IpponScore;
 
 public class BSDivisionAddMultiView : BSAppScreenPageListView
 {

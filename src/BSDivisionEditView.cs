@@ -1,6 +1,4 @@
 using UnityEngine;
-using IpponNetwork;
-using IpponScore;
 
 /// <summary>
 /// Editing reuses the add form's view.

@@ -150,7 +150,7 @@ public class BSEventActionListController : BSAdminAppScreenEventPageController
 
                 // Seeding actions and rounds with sessions never block everythingSet. Every other
                 // action must reach FINISH.
-                if (!action.isSeeding() && !action.isRoundWithSessions() && action.getCreationStatus() != BSEventMgtAction.ActionStatus.FINISH)
+                if (!action.isSeeding() && !action.isRoundWithSessions() && action.getCreationStatus() != BSEventMgtAction.CREATION_STATUS_ADVANCEMENT_OK)
                 {
                     everythingSet = false;
                 }

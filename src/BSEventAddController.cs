@@ -261,8 +261,8 @@ public class BSEventAddController : BSAdminAppScreenPageFormCtrl {
 		string urlImgProfile = BSAppConfig.CreateS3ImageURL(getUICtrl().getSelectedOrganization(), BSImg.S3Image.profile, BSImg.S3Entity.organizer);
 		BSAppUI.GetInstance().downloadSprite(urlImgProfile, (Sprite _spriteProfile) => {
 			if(_spriteProfile != null) {
-				BSImg.S3Entity entity = _isTour ? BSImg.S3Entity.tour : BSImg.S3Entity.event_;
-				// For an event with id "e42", this gives "images/event_/profile_e42.jpg".
+				BSImg.S3Entity entity = _isTour ? BSImg.S3Entity.tour : BSImg.S3Entity.competition;
+				// For an event with id "e42", this gives "images/competition/profile_e42.jpg".
 				string path = "images/" + entity.ToString() + "/" + BSImg.S3Image.profile.ToString() + "_" + _idEvent + ".jpg";
 				string bucket = BSAppConfig.GetAWSS3BucketVideoURL();
 				ISAWS.Instance.s3_uploadObject(bucket, _spriteProfile.texture, path, (int _errorProfile) => {
@@ -295,7 +295,7 @@ public class BSEventAddController : BSAdminAppScreenPageFormCtrl {
 					img = _spriteProfile.texture;
 				}
 				
-				BSImg.S3Entity entity = _isTour ? BSImg.S3Entity.tour : BSImg.S3Entity.event_;
+				BSImg.S3Entity entity = _isTour ? BSImg.S3Entity.tour : BSImg.S3Entity.competition;
 				string path = "images/" + entity.ToString() + "/" + BSImg.S3Image.banner.ToString() + "_" + _idEvent + ".jpg";
 				string bucket = BSAppConfig.GetAWSS3BucketVideoURL();
 				ISAWS.Instance.s3_uploadObject(bucket, img, path, (int _errorProfile) => {

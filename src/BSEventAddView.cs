@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using IpponNetwork;
-using IpponScore;
 
 public class BSEventAddView : BSAppScreenPageFormView
 {

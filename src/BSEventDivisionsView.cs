@@ -1,6 +1,4 @@
 using UnityEngine;
-using IpponNetwork;
-using IpponScore;
 
 public class BSEventDivisionsView : BSAppScreenPageListView
 {

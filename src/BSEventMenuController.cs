@@ -419,7 +419,7 @@ public class BSEventMenuController : BSAdminAppScreenPageListCtrl
 
 			// Discounts are offered only while neither the event nor its registration is over.
 			// Orders are always listed.
-			if (statusEvent != BSOrganizationEvent.Status.over && registrationStatus != BSDelegationRegistrationRules.RegistrationStatus.Over) {
+			if (statusEvent != BSOrganizationEvent.Status.over && registrationStatus != BSDelegationRegistrationRules.RegistrationStatus.closed) {
 				getView().addMenu("event_menu_btn_reg_discounts", BSListItem_menu.MenuIcon.none, onMenuRegDiscounts);
 			}
 			getView().addMenu("event_menu_btn_reg_orders", BSListItem_menu.MenuIcon.none, onMenuRegOrders);
@@ -475,14 +475,14 @@ public class BSEventMenuController : BSAdminAppScreenPageListCtrl
 
 	//! \brief On menu go live
 	public void onMenuGoLive() {
-		// Going live and going on hold both set status live. Only the sub-status differs: judging
-		// for live, none for on hold.
-		changeEventStatus((int)BSOrganizationEvent.Status.live, (int)BSOrganizationEvent.StatusSub.judging);
+		// Going live and going on hold both set status live. Only the sub-status differs: running
+		// for live, next call for on hold.
+		changeEventStatus((int)BSOrganizationEvent.Status.live, BSDelegationStatus.STATUS_SUB_WAITINGPERIOD_RUNNING);
 	}
 
 	//! \brief On menu go on hold
 	public void onMenuGoOnHold() {
-		changeEventStatus((int)BSOrganizationEvent.Status.live, (int)BSOrganizationEvent.StatusSub.none);
+		changeEventStatus((int)BSOrganizationEvent.Status.live, BSDelegationStatus.STATUS_SUB_WAITINGPERIOD_NEXTCALL);
 	}
 
 	/*!

@@ -108,7 +108,7 @@ public class BSEventMgr
 
 					// The stats dictionary is written with ']' and '[' as delimiters, so readers
 					// of the datalog field must use the same pair.
-					pObj.AddField("datalog", stats.Serialize(']', '['));
+					pObj.AddField("datalog", ISString.Serialize(stats, ']', '['));
 					participantsObj.Add(pObj);
 				}
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using ISDataSecure;
 
 using UnityEngine;
 using UnityEngine.Events;
@@ -9,6 +8,110 @@ using UnityEngine.Events;
 
 public class BSEventMgrDivision
 {
+	//================== CONSTANTS
+	// Names under which the division reads the feed: the event types are the TYPE_ codes of
+	// BSEventMgtFeedEvent, the params are the index (1 to 3) of the value in the event, and the
+	// heat statuses are the STATUS_ codes of BSEventMgtHeat.
+
+	public static class eFeedEvent
+	{
+		public const int round_addHeat = BSEventMgtFeedEvent.TYPE_HEAT_START;
+		public const int heat_start = BSEventMgtFeedEvent.TYPE_HEAT_RESUME;
+		public const int heat_pause = BSEventMgtFeedEvent.TYPE_HEAT_PAUSE;
+		public const int heat_finished = BSEventMgtFeedEvent.TYPE_HEAT_OVER;
+		public const int heat_results = BSEventMgtFeedEvent.TYPE_HEAT_FINISHED;
+		public const int heat_done = BSEventMgtFeedEvent.TYPE_HEAT_FINISHED_PENDING;
+		public const int heatforce_running = BSEventMgtFeedEvent.TYPE_HEAT_REOPEN;
+		public const int round_finished = BSEventMgtFeedEvent.TYPE_HEAT_FORCE_FINISHED;
+		public const int round_success = BSEventMgtFeedEvent.TYPE_HEAT_SKIPPED;
+		public const int heat_reset = BSEventMgtFeedEvent.TYPE_HEAT_RESET;
+		public const int heat_addTimes = BSEventMgtFeedEvent.TYPE_HEAT_ADD_TIME;
+		public const int heat_forceduration = BSEventMgtFeedEvent.TYPE_HEAT_SET_TIME;
+		public const int round_ranking = BSEventMgtFeedEvent.TYPE_HEAT_SET_RESULTS;
+		public const int heat_setPrioChanged = BSEventMgtFeedEvent.TYPE_PRIORITY_CHANGED;
+		public const int interference_add = BSEventMgtFeedEvent.TYPE_INTERFERENCE_ADD;
+		public const int interference_set = BSEventMgtFeedEvent.TYPE_INTERFERENCE_SET;
+		public const int interference_delete = BSEventMgtFeedEvent.TYPE_INTERFERENCE_DEL;
+		public const int interference_final = BSEventMgtFeedEvent.TYPE_INTERFERENCE_FINAL;
+		public const int interference_reopen = BSEventMgtFeedEvent.TYPE_INTERFERENCE_REOPEN;
+		public const int judging_addDeduction = BSEventMgtFeedEvent.TYPE_DEDUCTION_ADD;
+		public const int judging_delDeduction = BSEventMgtFeedEvent.TYPE_DEDUCTION_DEL;
+		public const int judging_score = BSEventMgtFeedEvent.TYPE_SCORE_JUDGE;
+		public const int runOver_finalScore = BSEventMgtFeedEvent.TYPE_SCORE_FINAL;
+		public const int runOver_cancel = BSEventMgtFeedEvent.TYPE_SCORE_REMOVE;
+		public const int judging_interference = BSEventMgtFeedEvent.TYPE_SCORE_INTERFERENCE;
+		public const int runOver_reopen = BSEventMgtFeedEvent.TYPE_SCORE_REOPEN;
+		public const int judging_trickOverall = BSEventMgtFeedEvent.TYPE_SCORE_JUDGE_TRICK_OVERALL;
+		public const int judging_trickScores = BSEventMgtFeedEvent.TYPE_SCORE_JUDGE_TRICK_SCORES;
+		public const int runOver_setTime = BSEventMgtFeedEvent.TYPE_SCORE_RUN_TIME;
+		public const int runOver_setPenalties = BSEventMgtFeedEvent.TYPE_SCORE_RUN_PENALTIES;
+		public const int judging_start = BSEventMgtFeedEvent.TYPE_RUN_START;
+		public const int judging_trick = BSEventMgtFeedEvent.TYPE_RUN_TRICK;
+		public const int judging_editTrick = BSEventMgtFeedEvent.TYPE_RUN_EDIT_TRICK;
+		public const int judging_removeTrick = BSEventMgtFeedEvent.TYPE_RUN_REMOVE_TRICK;
+		public const int judging_addWhammy = BSEventMgtFeedEvent.TYPE_RUN_WHAMMY_ADD;
+		public const int judging_delWhammy = BSEventMgtFeedEvent.TYPE_RUN_WHAMMY_DEL;
+		public const int judging_stop = BSEventMgtFeedEvent.TYPE_RUN_STOP;
+		public const int override_rider = BSEventMgtFeedEvent.TYPE_OVERRIDE_RIDER;
+		public const int override_colors = BSEventMgtFeedEvent.TYPE_OVERRIDE_COLORS;
+		public const int override_lineup = BSEventMgtFeedEvent.TYPE_OVERRIDE_LINEUP;
+		public const int override_riderNoShow = BSEventMgtFeedEvent.TYPE_RIDER_NO_SHOW;
+		public const int timing_flag = BSEventMgtFeedEvent.TYPE_RACE_FLAG;
+		public const int timing_addLap = BSEventMgtFeedEvent.TYPE_RACE_LAP;
+		public const int timing_addLapSplit = BSEventMgtFeedEvent.TYPE_RACE_LAP_SPLIT;
+		public const int timing_forceTotal = BSEventMgtFeedEvent.TYPE_RACE_FORCE_TOTAL;
+		public const int timing_forceBest = BSEventMgtFeedEvent.TYPE_RACE_FORCE_BEST;
+		public const int timing_forceStatus = BSEventMgtFeedEvent.TYPE_RACE_FORCE_STATUS;
+		public const int judging_crowdStart = BSEventMgtFeedEvent.TYPE_CROWD_START;
+		public const int judging_crowdStop = BSEventMgtFeedEvent.TYPE_CROWD_STOP;
+		public const int judging_crowdClose = BSEventMgtFeedEvent.TYPE_CROWD_CLOSING;
+		public const int worlkout_next = BSEventMgtFeedEvent.TYPE_WORKOUT_NEXT;
+		public const int worlkout_previous = BSEventMgtFeedEvent.TYPE_WORKOUT_PREVIOUS;
+		public const int worlkout_addTimePenalty = BSEventMgtFeedEvent.TYPE_WORKOUT_PENALTY_TIME_ADD;
+		public const int worlkout_delTimePenalty = BSEventMgtFeedEvent.TYPE_WORKOUT_PENALTY_TIME_DEL;
+		public const int worlkout_eliminate = BSEventMgtFeedEvent.TYPE_WORKOUT_ELIMINATE;
+		public const int worlkout_restore = BSEventMgtFeedEvent.TYPE_WORKOUT_RESTORE;
+		public const int worlkout_finish = BSEventMgtFeedEvent.TYPE_WORKOUT_FINISH;
+		public const int bvaldador_addPts = BSEventMgtFeedEvent.TYPE_BVALDADOR_ADD_PTS;
+		public const int bvaldador_addPlay = BSEventMgtFeedEvent.TYPE_BVALDADOR_ADD_PLAY;
+		public const int bvaldador_editPlay = BSEventMgtFeedEvent.TYPE_BVALDADOR_EDIT_PLAY;
+		public const int bvaldador_removePlay = BSEventMgtFeedEvent.TYPE_BVALDADOR_DEL_PLAY;
+		public const int bvaldador_setPossession = BSEventMgtFeedEvent.TYPE_BVALDADOR_SET_POSSESSION;
+		public const int bvaldador_resetPossession = BSEventMgtFeedEvent.TYPE_BVALDADOR_RESET_POSSESSION;
+	}
+
+	public static class eFeedEventParam
+	{
+		public const int int0 = 1, int1 = 2, bool0 = 2, str0 = 3, score = 3;
+		public const int heat_duration = 1, heat_dateStart = 2, heat_addMin = 1, heat_ranks = 1, heat_ranksScores = 2, heat_idEventRider = 1;
+		public const int judging_idJudge = 1, judging_score = 2, judging_score_j1 = 2, judging_nbJudges = 3, judging_trickOverall = 2, judging_trickScores = 2;
+		public const int judging_interference = 1, judging_resetFlag = 1, judging_time = 1, judging_pioriCur = 2, judging_pioriLast = 3;
+		public const int judging_trickIndex = 1, judging_trick = 2, judging_index = 3, judging_crowd_dt = 2, judging_crowd_score = 1, judging_crowd_size = 2;
+		public const int runOver_time = 1, runOver_penalties = 1, round_lineup = 1;
+		public const int race_flag = 1, race_time = 1, race_laps = 2, race_lap = 2, race_status = 1;
+		public const int wods_reps = 1, wods_time = 2, wods_tiebreaker = 3;
+		public const int bs_pts = 1, bs_playId = 1, bs_playParams = 2;
+	}
+
+	public static class eHeatStatus
+	{
+		public const int RUNNING = BSEventMgtHeat.STATUS_RUNNING;
+		public const int PAUSED = BSEventMgtHeat.STATUS_PAUSED;
+		public const int FINISHED = BSEventMgtHeat.STATUS_TIMER_OVER;
+		public const int DONE = BSEventMgtHeat.STATUS_FINISHED_PENDING;
+		public const int RESULT = BSEventMgtHeat.STATUS_FINISHED;
+	}
+
+	public static class eStatus
+	{
+		public const int WAIT = BSDelegationStatus.STATUS_WAITINGPERIOD;
+	}
+
+	public static class eFeedEventFilters
+	{
+		public const int eventMgr_ALL = BSEventMgr.FEED_FILTER_TYPE_EVENT;
+	}
+
 
 	//================== PROTECTED
 	protected BSEventMgrModel __model = new BSEventMgrModel();

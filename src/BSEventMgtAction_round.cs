@@ -981,7 +981,7 @@ public class BSEventMgtAction_round : BSEventMgtAction
 				Dictionary<string, int> dic = new Dictionary<string, int>();
 				if(i < byRank.Count && !string.IsNullOrEmpty(byRank[i]))
 				{
-					List<KeyValuePair<string, string>> valuesByType = ISString.DeserializeDictionary(byRank[i], ']', '[');
+					Dictionary<string, string> valuesByType = ISString.DeserializeDictionary(byRank[i], ']', '[');
 					foreach(KeyValuePair<string, string> pair in valuesByType)
 					{
 						if(!string.IsNullOrEmpty(pair.Key))

@@ -16,6 +16,15 @@ public class BSEventMgtHeat : BSObject {
 	public const int STATUS_FINISHED_PENDING = 6;
 
 	/// <summary>
+	/// Live status a feed event gives the rankings: a heat going live or finishing.
+	/// </summary>
+	public static class eHeatStatusForRankings
+	{
+		public const int LIVE = STATUS_RUNNING;
+		public const int FINISH = STATUS_FINISHED;
+	}
+
+	/// <summary>
 	/// Sentinel value for a tie, set far below any real rank.
 	/// </summary>
 	public const float RANK_TIE = -10000;

@@ -7,6 +7,10 @@ using UnityEngine;
  */
 public class BSEventMgtHeatMgrScoring_bvaldador : BSEventMgtHeatMgrScoring
 {
+    // A game has two teams; a team's forced score reads "own_opponent" (see setForcedRank).
+    public const int MAX_PARTICIPANT = 2;
+    public const string SCORES_SEP = "_";
+
     //== Heat attributes start ==
     protected int __period;
     protected DateTime __periodStart;

@@ -618,7 +618,7 @@ public class BSEventMgtHeatParticipant : BSObject {
                 value = BSUserRoster.ChangeCourtStart(kvp.Value, false);
             }
             else if( kvp.Key == _id2) {
-                value = BSUserRoster.ChangeCourtStart(kvp.Value);
+                value = BSUserRoster.ChangeCourtStart(kvp.Value, true);
             }
 
             newLineup.Add(kvp.Key,value);

@@ -52,8 +52,8 @@ public class BSEventMgtHeatRun : BSObject
 
     protected List<BSEventMgtHeatRunTrick> __tricks = new List<BSEventMgtHeatRunTrick>();
     /// <summary>
-    /// Overall score per judge, indexed by judge. Used only by the ALL_MOVES_FILL_LIST_OVERALL and
-    /// _FULL scoring types.
+    /// Overall score per judge, indexed by judge. Used only by the TYPE_TRICKS_OVERALL and
+    /// TYPE_TRICKS_OVERALL_PTS scoring types.
     /// </summary>
     protected List<int> __tricksOverall = new List<int>();
 
@@ -683,7 +683,7 @@ public class BSEventMgtHeatRun : BSObject
         }
 
         // Sort scores if required
-        if (_typeCalc == (int)BSEventMgtScoringRules_judging.TypeScoringPointsCalc.TOP) {
+        if (_typeCalc == BSEventMgtScoringRules_judging.TRICKS_CALC_SUM) {
             if (nbPtsToUse <= 0) {
                 nbPtsToUse = _scores.Count; // Use all scores available
             }
@@ -807,13 +807,13 @@ public class BSEventMgtHeatRun : BSObject
     {
         float judgeScore = 0;
         int type = _rules.getScoringType();
-        if (type == (int)BSEventMgtScoringRules_judging.TypeScoringType.OVER_ALL || type == (int)BSEventMgtScoringRules_judging.TypeScoringType.ALL_MOVES) {
+        if (type == BSEventMgtScoringRules_judging.TYPE_OVERALL || type == BSEventMgtScoringRules_judging.TYPE_OVERALL_TIME) {
             judgeScore = getJudgeScore(_judgeIndex);
         } else {
-            if (type == (int)BSEventMgtScoringRules_judging.TypeScoringType.ALL_MOVES_FILL_LIST
-                || type == (int)BSEventMgtScoringRules_judging.TypeScoringType.ALL_MOVES_FILL_LIST_OVERALL
-                || type == (int)BSEventMgtScoringRules_judging.TypeScoringType.ALL_MOVES_FILL_LIST_FULL
-                || type == (int)BSEventMgtScoringRules_judging.TypeScoringType.CRITERIAS) { // Version 2.0 (fill the judging form)
+            if (type == BSEventMgtScoringRules_judging.TYPE_TRICKS
+                || type == BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL
+                || type == BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL_PTS
+                || type == BSEventMgtScoringRules_judging.TYPE_CRITERIA) { // Version 2.0 (fill the judging form)
                 List<float> tricks_scores = new List<float>();
                 int overallScore = 0;
                 bool validScoring = true;
@@ -821,7 +821,7 @@ public class BSEventMgtHeatRun : BSObject
 
                 // Check for overall
                 if (_rules.getOverallRange() > 0) {
-                    if (type == (int)BSEventMgtScoringRules_judging.TypeScoringType.ALL_MOVES_FILL_LIST_OVERALL || type == (int)BSEventMgtScoringRules_judging.TypeScoringType.ALL_MOVES_FILL_LIST_FULL) {
+                    if (type == BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL || type == BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL_PTS) {
                         overallScore = getTricksOverall(_judgeIndex);
                         // An overall score of 0 counts as not yet given and makes the judge's
                         // score 0.
@@ -834,8 +834,8 @@ public class BSEventMgtHeatRun : BSObject
                 // Check each tricks
                 for (int i = 0; i < __tricks.Count; i++) {
                     // Check scroing
-                    if (type == (int)BSEventMgtScoringRules_judging.TypeScoringType.ALL_MOVES_FILL_LIST_FULL || type == (int)BSEventMgtScoringRules_judging.TypeScoringType.CRITERIAS) {
-                        // In FULL and CRITERIAS modes, one unscored trick (score 0) stops the loop
+                    if (type == BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL_PTS || type == BSEventMgtScoringRules_judging.TYPE_CRITERIA) {
+                        // In TRICKS_OVERALL_PTS and CRITERIA modes, one unscored trick (score 0) stops the loop
                         // and the judge's score stays 0.
                         if (__tricks[i].getScoreJudge(_judgeIndex) == 0) {
                             validScoringTricks = false;
@@ -843,7 +843,7 @@ public class BSEventMgtHeatRun : BSObject
                         }
                     }
                     float total = __tricks[i].getScoreTotal(_judgeIndex);
-                    if (type == (int)BSEventMgtScoringRules_judging.TypeScoringType.CRITERIAS && _rules.useCriteriaFixedInput()) {
+                    if (type == BSEventMgtScoringRules_judging.TYPE_CRITERIA && _rules.useCriteriaFixedInput()) {
                         // Scales each criterion by its base points over the fixed input. For
                         // example, 20 base points over an input of 10 doubles the total.
                         float weightCriteria = (float)__tricks[i].getScoreBase() / (float)_rules.getCriteriaFixedInput();

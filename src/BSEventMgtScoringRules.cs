@@ -6,6 +6,7 @@ public abstract class BSEventMgtScoringRules
 {
     public enum ScoringType
     {
+        None = -1,
         judging,
         timing,
         workout,

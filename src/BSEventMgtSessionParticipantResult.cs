@@ -22,7 +22,7 @@ public class BSEventMgtSessionParticipantResult : BSObject
     protected int __nbRunsToCount = 2;
     protected int __nbLines = 1;
 
-    // See Utils_BS.EventMgtSessionParticipantResult_Calc.
+    // One of the CALC_TYPE_ codes of BSEventMgtAction_round.
     protected int __calc;
 
     protected int [] __ptsPerRank;
@@ -69,7 +69,7 @@ public class BSEventMgtSessionParticipantResult : BSObject
 
         base.initFromJSON(_json);
 
-        __calc = ISAWS.GetValueFromJSONToInt(_json, "calc", EventMgtSessionParticipantResult_Calc.TOTAL_ADD);
+        __calc = ISAWS.GetValueFromJSONToInt(_json, "calc", BSEventMgtAction_round.CALC_TYPE_SCORE);
         __nbRunsToCount = ISAWS.GetValueFromJSONToInt(_json, "nb_scores_to_count", 2);
         __nbLines = ISAWS.GetValueFromJSONToInt(_json, "nb_lines", 1);
 
@@ -225,7 +225,7 @@ public class BSEventMgtSessionParticipantResult : BSObject
 
         // Ranked scoring turns the heat rank into points, so rank 1 reads entry 0 and a rank past
         // the table scores 0.
-        if (__calc == EventMgtSessionParticipantResult_Calc.RANKED_ADD) {
+        if (__calc == BSEventMgtAction_round.CALC_TYPE_RANK) {
             int indexRank = _heatParticipant.getRank() - 1;
             float rankPts = 0f;
 
@@ -311,11 +311,11 @@ public class BSEventMgtSessionParticipantResult : BSObject
 
     protected bool calcIsRankedBased()
     {
-        if (__calc == EventMgtSessionParticipantResult_Calc.RANKED_ADD)
+        if (__calc == BSEventMgtAction_round.CALC_TYPE_RANK)
         {
             return true;
         }
-        if (__calc == EventMgtSessionParticipantResult_Calc.RANKED_ENDLESS)
+        if (__calc == BSEventMgtAction_round.CALC_TYPE_ROUND_RANK)
         {
             return true;
         }
@@ -497,7 +497,7 @@ public class BSEventMgtSessionParticipantResult : BSObject
         }
         // The average divides by the number of runs counted, not by the number of results, so
         // missing runs count as 0.
-        if (_totalCalculation == EventMgtSessionParticipantResult_Calc.ADD_AVERAGE && nbRunsToCount > 1 )
+        if (_totalCalculation == BSEventMgtAction_round.CALC_TYPE_SCORE_AVG && nbRunsToCount > 1 )
         {
             points /= nbRunsToCount;
         }
@@ -629,7 +629,7 @@ public class BSEventMgtSessionParticipantResult : BSObject
         if (_score == 0) {
             return "--";
         }
-	    if (__calc == EventMgtSessionParticipantResult_Calc.ADD_AVERAGE || __calc == EventMgtSessionParticipantResult_Calc.TOTAL_ADD) {
+	    if (__calc == BSEventMgtAction_round.CALC_TYPE_SCORE_AVG || __calc == BSEventMgtAction_round.CALC_TYPE_SCORE) {
             if (__isTiming) {
 		        return BSRaceModel.OutputTime(_score, _isDifference, false, true);
 	        } 

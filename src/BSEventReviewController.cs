@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using I2.Loc;
 
 /// <summary>
 /// Steps through an event one division at a time, listing each division's participants so prize

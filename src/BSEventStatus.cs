@@ -59,9 +59,9 @@ public class BSEventStatus : MonoBehaviour
 		}
 		bool toConfirm = false;
 		// The call field appears only for PreFight awaiting confirmation or any InFight substatus.
-		if (_status == (int)BSRaceManager.Status.PreFight && _subStatus == (int)BSRaceManager.SubStatus.PF_FinishedNoConfirm) {
+		if (_status == BSDelegationStatus.STATUS_PREPARATION && _subStatus == BSDelegationStatus.STATUS_SUB_PREPARATION_SETCALL) {
 			toConfirm = true;
-		} else if (_status == (int)BSRaceManager.Status.InFight) {
+		} else if (_status == BSDelegationStatus.STATUS_WAITINGPERIOD) {
 			toConfirm = true;
 		}
 		m_makeCall.SetActive (toConfirm);
@@ -69,8 +69,8 @@ public class BSEventStatus : MonoBehaviour
 			string fnValue = "";
 			// Only a started or finished fight reuses the stored content as the call time; every
 			// other case, and empty content, falls back to now.
-			if (_status == (int)BSRaceManager.Status.InFight) {
-				if (_subStatus == (int)BSRaceManager.SubStatus.IF_Started || _subStatus == (int)BSRaceManager.SubStatus.IF_Finished) {
+			if (_status == BSDelegationStatus.STATUS_WAITINGPERIOD) {
+				if (_subStatus == BSDelegationStatus.STATUS_SUB_WAITINGPERIOD_WILLSTART || _subStatus == BSDelegationStatus.STATUS_SUB_WAITINGPERIOD_NEXTCALL) {
 					fnValue = _content;
 				}
 			}

@@ -3,6 +3,7 @@ using System.IO;
 
 using System.Diagnostics;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 
 // This class handles creating sub-processes to use FFmpeg. It handles all of the specifics of setting up

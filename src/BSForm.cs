@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using System;
-using BraraFen;
 
 /// <summary>
 /// Form built from inspector fields or added at runtime, read as a code to value dictionary.

@@ -12,6 +12,7 @@ public class BSGfxMgr : MonoBehaviour {
 
 	public const int STATUS_OFF = 0;
 	public const int STATUS_ON = 1;
+	public enum AdminState { stopped = STATUS_OFF, started = STATUS_ON }
 
 
 
@@ -185,8 +186,9 @@ public class BSGfxMgr : MonoBehaviour {
 	public bool isScreenGood() {
 		return __screenGood;
 	}
-	public int getStatus() {
-		return __status;
+	public bool setStatus(AdminState _state) { return setStatus((int)_state); }
+	public AdminState getStatus() {
+		return (AdminState)__status;
 	}
 	public string getActiveHeatName() {
 		return __activeHeatName;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using SimpleJSON;
 
 /// <summary>
 /// Class describing the head judge page listing the connected judging devices
@@ -161,27 +160,27 @@ public class BSHeadJudgeServerView : BSAppScreenPageView {
                 // Only an exact match with BSAppConfig.APP_VERSION counts as the right version.
                 // Any other value gets the wrong-version color.
                 bool version = _list[i].getVersion() == BSAppConfig.APP_VERSION;
-                if (type == (int)BSJudgingModeManager.JudgeType.judge) {
+                if (type == BSJudgingNetworkClient.TYPE_JUDGE) {
                     // An index outside the indicator array lights nothing. For example, index 5
                     // with five judge indicators is ignored.
                     if (index >= 0 && index < m_statusJudges.Length) {
                         m_statusJudges[index].setColor(version ? COLOR_ONLINE : COLOR_WRONG_VERSION);
                     }
-                } else if (type == (int)BSJudgingModeManager.JudgeType.pbp) {
+                } else if (type == BSJudgingNetworkClient.TYPE_PBP) {
                     m_statusPbp.setColor(version ? COLOR_ONLINE : COLOR_WRONG_VERSION);
-                } else if (type == (int)BSJudgingModeManager.JudgeType.priority) {
+                } else if (type == BSJudgingNetworkClient.TYPE_PRIORITY) {
                     m_statusPriority.setColor(version ? COLOR_ONLINE : COLOR_WRONG_VERSION);
-                } else if (type == (int)BSJudgingModeManager.JudgeType.priorityLED) {
+                } else if (type == BSJudgingNetworkClient.TYPE_PRIORITY_LED) {
                     m_statusPriorityLED.setColor(version ? COLOR_ONLINE : COLOR_WRONG_VERSION);
-                } else if (type == (int)BSJudgingModeManager.JudgeType.announcer) {
+                } else if (type == BSJudgingNetworkClient.TYPE_BEACH_COMMENTATOR) {
                     m_statusAnnouncer.setColor(version ? COLOR_ONLINE : COLOR_WRONG_VERSION);
-                } else if (type == (int)BSJudgingModeManager.JudgeType.gfx) {
+                } else if (type == BSJudgingNetworkClient.TYPE_GFX) {
                     m_statusGFX.setColor(version ? COLOR_ONLINE : COLOR_WRONG_VERSION);
-                } else if (type == (int)BSJudgingModeManager.JudgeType.replayOperator) {
+                } else if (type == BSJudgingNetworkClient.TYPE_REPLAY_CTRL) {
                     if (index >= 0 && index < m_statusReplayOperator.Length) {
                         m_statusReplayOperator[index].setColor(version ? COLOR_ONLINE : COLOR_WRONG_VERSION);
                     }
-                } else if (type == (int)BSJudgingModeManager.JudgeType.replayRecorder) {
+                } else if (type == BSJudgingNetworkClient.TYPE_REPLAY_RECORDER) {
                     if (index >=0 && index < m_statusReplayRecorder.Length) {
                         m_statusReplayRecorder[index].setColor(version ? COLOR_ONLINE : COLOR_WRONG_VERSION);
                     }

@@ -46,7 +46,7 @@ public class BSHeatJudgeSheet_line : MonoBehaviour {
 
 		for (int i = 0; i < _nbRunsMax; i++) {
 			BSEventMgtHeatRun run = _participant.getJudging ().getRunAt (i, false);
-			BSEventMgtHeatInterference interfrence = _participant.getJudging ().findInterference (i, (int)BSHeatJudging.InterferenceTime.Unknown);
+			BSEventMgtHeatInterference interfrence = _participant.getJudging ().findInterference (i, BSEventMgtHeatInterference.SLOT_DURING);
 			updateAt (i, run, interfrence, topLowToDrop, nbLowToDrop);
 		}
 	}

@@ -237,9 +237,9 @@ public class BSHeatParticipantRunStatus : BSHeatParticipantPriorityStatus
 	protected Color getColorForStatus(int _status)
 	{
 		string styleId = "judge_interference_waiting";
-		if (_status == (int)BSHeatJudging.InterferenceStatus.RefuseInterference) {
+		if (_status == BSEventMgtHeatInterference.STATUS_NOT_CONFIRMED) {
 			styleId = "judge_interference_nok";
-		} else if (_status == (int)BSHeatJudging.InterferenceStatus.RefundInterference) {
+		} else if (_status == BSEventMgtHeatInterference.STATUS_CONFIRMED) {
 			styleId = "judge_interference_ok";
 		}
 		return ISStylesheet.GetColor (styleId);

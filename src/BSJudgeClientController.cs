@@ -16,7 +16,7 @@ public class BSJudgeClientController : BSOrganizerAppJudgingPageController {
     protected bool __isOpening = false;
 
     protected string __name = "";
-    protected int __type = (int)BSJudgingModeManager.JudgeType.judge;
+    protected int __type = BSJudgingNetworkClient.TYPE_JUDGE;
     protected int __judgeIndex = -1;
 
     public BSJudgeClientController(BSApp _app, BSAppUI _uiCtrl) : base(_app, _uiCtrl) {

@@ -1,5 +1,4 @@
 using UnityEngine.SceneManagement;
-using I2.Loc;
 using UnityEngine;
 
 /// <summary>

@@ -33,7 +33,7 @@ public abstract class BSListItem : BSButton {
     /// <summary>
     /// A null object selects by empty id, which also matches any row whose item is null.
     /// </summary>
-    public virtual bool setSelected(BSObject _object) {
+    public virtual bool setSelected(BSObject _object = null) {
         string id = "";
         if (_object != null) {
             id = _object.getId();

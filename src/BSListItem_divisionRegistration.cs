@@ -62,7 +62,7 @@ public class BSListItem_divisionRegistration : BSListItem {
 		m_description.setText(description, false);
         
 		// display the price:
-		int priceInt = __item.getPriceOriginal();
+		float priceInt = __item.getPriceOriginal();
         m_price.setText(ISLocalization.FormatPrice(priceInt, __item.getCurrency()), false);
 
         // display the max and current number of participants

@@ -54,7 +54,7 @@ public class BSListItem_event_division : BSListItem {
         if (m_regPriceDescription != null) {
             string priceStr = "";
             // With registration off, the price field is left blank rather than showing a price.
-            if (BSApp.Instance.getCurrentEvent().getRegistrationStatus() != BSOrganizationEvent.RegistrationStatus.off) {
+            if (BSApp.Instance.getCurrentEvent().getRegistrationStatus() != BSDelegationRegistrationRules.RegistrationStatus.notactivated) {
                 int price = div.getRegistrationPrice();
                 string currency = div.getRegistrationPriceCurrency();
                 // A price of zero shows the empty text; otherwise %v is the price and %c the

@@ -113,7 +113,7 @@ public class BSListItem_feed_event : BSListItem
 	{
 		// Status changes apply to the whole event rather than to a point in the heat, so they are
 		// the one type shown without a heat time.
-		bool showEventTime = _type != BSEventMgtFeedEvent.STATUS;
+		bool showEventTime = _type != BSEventMgtFeedEvent.TYPE_EVENT_STATUS;
 		m_time.gameObject.SetActive(showEventTime);
 		if(showEventTime)
 		{
@@ -132,7 +132,7 @@ public class BSListItem_feed_event : BSListItem
 		_score = "";
 		switch(_type)
 		{
-			case BSEventMgtFeedEvent.STATUS:
+			case BSEventMgtFeedEvent.TYPE_EVENT_STATUS:
 			{
 				// Status events carry the old status, new status and custom name in parameters 1
 				// to 3.
@@ -142,18 +142,18 @@ public class BSListItem_feed_event : BSListItem
 				description = BSListItem_event.GetEventStatus(oldStatus, newStatus, customName);
 				break;
 			}
-			case BSEventMgtFeedEvent.HEAT_START:				description = ISLocalization.Localize("feedevent_type_heat_start"); 								setIcon("icon_timer"); break;
-			case BSEventMgtFeedEvent.HEAT_PAUSE:				description = ISLocalization.Localize("feedevent_type_heat_pause"); 								setIcon("icon_timer"); break;
-			case BSEventMgtFeedEvent.HEAT_RESUME:				description = ISLocalization.Localize("feedevent_type_heat_resume"); 								setIcon("icon_timer"); break;
-			case BSEventMgtFeedEvent.HEAT_OVER:					description = ISLocalization.Localize("feedevent_type_heat_over"); 									setIcon("icon_timer"); break;
-			case BSEventMgtFeedEvent.HEAT_FINISHED:				description = ISLocalization.Localize("feedevent_type_heat_finished"); 								setIcon("icon_timer"); break;
-			case BSEventMgtFeedEvent.HEAT_FINISHED_AND_PENDING:	description = ISLocalization.Localize("feedevent_type_heat_finished_pending"); 						setIcon("icon_timer"); break;
-			case BSEventMgtFeedEvent.HEAT_SKIP_UNFINISHED:		description = ISLocalization.Localize("feedevent_type_heat_skipped"); 								setIcon("icon_timer"); break;
-			case BSEventMgtFeedEvent.HEAT_FORCEFINISHED:		description = ISLocalization.Localize("feedevent_type_heat_force_finished"); 						setIcon("icon_timer"); break;
-			case BSEventMgtFeedEvent.HEAT_RESET: 				description = ISLocalization.Localize("feedevent_type_heat_reset"); 								setIcon("icon_timer"); break;
-			case BSEventMgtFeedEvent.HEAT_TIME_ADDED: 			description = ISLocalization.LocalizeAndReplace("feedevent_type_heat_add_time", __item.getParam(1));setIcon("icon_timer"); break;
-			case BSEventMgtFeedEvent.HEAT_TIME_SET: 			description = ISLocalization.LocalizeAndReplace("feedevent_type_heat_set_time", __item.getParam(1));setIcon("icon_timer"); break;
-			case BSEventMgtFeedEvent.CHANGE_RIDERS_PRIORITIES:
+			case BSEventMgtFeedEvent.TYPE_HEAT_START:				description = ISLocalization.Localize("feedevent_type_heat_start"); 								setIcon("icon_timer"); break;
+			case BSEventMgtFeedEvent.TYPE_HEAT_PAUSE:				description = ISLocalization.Localize("feedevent_type_heat_pause"); 								setIcon("icon_timer"); break;
+			case BSEventMgtFeedEvent.TYPE_HEAT_RESUME:				description = ISLocalization.Localize("feedevent_type_heat_resume"); 								setIcon("icon_timer"); break;
+			case BSEventMgtFeedEvent.TYPE_HEAT_OVER:					description = ISLocalization.Localize("feedevent_type_heat_over"); 									setIcon("icon_timer"); break;
+			case BSEventMgtFeedEvent.TYPE_HEAT_FINISHED:				description = ISLocalization.Localize("feedevent_type_heat_finished"); 								setIcon("icon_timer"); break;
+			case BSEventMgtFeedEvent.TYPE_HEAT_FINISHED_PENDING:	description = ISLocalization.Localize("feedevent_type_heat_finished_pending"); 						setIcon("icon_timer"); break;
+			case BSEventMgtFeedEvent.TYPE_HEAT_SKIPPED:		description = ISLocalization.Localize("feedevent_type_heat_skipped"); 								setIcon("icon_timer"); break;
+			case BSEventMgtFeedEvent.TYPE_HEAT_FORCE_FINISHED:		description = ISLocalization.Localize("feedevent_type_heat_force_finished"); 						setIcon("icon_timer"); break;
+			case BSEventMgtFeedEvent.TYPE_HEAT_RESET: 				description = ISLocalization.Localize("feedevent_type_heat_reset"); 								setIcon("icon_timer"); break;
+			case BSEventMgtFeedEvent.TYPE_HEAT_ADD_TIME: 			description = ISLocalization.LocalizeAndReplace("feedevent_type_heat_add_time", __item.getParam(1));setIcon("icon_timer"); break;
+			case BSEventMgtFeedEvent.TYPE_HEAT_SET_TIME: 			description = ISLocalization.LocalizeAndReplace("feedevent_type_heat_set_time", __item.getParam(1));setIcon("icon_timer"); break;
+			case BSEventMgtFeedEvent.TYPE_PRIORITY_CHANGED:
 			{
 				// Parameter 1 holds one priority per participant in participant order; when the
 				// counts differ, nothing is written and the row is treated as empty.
@@ -208,7 +208,7 @@ public class BSListItem_feed_event : BSListItem
 				}
 				break;
 			}
-			case BSEventMgtFeedEvent.HEAT_SCORE:
+			case BSEventMgtFeedEvent.TYPE_SCORE_FINAL:
 			{
 				//rider, wave, final score
 				string rider = _heat.getParticipantName(__item.getRiderIndex());
@@ -259,35 +259,35 @@ public class BSListItem_feed_event : BSListItem
 				setHighlighted(highlight);	
 				break;
 			}
-			case BSEventMgtFeedEvent.HEAT_WAITING:
-			case BSEventMgtFeedEvent.HEAT_SCORE_GIVEN:
-			case BSEventMgtFeedEvent.HEAT_SCORE_REMOVED:
-			case BSEventMgtFeedEvent.HEAT_INTERFERENCE:
+			case BSEventMgtFeedEvent.TYPE_SCORE_WAITING:
+			case BSEventMgtFeedEvent.TYPE_SCORE_JUDGE:
+			case BSEventMgtFeedEvent.TYPE_SCORE_REMOVE:
+			case BSEventMgtFeedEvent.TYPE_SCORE_INTERFERENCE:
 			{
 				string rider = _heat.getParticipantName(__item.getRiderIndex());
 				string wave = _heat.isJudging() ? _heat.getJudging().getCategoryNameAndIndexForRun(__item.getWaveIndex()) : (__item.getWaveIndex() + 1).ToString(); 
 				string judge = "";
-				if(_type == BSEventMgtFeedEvent.HEAT_SCORE_GIVEN)
+				if(_type == BSEventMgtFeedEvent.TYPE_SCORE_JUDGE)
 				{
 					// Judges are stored 0-based and shown 1-based.
 					judge = (__item.getParamToInt(1) + 1).ToString();
 				}
 				string score = "";
-				if(_type == BSEventMgtFeedEvent.HEAT_SCORE_GIVEN)
+				if(_type == BSEventMgtFeedEvent.TYPE_SCORE_JUDGE)
 				{
 					score = BSAppConfig.FormatScore(__item.getParamToFloat(2), false);
 				}
 
 				string key = "feedevent_type_score_waiting";
-				if(_type == BSEventMgtFeedEvent.HEAT_SCORE_GIVEN)
+				if(_type == BSEventMgtFeedEvent.TYPE_SCORE_JUDGE)
 				{
 					key = "feedevent_type_score_judge";			
 				}
-				else if(_type == BSEventMgtFeedEvent.HEAT_SCORE_REMOVED)
+				else if(_type == BSEventMgtFeedEvent.TYPE_SCORE_REMOVE)
 				{
 					key = "feedevent_type_score_remove";			
 				}
-				else if(_type == BSEventMgtFeedEvent.HEAT_INTERFERENCE)
+				else if(_type == BSEventMgtFeedEvent.TYPE_SCORE_INTERFERENCE)
 				{
 					// An interference valued exactly -15 uses the priority interference text; any
 					// other value uses the normal one.
@@ -306,7 +306,7 @@ public class BSListItem_feed_event : BSListItem
 				description = description.Replace("%s", score);
 				break;
 			}
-			case BSEventMgtFeedEvent.HEAT_REFFEREGIVEN_INTERFERENCE:
+			case BSEventMgtFeedEvent.TYPE_INTERFERENCE_FINAL:
 			{
 				// Text is produced only when parameter 2 equals 1 and the judging data has a
 				// matching interference; otherwise the row stays empty.
@@ -326,7 +326,7 @@ public class BSListItem_feed_event : BSListItem
 				}
 				break;
 			}
-			case BSEventMgtFeedEvent.HEAT_REFFEREREMOVED_INTERFERENCE:
+			case BSEventMgtFeedEvent.TYPE_INTERFERENCE_DEL:
 			{
 				int type = __item.getParamToInt(1);
 				string wave = _heat.isJudging() ? _heat.getJudging().getCategoryNameAndIndexForRun(__item.getWaveIndex()) : (__item.getWaveIndex() + 1).ToString(); 
@@ -334,30 +334,30 @@ public class BSListItem_feed_event : BSListItem
 				// The "before" text is the default for any interference type that is neither
 				// on-ride nor after-ride.
 				string key = "feedevent_type_interference_delete_before";
-				if(type == BSEventMgtFeedEvent.INTERFERENCE_TYPE_ON_RIDE)
+				if(type == BSEventMgtHeatInterference.SLOT_DURING)
 				{
 					key = "feedevent_type_interference_delete_during";
 				}
-				else if(type == BSEventMgtFeedEvent.INTERFERENCE_TYPE_AFTER_RIDE)
+				else if(type == BSEventMgtHeatInterference.SLOT_AFTER)
 				{
 					key = "feedevent_type_interference_delete_after";
 				}
 				description = ISLocalization.LocalizeAndReplace(key, wave);
 				break;
 			}
-			case BSEventMgtFeedEvent.REFFERE_WHAMMY_SET:
-			case BSEventMgtFeedEvent.REFFERE_WHAMMY_DELETE:
+			case BSEventMgtFeedEvent.TYPE_RUN_WHAMMY_ADD:
+			case BSEventMgtFeedEvent.TYPE_RUN_WHAMMY_DEL:
 			{
 				string wave = _heat.isJudging() ? _heat.getJudging().getCategoryNameAndIndexForRun(__item.getWaveIndex()) : (__item.getWaveIndex() + 1).ToString(); 
 				string key = "feedevent_type_whammy_set";
-				if(_type == BSEventMgtFeedEvent.REFFERE_WHAMMY_DELETE)
+				if(_type == BSEventMgtFeedEvent.TYPE_RUN_WHAMMY_DEL)
 				{
 					key = "feedevent_type_whammy_del";
 				}
 				description = ISLocalization.LocalizeAndReplace(key, wave);
 				break;
 			}
-			case BSEventMgtFeedEvent.HEAT_RUN_DEDUCTION_ADDED:
+			case BSEventMgtFeedEvent.TYPE_DEDUCTION_ADD:
 			{
 				string rider = _heat.getParticipantName(__item.getRiderIndex());
 				int penalty = __item.getParamToInt(3); 
@@ -367,18 +367,18 @@ public class BSListItem_feed_event : BSListItem
 				description = description.Replace("%p", penalty.ToString());
 				break;
 			}
-			case BSEventMgtFeedEvent.HEAT_RUN_START:
-			case BSEventMgtFeedEvent.HEAT_RUN_STOP:
+			case BSEventMgtFeedEvent.TYPE_RUN_START:
+			case BSEventMgtFeedEvent.TYPE_RUN_STOP:
 			{
 				string rider = _heat.getParticipantName(__item.getRiderIndex());
 				string wave = _heat.isJudging() ? _heat.getJudging().getCategoryNameAndIndexForRun(__item.getWaveIndex()) : (__item.getWaveIndex() + 1).ToString(); 
 
-				string key = _type == BSEventMgtFeedEvent.HEAT_RUN_START ? "feedevent_type_run_start" : "feedevent_type_run_stop";
+				string key = _type == BSEventMgtFeedEvent.TYPE_RUN_START ? "feedevent_type_run_start" : "feedevent_type_run_stop";
 				description = ISLocalization.LocalizeAndReplace(key, rider);
 				description = description.Replace("%r", wave);
 				break;
 			}
-			case BSEventMgtFeedEvent.HEAT_RUN_TRICK:
+			case BSEventMgtFeedEvent.TYPE_RUN_TRICK:
 			{
 				string rider = _heat.getParticipantName(__item.getRiderIndex());
 				string wave = _heat.isJudging() ? _heat.getJudging().getCategoryNameAndIndexForRun(__item.getWaveIndex()) : (__item.getWaveIndex() + 1).ToString(); 
@@ -393,7 +393,7 @@ public class BSListItem_feed_event : BSListItem
 				description = description.Replace("%p", penalty.ToString());
 				break;
 			}
-			case BSEventMgtFeedEvent.HEAT_RUN_LOGGED_TIME:
+			case BSEventMgtFeedEvent.TYPE_SCORE_RUN_TIME:
 			{
 				string rider = _heat.getParticipantName(__item.getRiderIndex());
 				string wave = _heat.isJudging() ? _heat.getJudging().getCategoryNameAndIndexForRun(__item.getWaveIndex()) : (__item.getWaveIndex() + 1).ToString();
@@ -404,7 +404,7 @@ public class BSListItem_feed_event : BSListItem
 				description = description.Replace("%t", BSRaceModel.OutputTime(time, false, false));
 				break;
 			}
-			case BSEventMgtFeedEvent.HEAT_RUN_SET_PENALTIES:
+			case BSEventMgtFeedEvent.TYPE_SCORE_RUN_PENALTIES:
 			{
 				string wave = _heat.isJudging() ? _heat.getJudging().getCategoryNameAndIndexForRun(__item.getWaveIndex()) : (__item.getWaveIndex() + 1).ToString();
 				// "%r" is passed as a replacement value, so the placeholder may survive
@@ -443,7 +443,7 @@ public class BSListItem_feed_event : BSListItem
 				}
 				break;
 			}
-			case BSEventMgtFeedEvent.HEAT_RUN_CROWD_START:
+			case BSEventMgtFeedEvent.TYPE_CROWD_START:
 			{
 				string rider = _heat.getParticipantName(__item.getRiderIndex());
 				string wave = _heat.isJudging() ? _heat.getJudging().getCategoryNameAndIndexForRun(__item.getWaveIndex()) : (__item.getWaveIndex() + 1).ToString(); 
@@ -455,7 +455,7 @@ public class BSListItem_feed_event : BSListItem
 				description = description.Replace("%t", upTime.ToString());
 				break;
 			}
-			case BSEventMgtFeedEvent.HEAT_RUN_CROWD_STOP:
+			case BSEventMgtFeedEvent.TYPE_CROWD_STOP:
 			{
 				string rider = _heat.getParticipantName(__item.getRiderIndex());
 				string wave = _heat.isJudging() ? _heat.getJudging().getCategoryNameAndIndexForRun(__item.getWaveIndex()) : (__item.getWaveIndex() + 1).ToString(); 
@@ -467,7 +467,7 @@ public class BSListItem_feed_event : BSListItem
 				description = description.Replace("%p", upTime.ToString("0.##"));
 				break;
 			}
-			case BSEventMgtFeedEvent.HEAT_PLAY:
+			case BSEventMgtFeedEvent.TYPE_BVALDADOR_ADD_PLAY:
 			{
 				BSEventMgtHeatParticipant rider = _heat.getParticipant(__item.getRiderIndex());
 				if(rider != null)

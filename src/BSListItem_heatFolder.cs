@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 
-using RenteFen.Maths;
-using RenteFen.Utilities;
 
 
 /// <summary>

@@ -19,8 +19,8 @@ public class BSListItem_orgReward : BSListItem
 
 		//Show Good Icon && type description
 		int type = __item.getType();
-		m_typePrizeMoney.SetActive(type==(int)BSOrganizationReward.Type.RanksMoney);
-		m_typePoints.SetActive(type==(int)BSOrganizationReward.Type.RanksPoints);
+		m_typePrizeMoney.SetActive(type==BSOrganizationReward.TYPE_PRIZE_MONEY);
+		m_typePoints.SetActive(type==BSOrganizationReward.TYPE_POINTS);
 
 		//Name
 		string name = __item.getName();

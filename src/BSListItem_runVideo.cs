@@ -2,10 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 
-using TMPro;
 
-using RenteFen.Maths;
-using RenteFen.Utilities;
 
 /// <summary>
 /// List row for one run video, with jersey colour, run number and camera read from its file name.

@@ -37,7 +37,7 @@ public class BSListItem_seedingSeed:BSListItem
 			m_name.empty();
 		}
 		// Passing null resets the highlight to the unselected colour.
-		setSelected(null);
+		setSelected((BSObject)null);
 	}
 
 	public override bool setSelected(BSObject _object)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Firebase.Extensions;
-using SimpleJSON;
 
 //-------------------------------------------------------------------------------------
 // BSMenuController : controller managing the app menus

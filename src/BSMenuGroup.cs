@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Firebase.Extensions;
-using SimpleJSON;
 
 //-------------------------------------------------------------------------------------
 // BSMenuGroup : menu settings for each menu screen

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Firebase.Extensions;
-using SimpleJSON;
 
 //-------------------------------------------------------------------------------------
 // BSMenuView : view for the menu bar

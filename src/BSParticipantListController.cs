@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using TMPro;
 using UnityEngine.UI;
 
 /// <summary>
@@ -107,7 +106,7 @@ public class BSParticipantListController : BSAdminAppScreenEventPageController
         List<T> newItems = processItems(_items);
         // The as-cast yields null if T is not BSOrganizationEventParticipant.
         __participants = newItems as List<BSOrganizationEventParticipant>;
-        __app.heatMgr_getDataForEvent(getUICtrl().getSelectedEventDivision(), (BSHeatDrawData _heatDrawData) => {
+        getApp().heatMgr_getDataForEvent(getUICtrl().getSelectedEventDivision(), (BSHeatDrawData _heatDrawData) => {
             reloadDone();
             __heatDraw = _heatDrawData;
             // Snapshots the seeds before renumbering them, so any correction fixSeeds makes counts

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using BRIDGE.ET.Tools;
 
 /// <summary>
 /// Popup that splits a heat's roster into players outside and inside the line-up; on close the
@@ -281,7 +280,7 @@ public class BSPopupEditTeamLineUp : ISPopupModule
 		{
 			// The callback is queued, not called directly, and receives the line-up dictionary
 			// held by this popup, not a copy.
-			ISEventProcessor.QueueEvent<Dictionary<string, string>>(__callback, _ok, __lineup);
+			ISEventProcessor.QueueEvent<bool, Dictionary<string, string>>(__callback, _ok, __lineup);
 		}
     }
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using I2.Loc;
-using TMPro;
 
 /// <summary>
 /// INPUT TEXT

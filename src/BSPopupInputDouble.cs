@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using I2.Loc;
 
 /// <summary>
 /// Base for popups asking for an input:

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using I2.Loc;
 
 /// <summary>
 /// INPUT TEXT

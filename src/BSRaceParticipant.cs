@@ -472,7 +472,7 @@ public class BSRaceParticipant : BSObject
         if (bestLapIndex >= 0)
             allLaps[bestLapIndex].updateIsBest(1);
 
-        __bestLapIndex = bestLapIndex;
+        __bestLapIndex = (bestLapIndex >= 0) ? __laps.IndexOf(allLaps[bestLapIndex]) : -1;
     }
 
     //-----------------------------------------

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using RenteFen.Utilities;
 
 /// <summary>
 /// Application entry for the replay viewer: reads the replay config on start and maps the videos

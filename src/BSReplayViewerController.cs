@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
-using RenteFen.GE;
-using RenteFen.Maths;
-using RenteFen.Utilities;
 
 
 /// <summary>

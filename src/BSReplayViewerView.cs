@@ -5,12 +5,7 @@ using UnityEngine.Networking;
 using UnityEngine.UI;
 using UnityEngine.Events;
 
-using TMPro;
-using Lean.Touch;
 
-using RenteFen.GE;
-using RenteFen.Maths;
-using RenteFen.Utilities;
 
 /// <summary>
 /// Page view with an event dropdown, heat and run lists and one video player.

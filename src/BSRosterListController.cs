@@ -58,14 +58,14 @@ public class BSRosterListController : BSAdminAppScreenPageListCtrl
     // PARAMS
     protected void initFromParams(Dictionary<string, object> _params)
     {
-        // Missing keys fall back to empty strings; a missing "sport" falls back to the default
-        // sport.
+        // Missing keys fall back to empty strings; a missing "sport" falls back to
+        // Sport.none.
         string idTeam = _params.ContainsKey(PARAM_ID_TEAM) ? _params[PARAM_ID_TEAM] as string : "";
         string idEvent = _params.ContainsKey(PARAM_ID_EVENT) ? _params[PARAM_ID_EVENT] as string : "";
         string idDiv = _params.ContainsKey(PARAM_ID_DIVISION) ? _params[PARAM_ID_DIVISION] as string : "";
         // Cast straight to bool, so a non-bool value under this key throws.
         bool isGhost = _params.ContainsKey(PARAM_IS_GHOST) ? (bool)_params[PARAM_IS_GHOST] : false;
-        BSApp.Sport sport = _params.ContainsKey(PARAM_SPORT) ? (BSApp.Sport)_params[PARAM_SPORT] : BSApp.Sport.Default;
+        BSApp.Sport sport = _params.ContainsKey(PARAM_SPORT) ? (BSApp.Sport)_params[PARAM_SPORT] : BSApp.Sport.none;
 
         updateParams(idTeam, idEvent, idDiv, isGhost, sport);
     }

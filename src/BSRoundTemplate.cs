@@ -88,7 +88,7 @@ public class BSRoundTemplate {
         // The judge count is set after the preset values, so a positive _nbJudges overrides the
         // preset's scoring_judging_nb_judges. The default -1, or 0, keeps the preset or default
         // count. It is ignored for racing and ball-sport rounds.
-        if(_scoringType == BSEventMgtScoringRules.ScoringType.judge
+        if(_scoringType == BSEventMgtScoringRules.ScoringType.judging
            && _nbJudges > 0) {
             __action.getRules_judging().setNbJudges(_nbJudges);
         }
@@ -198,7 +198,7 @@ public class BSRoundTemplate {
         string __id = "surf_generic";
         // The type is held as an int and cast back when constructing, so it must be a valid
         // ScoringType value.
-        int __type = (int)BSEventMgtScoringRules.ScoringType.judge;
+        int __type = (int)BSEventMgtScoringRules.ScoringType.judging;
         Dictionary<string, string> __values;
         List<string> __toEdit;
 
@@ -228,7 +228,7 @@ public class BSRoundTemplate {
         __values.Add("heat_duration"                    , "20");
         // Judging enums are stored as the text of their integer value, so reordering these enums
         // would change the meaning of stored presets.
-        __values.Add("scoring_judging_lines_type"       , ((int)BSEventMgtScoringRules_judge.Lines.single).ToString());
+        __values.Add("scoring_judging_lines_type"       , (BSEventMgtScoringRules_judging.LINES_TYPE_NONE).ToString());
         __values.Add("scoring_judging_lines_nb"         , "1");
         __values.Add("scoring_judging_lines_names"      , "");
         __values.Add("scoring_judging_lines_calculation", "");
@@ -244,11 +244,11 @@ public class BSRoundTemplate {
         // calculation.
         __values.Add("scoring_judging_run_max"          , "20");
         __values.Add("scoring_judging_run_tocount"      , "2");
-        __values.Add("scoring_judging_total_calculation", ((int)BSEventMgtScoringRules_judge.Calculation.sum).ToString());
-        __values.Add("scoring_judging_type"             , ((int)BSEventMgtScoringRules_judge.Type.overall).ToString());
+        __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
+        __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
         // Three judges by default. CreateFromTemplate can override this with a positive _nbJudges.
         __values.Add("scoring_judging_nb_judges"        , "3");
-        __values.Add("scoring_judging_judge_total_calc" , ((int)BSEventMgtScoringRules.Calculation.sum).ToString());
+        __values.Add("scoring_judging_judge_total_calc" , (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString());
         // Scores per ride range up to 10 under the overall judging type.
         __values.Add("scoring_judging_overall_range"    , "10");
         __values.Add("scoring_judging_time_penalty"     , "");
@@ -281,7 +281,7 @@ public class BSRoundTemplate {
         // heat duration are not editable, which fixes the format at 4 riders and 20 minutes as the
         // id describes.
         string __id = "surf_4xmen20min";
-        int __type = (int)BSEventMgtScoringRules.ScoringType.judge;
+        int __type = (int)BSEventMgtScoringRules.ScoringType.judging;
         Dictionary<string, string> __values;
         List<string> __toEdit;
 
@@ -305,7 +305,7 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_turnbyturn"       , 0.ToString());
         __values.Add("scoring_judging_turnbyturn_order" , "");
         __values.Add("heat_duration"                    , "20");
-        __values.Add("scoring_judging_lines_type"       , ((int)BSEventMgtScoringRules_judge.Lines.single).ToString());
+        __values.Add("scoring_judging_lines_type"       , (BSEventMgtScoringRules_judging.LINES_TYPE_NONE).ToString());
         __values.Add("scoring_judging_lines_nb"         , "1");
         __values.Add("scoring_judging_lines_names"      , "");
         __values.Add("scoring_judging_lines_calculation", "");
@@ -317,10 +317,10 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_use_priority"     , 1.ToString());
         __values.Add("scoring_judging_run_max"          , "20");
         __values.Add("scoring_judging_run_tocount"      , "2");
-        __values.Add("scoring_judging_total_calculation", ((int)BSEventMgtScoringRules_judge.Calculation.sum).ToString());
-        __values.Add("scoring_judging_type"             , ((int)BSEventMgtScoringRules_judge.Type.overall).ToString());
+        __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
+        __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
         __values.Add("scoring_judging_nb_judges"        , "3");
-        __values.Add("scoring_judging_judge_total_calc" , ((int)BSEventMgtScoringRules.Calculation.sum).ToString());
+        __values.Add("scoring_judging_judge_total_calc" , (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString());
         __values.Add("scoring_judging_overall_range"    , "10");
         __values.Add("scoring_judging_time_penalty"     , "");
         __values.Add("scoring_judging_time_penalty_max" , "");
@@ -349,7 +349,7 @@ public class BSRoundTemplate {
         // Session preset: sessions are switched on with one session by default, and the session
         // fields are opened for editing below.
         string __id = "surf_session";
-        int __type = (int)BSEventMgtScoringRules.ScoringType.judge;
+        int __type = (int)BSEventMgtScoringRules.ScoringType.judging;
         Dictionary<string, string> __values;
         List<string> __toEdit;
 
@@ -375,7 +375,7 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_turnbyturn"       , 0.ToString());
         __values.Add("scoring_judging_turnbyturn_order" , "");
         __values.Add("heat_duration"                    , "20");
-        __values.Add("scoring_judging_lines_type"       , ((int)BSEventMgtScoringRules_judge.Lines.single).ToString());
+        __values.Add("scoring_judging_lines_type"       , (BSEventMgtScoringRules_judging.LINES_TYPE_NONE).ToString());
         __values.Add("scoring_judging_lines_nb"         , "1");
         __values.Add("scoring_judging_lines_names"      , "");
         __values.Add("scoring_judging_lines_calculation", "");
@@ -387,10 +387,10 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_use_priority"     , 1.ToString());
         __values.Add("scoring_judging_run_max"          , "20");
         __values.Add("scoring_judging_run_tocount"      , "2");
-        __values.Add("scoring_judging_total_calculation", ((int)BSEventMgtScoringRules_judge.Calculation.sum).ToString());
-        __values.Add("scoring_judging_type"             , ((int)BSEventMgtScoringRules_judge.Type.overall).ToString());
+        __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
+        __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
         __values.Add("scoring_judging_nb_judges"        , "3");
-        __values.Add("scoring_judging_judge_total_calc" , ((int)BSEventMgtScoringRules.Calculation.sum).ToString());
+        __values.Add("scoring_judging_judge_total_calc" , (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString());
         __values.Add("scoring_judging_overall_range"    , "10");
         __values.Add("scoring_judging_time_penalty"     , "");
         __values.Add("scoring_judging_time_penalty_max" , "");
@@ -430,7 +430,7 @@ public class BSRoundTemplate {
         // Turn-by-turn judging preset: it turns on turn-by-turn scoring and switches off
         // interference and priority, which belong to simultaneous heats.
         string __id = "judge_tbt";
-        int __type = (int)BSEventMgtScoringRules.ScoringType.judge;
+        int __type = (int)BSEventMgtScoringRules.ScoringType.judging;
         Dictionary<string, string> __values;
         List<string> __toEdit;
 
@@ -458,7 +458,7 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_turnbyturn"       , 1.ToString());
         __values.Add("scoring_judging_turnbyturn_order" , "");
         __values.Add("heat_duration"                    , "20");
-        __values.Add("scoring_judging_lines_type"       , ((int)BSEventMgtScoringRules_judge.Lines.single).ToString());
+        __values.Add("scoring_judging_lines_type"       , (BSEventMgtScoringRules_judging.LINES_TYPE_NONE).ToString());
         __values.Add("scoring_judging_lines_nb"         , "1");
         __values.Add("scoring_judging_lines_names"      , "");
         __values.Add("scoring_judging_lines_calculation", "");
@@ -472,10 +472,10 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_use_priority"     , 0.ToString());
         __values.Add("scoring_judging_run_max"          , "20");
         __values.Add("scoring_judging_run_tocount"      , "2");
-        __values.Add("scoring_judging_total_calculation", ((int)BSEventMgtScoringRules_judge.Calculation.sum).ToString());
-        __values.Add("scoring_judging_type"             , ((int)BSEventMgtScoringRules_judge.Type.overall).ToString());
+        __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
+        __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
         __values.Add("scoring_judging_nb_judges"        , "3");
-        __values.Add("scoring_judging_judge_total_calc" , ((int)BSEventMgtScoringRules.Calculation.sum).ToString());
+        __values.Add("scoring_judging_judge_total_calc" , (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString());
         __values.Add("scoring_judging_overall_range"    , "10");
         __values.Add("scoring_judging_time_penalty"     , "");
         __values.Add("scoring_judging_time_penalty_max" , "");
@@ -511,7 +511,7 @@ public class BSRoundTemplate {
         // Category variant: the lines are set to the fourSixOnly type with two lines, and the line
         // names, calculation and order are editable.
         string __id = "judge_tbt_category";
-        int __type = (int)BSEventMgtScoringRules.ScoringType.judge;
+        int __type = (int)BSEventMgtScoringRules.ScoringType.judging;
         Dictionary<string, string> __values;
         List<string> __toEdit;
 
@@ -535,7 +535,7 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_turnbyturn"       , 1.ToString());
         __values.Add("scoring_judging_turnbyturn_order" , "");
         __values.Add("heat_duration"                    , "20");
-        __values.Add("scoring_judging_lines_type"       , ((int)BSEventMgtScoringRules_judge.Lines.fourSixOnly).ToString());
+        __values.Add("scoring_judging_lines_type"       , (BSEventMgtScoringRules_judging.LINES_TYPE_CATEGORIES).ToString());
         // Two judging lines go with fourSixOnly. Changing the line type without the count would
         // leave them inconsistent.
         __values.Add("scoring_judging_lines_nb"         , "2");
@@ -551,10 +551,10 @@ public class BSRoundTemplate {
         // the best 2 count.
         __values.Add("scoring_judging_run_max"          , "2");
         __values.Add("scoring_judging_run_tocount"      , "2");
-        __values.Add("scoring_judging_total_calculation", ((int)BSEventMgtScoringRules_judge.Calculation.sum).ToString());
-        __values.Add("scoring_judging_type"             , ((int)BSEventMgtScoringRules_judge.Type.overall).ToString());
+        __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
+        __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
         __values.Add("scoring_judging_nb_judges"        , "3");
-        __values.Add("scoring_judging_judge_total_calc" , ((int)BSEventMgtScoringRules.Calculation.sum).ToString());
+        __values.Add("scoring_judging_judge_total_calc" , (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString());
         __values.Add("scoring_judging_overall_range"    , "10");
         __values.Add("scoring_judging_time_penalty"     , "");
         __values.Add("scoring_judging_time_penalty_max" , "");
@@ -594,7 +594,7 @@ public class BSRoundTemplate {
         // Combines the session defaults of surf_session with the category lines of
         // judge_tbt_category.
         string __id = "judge_tbt_sessioncategory";
-        int __type = (int)BSEventMgtScoringRules.ScoringType.judge;
+        int __type = (int)BSEventMgtScoringRules.ScoringType.judging;
         Dictionary<string, string> __values;
         List<string> __toEdit;
 
@@ -620,7 +620,7 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_turnbyturn"       , 1.ToString());
         __values.Add("scoring_judging_turnbyturn_order" , "");
         __values.Add("heat_duration"                    , "20");
-        __values.Add("scoring_judging_lines_type"       , ((int)BSEventMgtScoringRules_judge.Lines.fourSixOnly).ToString());
+        __values.Add("scoring_judging_lines_type"       , (BSEventMgtScoringRules_judging.LINES_TYPE_CATEGORIES).ToString());
         __values.Add("scoring_judging_lines_nb"         , "2");
         __values.Add("scoring_judging_lines_names"      , "");
         __values.Add("scoring_judging_lines_calculation", "");
@@ -633,10 +633,10 @@ public class BSRoundTemplate {
         // Unlike judge_tbt_category, this preset allows up to 20 rides, with the best 2 counted.
         __values.Add("scoring_judging_run_max"          , "20");
         __values.Add("scoring_judging_run_tocount"      , "2");
-        __values.Add("scoring_judging_total_calculation", ((int)BSEventMgtScoringRules_judge.Calculation.sum).ToString());
-        __values.Add("scoring_judging_type"             , ((int)BSEventMgtScoringRules_judge.Type.overall).ToString());
+        __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
+        __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
         __values.Add("scoring_judging_nb_judges"        , "3");
-        __values.Add("scoring_judging_judge_total_calc" , ((int)BSEventMgtScoringRules.Calculation.sum).ToString());
+        __values.Add("scoring_judging_judge_total_calc" , (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString());
         __values.Add("scoring_judging_overall_range"    , "10");
         __values.Add("scoring_judging_time_penalty"     , "");
         __values.Add("scoring_judging_time_penalty_max" , "");
@@ -677,7 +677,7 @@ public class BSRoundTemplate {
         // Single-judge feature preset: one judge, one counted ride, summary judging type and no
         // heat clock.
         string __id = "judge_feature_onejudge";
-        int __type = (int)BSEventMgtScoringRules.ScoringType.judge;
+        int __type = (int)BSEventMgtScoringRules.ScoringType.judging;
         Dictionary<string, string> __values;
         List<string> __toEdit;
 
@@ -701,7 +701,7 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_turnbyturn"       , 0.ToString());
         __values.Add("scoring_judging_turnbyturn_order" , "");
         __values.Add("heat_duration"                    , "0"); // No duration in this template
-        __values.Add("scoring_judging_lines_type"       , ((int)BSEventMgtScoringRules_judge.Lines.single).ToString());
+        __values.Add("scoring_judging_lines_type"       , (BSEventMgtScoringRules_judging.LINES_TYPE_NONE).ToString());
         __values.Add("scoring_judging_lines_nb"         , "1");
         __values.Add("scoring_judging_lines_names"      , "");
         __values.Add("scoring_judging_lines_calculation", "");
@@ -715,13 +715,13 @@ public class BSRoundTemplate {
         // One ride allowed and one counted, so the round score is that single ride.
         __values.Add("scoring_judging_run_max"          , "1");
         __values.Add("scoring_judging_run_tocount"      , "1");
-        __values.Add("scoring_judging_total_calculation", ((int)BSEventMgtScoringRules_judge.Calculation.sum).ToString());
+        __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
         // Only this preset uses the summary judging type; all the others use overall.
-        __values.Add("scoring_judging_type"             , ((int)BSEventMgtScoringRules_judge.Type.summary).ToString());
+        __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
         // With one judge, the judge-total sum equals that judge's score. For example, a score of
         // 8.5 gives a total of 8.5.
         __values.Add("scoring_judging_nb_judges"        , "1");
-        __values.Add("scoring_judging_judge_total_calc" , ((int)BSEventMgtScoringRules.Calculation.sum).ToString());
+        __values.Add("scoring_judging_judge_total_calc" , (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString());
         __values.Add("scoring_judging_overall_range"    , "10");
         __values.Add("scoring_judging_time_penalty"     , "");
         __values.Add("scoring_judging_time_penalty_max" , "");
@@ -759,7 +759,7 @@ public class BSRoundTemplate {
         // Timed race preset: one heat, ranked on total time. The judging keys are still filled so
         // a round has the full base key set, with zero judging lines.
         string __id = "racing_race";
-        int __type = (int)BSEventMgtScoringRules.ScoringType.racing;
+        int __type = (int)BSEventMgtScoringRules.ScoringType.timing;
         Dictionary<string, string> __values;
         List<string> __toEdit;
 
@@ -783,7 +783,7 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_turnbyturn"       , 0.ToString());
         __values.Add("scoring_judging_turnbyturn_order" , "");
         __values.Add("heat_duration"                    , "20");
-        __values.Add("scoring_judging_lines_type"       , ((int)BSEventMgtScoringRules_judge.Lines.single).ToString());
+        __values.Add("scoring_judging_lines_type"       , (BSEventMgtScoringRules_judging.LINES_TYPE_NONE).ToString());
         // Zero judging lines marks that no judge lines apply to timed scoring.
         __values.Add("scoring_judging_lines_nb"         , "0");
         __values.Add("scoring_judging_lines_names"      , "");
@@ -796,10 +796,10 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_use_priority"     , 0.ToString());
         __values.Add("scoring_judging_run_max"          , "20");
         __values.Add("scoring_judging_run_tocount"      , "2");
-        __values.Add("scoring_judging_total_calculation", ((int)BSEventMgtScoringRules_judge.Calculation.sum).ToString());
-        __values.Add("scoring_judging_type"             , ((int)BSEventMgtScoringRules_judge.Type.overall).ToString());
+        __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
+        __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
         __values.Add("scoring_judging_nb_judges"        , "3");
-        __values.Add("scoring_judging_judge_total_calc" , ((int)BSEventMgtScoringRules.Calculation.sum).ToString());
+        __values.Add("scoring_judging_judge_total_calc" , (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString());
         __values.Add("scoring_judging_overall_range"    , "10");
         __values.Add("scoring_judging_time_penalty"     , "");
         __values.Add("scoring_judging_time_penalty_max" , "");
@@ -836,7 +836,7 @@ public class BSRoundTemplate {
         // Same values as racing_race. The only difference is that nb_heats is editable, which lets
         // the race be split across several heats.
         string __id = "racing_race_heats";
-        int __type = (int)BSEventMgtScoringRules.ScoringType.racing;
+        int __type = (int)BSEventMgtScoringRules.ScoringType.timing;
         Dictionary<string, string> __values;
         List<string> __toEdit;
 
@@ -860,7 +860,7 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_turnbyturn"       , 0.ToString());
         __values.Add("scoring_judging_turnbyturn_order" , "");
         __values.Add("heat_duration"                    , "20");
-        __values.Add("scoring_judging_lines_type"       , ((int)BSEventMgtScoringRules_judge.Lines.single).ToString());
+        __values.Add("scoring_judging_lines_type"       , (BSEventMgtScoringRules_judging.LINES_TYPE_NONE).ToString());
         __values.Add("scoring_judging_lines_nb"         , "0");
         __values.Add("scoring_judging_lines_names"      , "");
         __values.Add("scoring_judging_lines_calculation", "");
@@ -872,10 +872,10 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_use_priority"     , 0.ToString());
         __values.Add("scoring_judging_run_max"          , "20");
         __values.Add("scoring_judging_run_tocount"      , "2");
-        __values.Add("scoring_judging_total_calculation", ((int)BSEventMgtScoringRules_judge.Calculation.sum).ToString());
-        __values.Add("scoring_judging_type"             , ((int)BSEventMgtScoringRules_judge.Type.overall).ToString());
+        __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
+        __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
         __values.Add("scoring_judging_nb_judges"        , "3");
-        __values.Add("scoring_judging_judge_total_calc" , ((int)BSEventMgtScoringRules.Calculation.sum).ToString());
+        __values.Add("scoring_judging_judge_total_calc" , (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString());
         __values.Add("scoring_judging_overall_range"    , "10");
         __values.Add("scoring_judging_time_penalty"     , "");
         __values.Add("scoring_judging_time_penalty_max" , "");
@@ -906,7 +906,7 @@ public class BSRoundTemplate {
         // Ranked on the best lap instead of the total time; otherwise the values match
         // racing_race.
         string __id = "racing_bestlap";
-        int __type = (int)BSEventMgtScoringRules.ScoringType.racing;
+        int __type = (int)BSEventMgtScoringRules.ScoringType.timing;
         Dictionary<string, string> __values;
         List<string> __toEdit;
 
@@ -930,7 +930,7 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_turnbyturn"       , 0.ToString());
         __values.Add("scoring_judging_turnbyturn_order" , "");
         __values.Add("heat_duration"                    , "20");
-        __values.Add("scoring_judging_lines_type"       , ((int)BSEventMgtScoringRules_judge.Lines.single).ToString());
+        __values.Add("scoring_judging_lines_type"       , (BSEventMgtScoringRules_judging.LINES_TYPE_NONE).ToString());
         __values.Add("scoring_judging_lines_nb"         , "0");
         __values.Add("scoring_judging_lines_names"      , "");
         __values.Add("scoring_judging_lines_calculation", "");
@@ -942,10 +942,10 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_use_priority"     , 0.ToString());
         __values.Add("scoring_judging_run_max"          , "20");
         __values.Add("scoring_judging_run_tocount"      , "2");
-        __values.Add("scoring_judging_total_calculation", ((int)BSEventMgtScoringRules_judge.Calculation.sum).ToString());
-        __values.Add("scoring_judging_type"             , ((int)BSEventMgtScoringRules_judge.Type.overall).ToString());
+        __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
+        __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
         __values.Add("scoring_judging_nb_judges"        , "3");
-        __values.Add("scoring_judging_judge_total_calc" , ((int)BSEventMgtScoringRules.Calculation.sum).ToString());
+        __values.Add("scoring_judging_judge_total_calc" , (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString());
         __values.Add("scoring_judging_overall_range"    , "10");
         __values.Add("scoring_judging_time_penalty"     , "");
         __values.Add("scoring_judging_time_penalty_max" , "");
@@ -978,7 +978,7 @@ public class BSRoundTemplate {
         // Qualifying preset: best-lap timing with out-of-heat seeding points that are compared
         // across all heats.
         string __id = "racing_qualifying";
-        int __type = (int)BSEventMgtScoringRules.ScoringType.racing;
+        int __type = (int)BSEventMgtScoringRules.ScoringType.timing;
         Dictionary<string, string> __values;
         List<string> __toEdit;
 
@@ -1005,7 +1005,7 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_turnbyturn"       , 0.ToString());
         __values.Add("scoring_judging_turnbyturn_order" , "");
         __values.Add("heat_duration"                    , "20");
-        __values.Add("scoring_judging_lines_type"       , ((int)BSEventMgtScoringRules_judge.Lines.single).ToString());
+        __values.Add("scoring_judging_lines_type"       , (BSEventMgtScoringRules_judging.LINES_TYPE_NONE).ToString());
         __values.Add("scoring_judging_lines_nb"         , "0");
         __values.Add("scoring_judging_lines_names"      , "");
         __values.Add("scoring_judging_lines_calculation", "");
@@ -1017,10 +1017,10 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_use_priority"     , 0.ToString());
         __values.Add("scoring_judging_run_max"          , "20");
         __values.Add("scoring_judging_run_tocount"      , "2");
-        __values.Add("scoring_judging_total_calculation", ((int)BSEventMgtScoringRules_judge.Calculation.sum).ToString());
-        __values.Add("scoring_judging_type"             , ((int)BSEventMgtScoringRules_judge.Type.overall).ToString());
+        __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
+        __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
         __values.Add("scoring_judging_nb_judges"        , "3");
-        __values.Add("scoring_judging_judge_total_calc" , ((int)BSEventMgtScoringRules.Calculation.sum).ToString());
+        __values.Add("scoring_judging_judge_total_calc" , (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString());
         __values.Add("scoring_judging_overall_range"    , "10");
         __values.Add("scoring_judging_time_penalty"     , "");
         __values.Add("scoring_judging_time_penalty_max" , "");
@@ -1057,7 +1057,7 @@ public class BSRoundTemplate {
         // Team surf preset: the dualJudge line type, with the whammy, deduction penalties and line
         // settings opened to the organiser.
         string __id = "surf_team";
-        int __type = (int)BSEventMgtScoringRules.ScoringType.judge;
+        int __type = (int)BSEventMgtScoringRules.ScoringType.judging;
         Dictionary<string, string> __values;
         List<string> __toEdit;
 
@@ -1082,7 +1082,7 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_turnbyturn_order" , "");
         __values.Add("heat_duration"                    , "20");
         // dualJudge is used only here, with one line by default; the line count is editable.
-        __values.Add("scoring_judging_lines_type"       , ((int)BSEventMgtScoringRules_judge.Lines.dualJudge).ToString());
+        __values.Add("scoring_judging_lines_type"       , (BSEventMgtScoringRules_judging.LINES_TYPE_ROSTER).ToString());
         __values.Add("scoring_judging_lines_nb"         , "1");
         __values.Add("scoring_judging_lines_names"      , "");
         __values.Add("scoring_judging_lines_calculation", "");
@@ -1097,10 +1097,10 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_use_priority"     , 1.ToString());
         __values.Add("scoring_judging_run_max"          , "20");
         __values.Add("scoring_judging_run_tocount"      , "2");
-        __values.Add("scoring_judging_total_calculation", ((int)BSEventMgtScoringRules_judge.Calculation.sum).ToString());
-        __values.Add("scoring_judging_type"             , ((int)BSEventMgtScoringRules_judge.Type.overall).ToString());
+        __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
+        __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
         __values.Add("scoring_judging_nb_judges"        , "3");
-        __values.Add("scoring_judging_judge_total_calc" , ((int)BSEventMgtScoringRules.Calculation.sum).ToString());
+        __values.Add("scoring_judging_judge_total_calc" , (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString());
         __values.Add("scoring_judging_overall_range"    , "10");
         __values.Add("scoring_judging_time_penalty"     , "");
         __values.Add("scoring_judging_time_penalty_max" , "");
@@ -1170,7 +1170,7 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_turnbyturn_order" , "");
         // A duration of "0" means no time limit, the same as the single-judge preset.
         __values.Add("heat_duration"                    , "0");
-        __values.Add("scoring_judging_lines_type"       , ((int)BSEventMgtScoringRules_judge.Lines.single).ToString());
+        __values.Add("scoring_judging_lines_type"       , (BSEventMgtScoringRules_judging.LINES_TYPE_NONE).ToString());
         __values.Add("scoring_judging_lines_nb"         , "0");
         __values.Add("scoring_judging_lines_names"      , "");
         __values.Add("scoring_judging_lines_calculation", "");
@@ -1182,10 +1182,10 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_use_priority"     , 0.ToString());
         __values.Add("scoring_judging_run_max"          , "20");
         __values.Add("scoring_judging_run_tocount"      , "2");
-        __values.Add("scoring_judging_total_calculation", ((int)BSEventMgtScoringRules_judge.Calculation.sum).ToString());
-        __values.Add("scoring_judging_type"             , ((int)BSEventMgtScoringRules_judge.Type.overall).ToString());
+        __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
+        __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
         __values.Add("scoring_judging_nb_judges"        , "3");
-        __values.Add("scoring_judging_judge_total_calc" , ((int)BSEventMgtScoringRules.Calculation.sum).ToString());
+        __values.Add("scoring_judging_judge_total_calc" , (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString());
         __values.Add("scoring_judging_overall_range"    , "10");
         __values.Add("scoring_judging_time_penalty"     , "");
         __values.Add("scoring_judging_time_penalty_max" , "");

@@ -1,4 +1,3 @@
-using Lean.Localization;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Firebase.Extensions;
-using SimpleJSON;
 
 //-------------------------------------------------------------------------------------
 // BSSports : simple class to store information about diferent sport. 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using RenteFen.GE;
 
 /// <summary>
 /// Line chart data: one value list, style and user id per line, sharing one label list.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using RenteFen.GE;
 
 /// <summary>
 /// Pie chart data with up to eight slices and an optional average shown with a title.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Firebase.Extensions;
-using SimpleJSON;
 using UnityEngine.Events;
 
 //-------------------------------------------------------------------------------------

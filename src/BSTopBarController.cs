@@ -81,12 +81,12 @@ public class BSTopBarController : BSMenuController
 
     public override float openMenu(Menu _menu, string _selectedScreen, bool _bannerAd = false, bool _alwaysShow=false)
     {
-		if (_menu == Menu.NONE)
+		if (_menu == Menu.None)
 			getView().hideMenu();
 		else
 			getView().showMenu(_menu, _selectedScreen);
 		// The height includes the sub-menu only when a menu is shown.
-		return getMenuHeight(_menu != Menu.NONE);
+		return getMenuHeight(_menu != Menu.None);
     }
 
 	public override void showMenuItem(string _btnScreenCode, bool _show)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using TMPro;
 
 /// <summary>
 /// Per-stop ranking of a tour division, one stop at a time, with point correction while the tour is

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using BRIDGE.ET.Tools;
 
 /// <summary>
 /// Edit screen for one roster entry: shows the roster fields and the linked user's fields on one
@@ -39,9 +38,9 @@ public class BSUserRosterEditController : BSAdminAppScreenPageFormCtrl
     protected void initFromParams(Dictionary<string, object> _params)
     {
         BSUserRoster user = _params.ContainsKey(PARAM_USER_EDIT) ? _params[PARAM_USER_EDIT] as BSUserRoster : null;
-        // A missing sport falls back to Undefined; a value of another type under this key throws
+        // A missing sport falls back to none; a value of another type under this key throws
         // on the cast.
-        BSApp.Sport sport = _params.ContainsKey(PARAM_SPORT) ? (BSApp.Sport)_params[PARAM_SPORT] : BSApp.Sport.Undefined;
+        BSApp.Sport sport = _params.ContainsKey(PARAM_SPORT) ? (BSApp.Sport)_params[PARAM_SPORT] : BSApp.Sport.none;
 
         updateParams(user, sport);
     }

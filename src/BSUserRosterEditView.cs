@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BRIDGE.ET.Tools;
 
 /// <summary>
 /// All form behaviour comes from the base form view; the controller supplies the fields.

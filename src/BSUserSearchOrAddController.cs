@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using BRIDGE.ET.Tools;
 
 /// <summary>
 /// Pick-or-create list for users, in three states: suggestions, text search and review of the

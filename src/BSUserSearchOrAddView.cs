@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BRIDGE.ET.Tools;
 
 /// <summary>
 /// Search input, header and cart buttons for the user search screen.

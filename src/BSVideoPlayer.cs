@@ -3,11 +3,7 @@ using UnityEngine.Networking;
 using UnityEngine.UI;
 using UnityEngine.Events;
 
-using TMPro;
 
-using RenteFen.GE;
-using RenteFen.Maths;
-using RenteFen.Utilities;
 
 using RenderHeads.Media.AVProVideo;
 

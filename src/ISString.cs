@@ -379,7 +379,7 @@ public class ISString
 		return res;
 	}
 
-	public static string Serialize(List<string> _list, char _delimiter = ',')
+	public static string Serialize(List<string> _list, char _delimiter)
 	{
 		// Passes no _skipEmpty, so empty entries are kept.
 		return ISString.Serialize(_list, _delimiter.ToString());

@@ -35,12 +35,12 @@ public class ISXmlUtils
 
 	public static int GetAttributeToInt(XmlElement _elm, string _name, int _default = 0)
 	{
-		return ISString.ParseInt(GetAttribute(_elm, _name), _default, _isHexa: false);
+		return ISString.ParseInt(GetAttribute(_elm, _name), _default);
 	}
 
 	public static float GetAttributeToFloat(XmlElement _elm, string _name, float _default = 0f)
 	{
-		return ISString.ParseFloat(GetAttribute(_elm, _name), _default, _isHexa: false);
+		return ISString.ParseFloat(GetAttribute(_elm, _name), _default);
 	}
 
 	/// <summary>
@@ -63,6 +63,6 @@ public class ISXmlUtils
 
 	public static int GetNodeValueToInt(XmlNode _parent, string _path, int _default = 0)
 	{
-		return ISString.ParseInt(GetNodeValue(_parent, _path), _default, _isHexa: false);
+		return ISString.ParseInt(GetNodeValue(_parent, _path), _default);
 	}
 }

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// String helpers callable as extension methods (text.IsEmpty()).
+/// </summary>
+public static class ISStringExtensions
+{
+	public static bool IsEmpty(this string _txt)
+	{
+		return ISString.IsEmpty(_txt);
+	}
+
+	public static int ParseInt(this string _str, int _default = 0, bool _clean = false)
+	{
+		return ISString.ParseInt(_str, _default, _clean);
+	}
+
+	public static float ParseFloat(this string _str, float _default = 0.0f, bool _manage0 = false)
+	{
+		return ISString.ParseFloat(_str, _default, _manage0);
+	}
+
+	public static string AbbreviateName(this string _str)
+	{
+		return ISString.AbbreviateName(_str);
+	}
+
+	public static string WordsFirstLetter(this string _str, bool _onlyIfUpper = true)
+	{
+		return ISString.WordsFirstLetter(_str, _onlyIfUpper);
+	}
+
+	public static string FindEnumInString<T>(this string _str)
+	{
+		return ISString.FindEnumInString<T>(_str);
+	}
+
+	public static string FormatTime(this int _seconds, bool _hideHours = false)
+	{
+		return ISString.FormatTime(_seconds, _hideHours);
+	}
+
+	public static string FormatTime(this float _seconds, bool _hideHours = false)
+	{
+		return ISString.FormatTime(_seconds, _hideHours);
+	}
+
+	public static string Serialize(this List<string> _list, string _delimiter = ",", bool _skipEmpty = false)
+	{
+		return ISString.Serialize(_list, _delimiter, _skipEmpty);
+	}
+
+	public static string Serialize(this string[] _list, char _delimiter = ',')
+	{
+		return ISString.Serialize(_list, _delimiter);
+	}
+}

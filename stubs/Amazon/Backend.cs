@@ -1,0 +1,491 @@
+// Stand-in for the app's backend server: the Lambda functions reached through AmazonLambdaClient.InvokeAsync.
+// Plain replacement, not the server: a JSON document store kept in <LocalData.Folder>/backend/<family>/<id>.json
+// (ids from the counter backend/next_id). A function "<prefix>_<verb><Noun>" (or "<prefix>_<noun><Verb>") works on
+// the family "<prefix>_<noun>" (noun in lower case, made singular; some families are aliased below):
+//   add          stores the parameters under their "id", or a new number id, and answers the document;
+//   get          answers the document with that id, else the family's documents that refer to it (a list);
+//   find/search/getList/get<Plural>/get…Multi  answer the family's documents that match the reference parameters;
+//   edit/update/set  merge the parameters into the document named by "id" (else by its reference fields; a save of
+//                {"id","content"} creates it); delete removes that document.
+// Every answer is {"error":0,"content":...}; a failure is {"error":N}, N != 0 (unknown function: 501, no such
+// document: 404, id taken: 409). The functions whose callers read a particular shape are written out in Special().
+// Nothing here grants anything: a document holds only what a call stored.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Amazon
+{
+	public static class Backend
+	{
+		public const int ERROR_NOT_FOUND = 404, ERROR_EXISTS = 409, ERROR_UNKNOWN_FUNCTION = 501;
+		// Codes the sign-up screens read: -2 email already used, -3 organization name taken / wrong email code.
+		public const int ERROR_EMAIL_USED = -2, ERROR_REFUSED = -3;
+		public const string FEED_STREAM_PREFIX = "bs_eventfeed_";
+
+		class Failure : Exception { public int Code; public Failure(int _code) { Code = _code; } }
+
+		static readonly object __lock = new object();
+		static readonly string[] Verbs = { "add", "get", "find", "search", "edit", "update", "set", "delete" };
+		static readonly Dictionary<string, string> Aliases = new Dictionary<string, string>
+		{
+			{ "events_user", "user" }, { "events_organizer", "organization" }, { "tour", "events" }, { "tour_fromorganizer", "events" },
+			{ "tour_division", "events_division" }, { "org_ageclassname", "org_ageclass" }, { "appuser_config", "appuser" },
+			{ "registration_usermembership", "registration_membershipuser" }, { "registration_bibmember", "registration_membershipuser" },
+			{ "registration_bibmembership", "registration_membership" },
+		};
+
+		public static string Root { get { return Path.Combine(LocalData.Folder, "backend"); } }
+
+		public static void Reset()
+		{
+			lock (__lock) if (Directory.Exists(Root)) Directory.Delete(Root, true);
+		}
+
+		public static string Invoke(string _function, string _payload)
+		{
+			lock (__lock)
+			{
+				JObject p = null;
+				try { p = JToken.Parse(string.IsNullOrWhiteSpace(_payload) ? "{}" : _payload) as JObject; } catch (JsonReaderException) { }
+				p = p ?? new JObject();
+				try
+				{
+					JToken content = Special(_function, p) ?? Generic(_function, p);
+					return new JObject { { "error", 0 }, { "content", content } }.ToString(Formatting.None);
+				}
+				catch (Failure f)
+				{
+					return new JObject { { "error", f.Code } }.ToString(Formatting.None);
+				}
+			}
+		}
+
+		// ------------------------------------------------------------ store
+
+		static string FileOf(string _family, string _id) { return Path.Combine(Root, _family, Uri.EscapeDataString(_id) + ".json"); }
+
+		public static JObject Load(string _family, string _id)
+		{
+			string file = FileOf(_family, _id ?? "");
+			return !string.IsNullOrEmpty(_id) && File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : null;
+		}
+
+		// Writes the document, giving it a new id first when it has none.
+		public static JObject Store(string _family, JObject _doc)
+		{
+			if (Str(_doc["id"]) == "")
+			{
+				string counter = Path.Combine(Root, "next_id");
+				long next = File.Exists(counter) ? long.Parse(File.ReadAllText(counter)) : 1;
+				Directory.CreateDirectory(Root);
+				File.WriteAllText(counter, (next + 1).ToString(CultureInfo.InvariantCulture));
+				_doc["id"] = next.ToString(CultureInfo.InvariantCulture);
+			}
+			string file = FileOf(_family, Str(_doc["id"]));
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllText(file, _doc.ToString(Formatting.Indented));
+			return _doc;
+		}
+
+		// The family's documents, by number id, then by id.
+		public static List<JObject> All(string _family)
+		{
+			string dir = Path.Combine(Root, _family);
+			if (!Directory.Exists(dir)) return new List<JObject>();
+			return Directory.GetFiles(dir, "*.json").Select(f => JObject.Parse(File.ReadAllText(f)))
+				.OrderBy(d => long.TryParse(Str(d["id"]), out long n) ? n : long.MaxValue).ThenBy(d => Str(d["id"]), StringComparer.Ordinal).ToList();
+		}
+
+		static JObject Add(string _family, JObject _doc)
+		{
+			if (Load(_family, Str(_doc["id"])) != null) throw new Failure(ERROR_EXISTS);
+			return Store(_family, _doc);
+		}
+
+		static JObject Need(string _family, string _id)
+		{
+			return Load(_family, _id) ?? throw new Failure(ERROR_NOT_FOUND);
+		}
+
+		static string Str(JToken _t)
+		{
+			if (_t == null || _t.Type == JTokenType.Null) return "";
+			return _t is JValue v ? Convert.ToString(v.Value, CultureInfo.InvariantCulture) : _t.ToString(Formatting.None);
+		}
+
+		static List<string> Split(JToken _t)
+		{
+			if (_t is JArray a) return a.Select(Str).ToList();
+			return Str(_t).Split(',').Select(s => s.Trim()).Where(s => s != "").ToList();
+		}
+
+		static bool IsRef(string _key) { return _key.StartsWith("id_") || _key.EndsWith("_id"); }
+
+		// True when one of the document's reference fields (id_…, …_id) holds the value.
+		static bool Refers(JObject _doc, string _value)
+		{
+			return _doc.Properties().Any(f => IsRef(f.Name) && Str(f.Value) == _value);
+		}
+
+		// A list query keeps the documents that agree with every reference parameter: "id" names a parent the document
+		// refers to, "ids" the documents themselves, id_…/…_id the same field (or, missing, any reference) and "tour" the kind.
+		static bool Matches(JObject _doc, JObject _p)
+		{
+			foreach (JProperty f in _p.Properties())
+			{
+				string v = Str(f.Value);
+				if (v == "") continue;
+				if (f.Name == "ids") { if (!Split(f.Value).Contains(Str(_doc["id"]))) return false; }
+				else if (f.Name == "id") { if (!Refers(_doc, v)) return false; }
+				else if (IsRef(f.Name)) { if (_doc[f.Name] != null ? Str(_doc[f.Name]) != v : !Refers(_doc, v)) return false; }
+				else if (f.Name == "tour" && _doc["tour"] != null && Str(_doc["tour"]) != v) return false;
+			}
+			return true;
+		}
+
+		// A document as answered: an event with its divisions, a division with its tour stops.
+		static JObject Expand(string _family, JObject _doc)
+		{
+			JObject doc = (JObject)_doc.DeepClone();
+			string id = Str(doc["id"]);
+			if (_family == "events")
+				doc["divisions"] = new JArray(All("events_division").Where(d => Refers(d, id)).Select(d => Expand("events_division", d)));
+			else if (_family == "events_division")
+				doc["tour_stops"] = new JArray(All("tour_stop").Where(d => Refers(d, id)));
+			return doc;
+		}
+
+		// The document an edit or delete names: by "id", else the one whose reference fields all agree with the
+		// parameters' (e.g. a roster entry by team_id and id_user).
+		static JObject Target(string _family, JObject _p)
+		{
+			if (Str(_p["id"]) != "") return Load(_family, Str(_p["id"]));
+			List<JProperty> refs = _p.Properties().Where(f => IsRef(f.Name) && Str(f.Value) != "").ToList();
+			return refs.Count == 0 ? null : All(_family).FirstOrDefault(d => refs.All(f => Str(d[f.Name]) == Str(f.Value)));
+		}
+
+		static JArray Query(string _family, JObject _p, Func<JObject, bool> _more = null)
+		{
+			return new JArray(All(_family).Where(d => Matches(d, _p) && (_more == null || _more(d))).Select(d => Expand(_family, d)));
+		}
+
+		// The family a search "type" (or a name's "type:" prefix) names.
+		static string TypeFamily(string _type, string _default)
+		{
+			switch (_type)
+			{
+				case "user": case "athlete": return "user";
+				case "event": case "competition": case "tour": return "events";
+				case "organization": case "organizer": return "organization";
+			}
+			return _default;
+		}
+
+		// ------------------------------------------------------------ generic rules
+
+		static JToken Generic(string _function, JObject _p)
+		{
+			int u = _function.IndexOf('_');
+			string prefix = (u < 0 ? _function : _function.Substring(0, u)).ToLowerInvariant();
+			string verb = null, noun = "";
+			bool many = false;
+			foreach (string w in Regex.Split(u < 0 ? "" : _function.Substring(u + 1), "(?=[A-Z])"))
+			{
+				string l = w.ToLowerInvariant();
+				if (verb == null && Verbs.Contains(l)) verb = l;
+				else if (l == "list" || l == "multi") many = true;
+				else noun += l;
+			}
+			if (verb == null) throw new Failure(ERROR_UNKNOWN_FUNCTION);
+			if (noun.EndsWith("sses")) { noun = noun.Substring(0, noun.Length - 2); many = true; }
+			else if (noun.EndsWith("s") && !noun.EndsWith("ss") && !noun.EndsWith("us")) { noun = noun.Substring(0, noun.Length - 1); many = true; }
+			string family = noun == "" ? prefix : prefix + "_" + noun;
+			if (Aliases.TryGetValue(family, out string alias)) family = alias;
+			if (prefix == "tour" && family == "events") _p["tour"] = "1";
+
+			// A save sends {"id", "content": {...}}: the content's fields are the document's.
+			bool save = _p["content"] is JObject;
+			if (save)
+			{
+				JObject c = (JObject)_p["content"];
+				_p.Remove("content");
+				_p.Merge(c);
+			}
+			string id = Str(_p["id"]);
+
+			switch (verb)
+			{
+				case "add":
+					return Add(family, _p);
+				case "edit":
+				case "update":
+				case "set":
+					JObject doc = Target(family, _p) ?? (save && id != "" ? new JObject() : throw new Failure(ERROR_NOT_FOUND));
+					doc.Merge(_p, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
+					return Expand(family, Store(family, doc));
+				case "delete":
+					JObject gone = Target(family, _p) ?? throw new Failure(ERROR_NOT_FOUND);
+					File.Delete(FileOf(family, Str(gone["id"])));
+					return new JObject { { "id", gone["id"] } };
+				case "search":
+					string type = Str(_p["type"]), text = Str(_p["search"]).ToLowerInvariant();
+					if (type == "tour" || type == "event") _p["tour"] = type == "tour" ? "1" : "0";
+					return Query(TypeFamily(type, family), _p, d => Str(d["name"]).ToLowerInvariant().Contains(text));
+				case "get":
+					if (!many && Load(family, id) != null) return Expand(family, Load(family, id));
+					JArray list = Query(family, _p);
+					if (!many && list.Count == 0) throw new Failure(ERROR_NOT_FOUND);
+					return list;
+				default:
+					return Query(family, _p);
+			}
+		}
+
+		// ------------------------------------------------------------ functions whose callers read a particular shape
+
+		static JToken Special(string _function, JObject _p)
+		{
+			string id = Str(_p["id"]);
+			switch (_function)
+			{
+				case "appUser_startSession": return StartSession("cognito_id", _p, false);
+				case "appUser_admin_startSession": return StartSession("firebase_id", _p, true);
+				case "appUserAdmin_setEmail": return SetAdminEmail(_p);
+				case "appUserAdmin_resendEmailCode":
+				{
+					JObject user = Need("appuser", id);
+					if (Str(user["email_confirmed"]) == "1") throw new Failure(ERROR_REFUSED);
+					NewEmailCode(user);
+					return Store("appuser", user);
+				}
+				case "appUserAdmin_verifyEmail":
+				{
+					JObject user = Need("appuser", id);
+					if (Str(_p["code"]) == "" || Str(user["email_code"]) != Str(_p["code"])) throw new Failure(ERROR_REFUSED);
+					user["email_confirmed"] = 1;
+					user.Remove("email_code");
+					return Store("appuser", user);
+				}
+				case "user_getNames":
+				{
+					// ids are "type:id"; the answer maps each to the document's name ("" when unknown).
+					var names = new JObject();
+					foreach (string full in Split(_p["ids"]))
+					{
+						int colon = full.IndexOf(':');
+						string type = colon < 0 ? "user" : full.Substring(0, colon);
+						JObject doc = Load(TypeFamily(type, type), full.Substring(colon + 1));
+						names[full] = doc == null ? "" : Str(doc["name"]);
+					}
+					return names;
+				}
+				case "events_find": return FindEvents(_p);
+				case "events_add":
+				{
+					// "division_to_create" is a division's JSON text, made in the new event.
+					string division = Str(_p["division_to_create"]);
+					_p.Remove("division_to_create");
+					JObject ev = Add("events", _p);
+					if (division != "")
+					{
+						JObject d = JObject.Parse(division);
+						d["id_event"] = ev["id"];
+						Add("events_division", d);
+					}
+					return Expand("events", ev);
+				}
+				case "events_addDivisionMulti":
+				{
+					var added = new JArray();
+					foreach (JObject d in (_p["content"]?["divisions"] as JArray ?? new JArray()).OfType<JObject>())
+					{
+						d["id_event"] = id;
+						added.Add(Add("events_division", d));
+					}
+					return added;
+				}
+				case "events_editStatus":
+				{
+					// The status goes to the event and to the division named.
+					JObject ev = Need("events", id);
+					foreach (string field in new[] { "status", "status_sub", "status_content" }) ev[field] = _p[field];
+					Store("events", ev);
+					JObject division = Load("events_division", Str(_p["id_division"]));
+					if (division != null)
+					{
+						foreach (string field in new[] { "status", "status_sub", "status_content" }) division[field] = _p[field];
+						Store("events_division", division);
+					}
+					return Expand("events", ev);
+				}
+				case "events_updateSeeding":
+					foreach (JObject item in (_p["participants"] as JArray ?? new JArray()).OfType<JObject>())
+					{
+						JObject participant = Load("events_participant", Str(item["id"]));
+						if (participant == null) continue;
+						participant["seed"] = item["seed"];
+						Store("events_participant", participant);
+					}
+					return new JObject();
+				case "events_updateSchedule":
+				{
+					JObject ev = Need("events", Str(_p["id_event"]));
+					ev["schedule_starts"] = _p["starts"];
+					ev["schedule_breaks"] = _p["breaks"];
+					return Expand("events", Store("events", ev));
+				}
+				case "events_getHeatDraw":
+					// A division never saved has an empty draw.
+					return Load("events_heatdraw", id) ?? new JObject();
+				case "events_getDetailed":
+					return new JObject
+					{
+						{ "heat_draw", Load("events_heatdraw", id) ?? new JObject() },
+						{ "participants", Query("events_participant", new JObject { { "id", id } }) },
+						{ "feed", Feed(id, int.MinValue) },
+					};
+				case "events_putFeed":
+					// {"stream", "records": [...]}: the batch is written to its stream (by default the division's).
+					foreach (JObject item in (_p["records"] as JArray ?? new JArray()).OfType<JObject>()) AddFeedEvent(item, Str(_p["stream"]));
+					return new JObject();
+				case "events_getFeedFromRedis":
+					return Feed(Str(_p["event_id"]), (int)Num(_p["last_event_id"]));
+				case "events_syncFeed":
+				{
+					if (Str(_p["action"]) == "max")
+					{
+						var max = new JObject();
+						foreach (string division in Split(_p["divisions"]))
+							max[division] = Feed(division, int.MinValue).Select(e => (int)Num(e["event_index"])).DefaultIfEmpty(0).Max();
+						return max;
+					}
+					foreach (JObject item in (_p["to_add"] as JArray ?? new JArray()).OfType<JObject>()) AddFeedEvent(item);
+					var missing = new JArray();
+					foreach (JProperty wanted in (_p["to_get"] as JObject ?? new JObject()).Properties())
+						foreach (JToken e in Feed(wanted.Name, (int)Num(wanted.Value))) missing.Add(e);
+					return missing;
+				}
+				case "registration_getMembers":
+					return new JObject
+					{
+						{ "members", Query("registration_member", new JObject { { "id_organization", _p["id_organization"] } }) },
+						{ "selected", _p["filter_type"] }, { "page", _p["page"] }, { "page_nb", 1 },
+					};
+				case "registration_bibGetMemberships":
+				{
+					var options = new JObject();
+					foreach (JObject m in Query("registration_membership", new JObject { { "id_organization", _p["id_organization"] } }))
+						options[Str(m["id"])] = Str(m["name"]);
+					return options;
+				}
+				case "registration_deleteUserMembership":
+				{
+					string membership = Str(_p["id_membership_user"]);
+					Need("registration_membershipuser", membership);
+					File.Delete(FileOf("registration_membershipuser", membership));
+					return new JObject { { "id", _p["id_athlete"] } };
+				}
+			}
+			return null;
+		}
+
+		static double Num(JToken _t)
+		{
+			return double.TryParse(Str(_t), NumberStyles.Float, CultureInfo.InvariantCulture, out double n) ? n : 0;
+		}
+
+		// The app user of a sign-in id, made at its first session; an admin has a list of organizations.
+		static JObject StartSession(string _key, JObject _p, bool _admin)
+		{
+			string signInId = Str(_p[_key]);
+			if (signInId == "") throw new Failure(ERROR_NOT_FOUND);
+			JObject user = All("appuser").FirstOrDefault(d => Str(d[_key]) == signInId);
+			if (user == null)
+			{
+				user = new JObject { { _key, signInId }, { "email", _p["email"] ?? "" } };
+				if (_admin) user["organizations"] = new JArray();
+				Add("appuser", user);
+			}
+			return user;
+		}
+
+		// Sign-up of an organizer: checks the email and the organization name (simulation "1" only checks), then makes
+		// the organization and its owner, whose email waits for the code sent (written to the log).
+		static JObject SetAdminEmail(JObject _p)
+		{
+			string email = Str(_p["email"]), firebaseId = Str(_p["firebase_id"]), orgName = Str(_p["org_name"]);
+			if (email != "" && All("appuser").Any(d => string.Equals(Str(d["email"]), email, StringComparison.OrdinalIgnoreCase) && Str(d["firebase_id"]) != firebaseId))
+				throw new Failure(ERROR_EMAIL_USED);
+			if (orgName != "" && All("organization").Any(d => string.Equals(Str(d["name"]), orgName, StringComparison.OrdinalIgnoreCase)))
+				throw new Failure(ERROR_REFUSED);
+			if (Str(_p["simulation"]) == "1") return new JObject();
+
+			JObject org = Add("organization", new JObject { { "name", orgName }, { "sports", _p["org_sports"] } });
+			JObject user = All("appuser").FirstOrDefault(d => firebaseId != "" && Str(d["firebase_id"]) == firebaseId)
+				?? new JObject { { "firebase_id", firebaseId } };
+			user["name"] = _p["name"];
+			user["email"] = email;
+			user["email_confirmed"] = 0;
+			JArray orgs = user["organizations"] as JArray ?? new JArray();
+			orgs.Add(new JObject { { "id_organization", org["id"] }, { "access_rights", 0 } });
+			user["organizations"] = orgs;
+			NewEmailCode(user);
+			Store("appuser", user);
+			return org;
+		}
+
+		static readonly Random __random = new Random();
+
+		static void NewEmailCode(JObject _user)
+		{
+			_user["email_code"] = __random.Next(100000, 1000000).ToString(CultureInfo.InvariantCulture);
+			UnityEngine.Debug.Log("[Backend] email code for " + Str(_user["email"]) + ": " + Str(_user["email_code"]));
+		}
+
+		// ------------------------------------------------------------ event feed: the division's Kinesis stream
+
+		static JArray Feed(string _division, int _after)
+		{
+			var feed = new JArray();
+			foreach (byte[] data in Amazon.Kinesis.AmazonKinesisClient.ReadAll(FEED_STREAM_PREFIX + _division))
+			{
+				JObject e;
+				try { e = JObject.Parse(Encoding.UTF8.GetString(data)); } catch (JsonReaderException) { continue; }
+				if (Num(e["event_index"]) > _after) feed.Add(e);
+			}
+			return feed;
+		}
+
+		// Adds a feed event to its division's stream unless that index is there already.
+		static void AddFeedEvent(JObject _event, string _stream = "")
+		{
+			string division = Str(_event["event_id"]);
+			if (_stream == "" && division == "") return;
+			if (_stream == "") _stream = FEED_STREAM_PREFIX + division;
+			if (division != "" && Feed(division, int.MinValue).Any(e => Str(e["event_index"]) == Str(_event["event_index"]))) return;
+			Amazon.Kinesis.AmazonKinesisClient.Append(_stream, Encoding.UTF8.GetBytes(_event.ToString(Formatting.None)), division);
+		}
+
+		static JArray FindEvents(JObject _p)
+		{
+			string search = Str(_p["search"]), value = Str(_p["value"]);
+			List<string> orgs = Split(_p["filter_organizer"]);
+			bool onlyPublic = Str(_p["only_public"]) == "1";
+			return Query("events", _p, d =>
+				(orgs.Count == 0 || orgs.Contains(Str(d["organization_id"])))
+				&& !(onlyPublic && Str(d["is_private"]) == "1")
+				&& (search == "organization" ? Str(d["organization_id"]) == value
+					: search == "status_ok" ? Str(d["status"]) == value
+					: search == "status_nok" ? Str(d["status"]) != value
+					: search == "test_events" ? Str(d["is_test"]) == "1"
+					: true));
+		}
+	}
+}

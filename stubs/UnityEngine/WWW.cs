@@ -1,0 +1,51 @@
+// Stand-in for the Unity engine (UnityEngine): WWW, a download over HttpClient (file:// read from disk), awaited
+// by `yield return www`. Plain replacement, not the engine.
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        static readonly HttpClient s_http = new HttpClient();
+        readonly Task m_task;
+        byte[] m_bytes;
+
+        public string url { get; private set; }
+        public string error { get; private set; }
+        public bool isDone { get { return m_task.IsCompleted; } }
+        public override bool keepWaiting { get { return !isDone; } }
+        public byte[] bytes { get { return m_bytes ?? new byte[0]; } }
+        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+
+        public WWW(string url)
+        {
+            this.url = url;
+            m_task = Task.Run(async () =>
+            {
+                try
+                {
+                    if (url.StartsWith("file://")) m_bytes = File.ReadAllBytes(new Uri(url).LocalPath);
+                    else m_bytes = await s_http.GetByteArrayAsync(url);
+                }
+                catch (Exception e) { error = e.Message; }
+            });
+        }
+
+        // an image that can't be read gives the engine's 8x8 placeholder
+        public Texture2D texture
+        {
+            get
+            {
+                var t = new Texture2D(8, 8);
+                if (m_bytes != null) t.LoadImage(m_bytes);
+                return t;
+            }
+        }
+
+        public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
+        public void Dispose() { }
+    }
+}
