@@ -425,7 +425,7 @@ public class BSAdminFormBuilder
         Dictionary<string, string> p_options = new Dictionary<string, string>();
         // Only the promocode type is offered; its label key is the shared prefix plus the enum's
         // integer.
-        p_options.Add( ((int) BSEventRegDiscount.DiscountType.promocode).ToString( ), "common_registration_discount_type_" + ((int) BSEventRegDiscount.DiscountType.promocode).ToString( ) );
+        p_options.Add( BSEventRegDiscount.TYPE_EARLY_BIRD.ToString( ), "common_registration_discount_type_" + BSEventRegDiscount.TYPE_EARLY_BIRD.ToString( ) );
         p_fields.Add( BSDataFieldDescriptor.CreateDropdown(
             "type", 
             "event_reg_discount_add_form_type", 
@@ -479,8 +479,8 @@ public class BSAdminFormBuilder
         if ( _isNew )
         {
             Dictionary<string, string> p_options = new Dictionary<string, string>();
-            p_options.Add( ((int) BSOrganizationReward.RewardType.prizemoney).ToString( ), "common_reward_type_prizemoney" );
-            p_options.Add( ((int) BSOrganizationReward.RewardType.rankingPoints).ToString( ), "common_reward_type_points" );
+            p_options.Add( (BSOrganizationReward.TYPE_PRIZE_MONEY).ToString( ), "common_reward_type_prizemoney" );
+            p_options.Add( (BSOrganizationReward.TYPE_POINTS).ToString( ), "common_reward_type_points" );
             p_fields.Add( BSDataFieldDescriptor.CreateDropdown(
                 "type", 
                 "org_reward_add_form_type", 
@@ -587,11 +587,11 @@ public class BSAdminFormBuilder
 
         // identification
         p_options = new Dictionary<string, string>();
-        p_options.Add( ((int)BSApp.CompParticipantIdentification.color).ToString(),        "common_participant_identification_type_color");
-        p_options.Add( ((int)BSApp.CompParticipantIdentification.number).ToString(),       "common_participant_identification_type_number");
-        p_options.Add( ((int)BSApp.CompParticipantIdentification.color_number).ToString(), "common_participant_identification_type_color_number");
-        p_options.Add( ((int)BSApp.CompParticipantIdentification.lane).ToString(),         "common_participant_identification_type_lane");
-        p_options.Add( ((int)BSApp.CompParticipantIdentification.name).ToString(),         "common_participant_identification_type_name");
+        p_options.Add( (BSDelegationRules.PARTICIPANT_IDENTIFICATION_COLOR).ToString(),        "common_participant_identification_type_color");
+        p_options.Add( (BSDelegationRules.PARTICIPANT_IDENTIFICATION_NUMBER).ToString(),       "common_participant_identification_type_number");
+        p_options.Add( (BSDelegationRules.PARTICIPANT_IDENTIFICATION_COLOR_NUMBER).ToString(), "common_participant_identification_type_color_number");
+        p_options.Add( (BSDelegationRules.PARTICIPANT_IDENTIFICATION_LANE).ToString(),         "common_participant_identification_type_lane");
+        p_options.Add( (BSDelegationRules.PARTICIPANT_IDENTIFICATION_NAME).ToString(),         "common_participant_identification_type_name");
         // Identification is stored as the enum integer, shared with the event division form, which
         // builds the same five options.
         p_fields.Add( BSDataFieldDescriptor.CreateDropdown(
@@ -667,9 +667,9 @@ public class BSAdminFormBuilder
         
         // age type
         p_options = new Dictionary<string, string>();
-        p_options.Add( ((int) BSOrganizationDivision.AgeType.BOTH).ToString( ),  "org_ageclass_add_age_type_range" );
-        p_options.Add( ((int) BSOrganizationDivision.AgeType.MAX).ToString( ),  "org_ageclass_add_age_type_under" );
-        p_options.Add( ((int) BSOrganizationDivision.AgeType.MIN).ToString( ),  "org_ageclass_add_age_type_above" );
+        p_options.Add( (BSAgeClass.TYPE_RANGE).ToString( ),  "org_ageclass_add_age_type_range" );
+        p_options.Add( (BSAgeClass.TYPE_UNDER).ToString( ),  "org_ageclass_add_age_type_under" );
+        p_options.Add( (BSAgeClass.TYPE_ABOVE).ToString( ),  "org_ageclass_add_age_type_above" );
         p_fields.Add( BSDataFieldDescriptor.CreateDropdown(
             "ageclass_age_type", 
             "org_ageclass_add_form_field_age_type", 
@@ -683,9 +683,9 @@ public class BSAdminFormBuilder
             "org_ageclass_add_form_field_age_min", 
             p_options );
         // The minimum age shows according to the age type, with the trailing true flag applied
-        // against the "under" (MAX) type. The maximum age below is paired with the "above" (MIN)
-        // type the same way, so a range (BOTH) shows both.
-        p_mainField.addCondition( "ageclass_age_type", "" + (int) BSOrganizationDivision.AgeType.MAX, true );
+        // against the "under" (TYPE_UNDER) type. The maximum age below is paired with the "above" (TYPE_ABOVE)
+        // type the same way, so a range (TYPE_RANGE) shows both.
+        p_mainField.addCondition( "ageclass_age_type", "" + BSAgeClass.TYPE_UNDER, true );
         p_fields.Add( p_mainField );
 
         p_options = BSApp.Instance.getOptionsForAgeLimitMax();
@@ -693,7 +693,7 @@ public class BSAdminFormBuilder
             "ageclass_age_max", 
             "org_ageclass_add_form_field_age_max", 
             p_options );
-        p_mainField.addCondition( "ageclass_age_type", "" + (int) BSOrganizationDivision.AgeType.MIN, true );
+        p_mainField.addCondition( "ageclass_age_type", "" + BSAgeClass.TYPE_ABOVE, true );
         p_fields.Add( p_mainField );
         
         // name
@@ -1363,12 +1363,10 @@ public class BSAdminFormBuilder
                 p_fields.Add( p_mainField  );
                 
                 p_options = new Dictionary<string, string>();
-                p_options.Add( ((int)BSEventMgtAction_round.RoundConclusion.conclusion_all).ToString(),  "common_session_calc_0" );
-                p_options.Add( ((int)BSEventMgtAction_round.RoundConclusion.conclusion_best_run).ToString(),  "common_session_calc_2" );
-                // conclusion_best_run and conclusion_best_run_pts share one label key here, so
-                // both entries show the same text while storing different integers.
-                p_options.Add( ((int)BSEventMgtAction_round.RoundConclusion.conclusion_best_run_pts).ToString(),  "common_session_calc_2" );
-                p_options.Add( ((int)BSEventMgtAction_round.RoundConclusion.conclusion_rank).ToString(),  "common_session_calc_3" );
+                p_options.Add( (BSEventMgtAction_round.CALC_TYPE_SCORE).ToString(),  "common_session_calc_0" );
+                p_options.Add( (BSEventMgtAction_round.CALC_TYPE_SCORE_AVG).ToString(),  "common_session_calc_2" );
+                p_options.Add( (BSEventMgtAction_round.CALC_TYPE_RANK).ToString(),  "common_session_calc_1" );
+                p_options.Add( (BSEventMgtAction_round.CALC_TYPE_ROUND_RANK).ToString(),  "common_session_calc_3" );
                 p_mainField = BSDataFieldDescriptor.CreateDropdown( 
                     "session_calc",
                     "common_form_session_calc_title",
@@ -1387,11 +1385,11 @@ public class BSAdminFormBuilder
                     1, true, -1, 1);
                 p_mainField.addCondition( "session_active", "1" );
                 // session_param appears twice with different editors. The integer "best" editor is
-                // tied to the conclusion_all and conclusion_best_run values, and the text "rank"
-                // editor below to two other conclusion values. Both are meant to fill the same key
+                // tied to the score-based calculations (0 and 2), and the text "rank"
+                // editor below to the rank-based ones (1 and 3). Both are meant to fill the same key
                 // depending on session_calc, so keep their session_calc value sets from
                 // overlapping.
-                p_mainField.addCondition( "session_calc", new string[] { "" + (int)BSEventMgtAction_round.RoundConclusion.conclusion_all, "" + (int)BSEventMgtAction_round.RoundConclusion.conclusion_best_run } );
+                p_mainField.addCondition( "session_calc", new string[] { "" + BSEventMgtAction_round.CALC_TYPE_SCORE, "" + BSEventMgtAction_round.CALC_TYPE_SCORE_AVG } );
                 p_fields.Add( p_mainField  );
 
                 p_mainField = BSDataFieldDescriptor.CreateToggle(
@@ -1399,7 +1397,7 @@ public class BSAdminFormBuilder
                     "common_form_session_param_doublehigh_title",
                     false );
                 p_mainField.addCondition( "session_active", "1" );
-                p_mainField.addCondition( "session_calc", new string[] { "" + (int)BSEventMgtAction_round.RoundConclusion.conclusion_all, "" + (int)BSEventMgtAction_round.RoundConclusion.conclusion_best_run } );
+                p_mainField.addCondition( "session_calc", new string[] { "" + BSEventMgtAction_round.CALC_TYPE_SCORE, "" + BSEventMgtAction_round.CALC_TYPE_SCORE_AVG } );
                 p_fields.Add( p_mainField  );
                 
                 // Same key as the integer session_param above. Only one of the two should be
@@ -1413,9 +1411,7 @@ public class BSAdminFormBuilder
                     UnityEngine.UI.InputField.ContentType.Standard,
                     true );
                 p_mainField.addCondition( "session_active", "1" );
-                // These two conclusion values are not among the session_calc options built above,
-                // so this text editor appears only when session_calc already holds one of them.
-                p_mainField.addCondition( "session_calc", new string[] { "" + (int)BSEventMgtAction_round.RoundConclusion.conclusion_rank_best, "" + (int)BSEventMgtAction_round.RoundConclusion.conclusion_rank_worst } );
+                p_mainField.addCondition( "session_calc", new string[] { "" + BSEventMgtAction_round.CALC_TYPE_RANK, "" + BSEventMgtAction_round.CALC_TYPE_ROUND_RANK } );
                 p_fields.Add( p_mainField  );
 
                 p_mainField = BSDataFieldDescriptor.CreateToggle(
@@ -1674,11 +1670,11 @@ public class BSAdminFormBuilder
 
         // identification
         Dictionary<string, string> p_options = new Dictionary<string, string>();
-        p_options.Add( ((int)BSApp.CompParticipantIdentification.color).ToString(),        "common_participant_identification_type_color");
-        p_options.Add( ((int)BSApp.CompParticipantIdentification.number).ToString(),       "common_participant_identification_type_number");
-        p_options.Add( ((int)BSApp.CompParticipantIdentification.color_number).ToString(), "common_participant_identification_type_color_number");
-        p_options.Add( ((int)BSApp.CompParticipantIdentification.lane).ToString(),         "common_participant_identification_type_lane");
-        p_options.Add( ((int)BSApp.CompParticipantIdentification.name).ToString(),         "common_participant_identification_type_name");
+        p_options.Add( (BSDelegationRules.PARTICIPANT_IDENTIFICATION_COLOR).ToString(),        "common_participant_identification_type_color");
+        p_options.Add( (BSDelegationRules.PARTICIPANT_IDENTIFICATION_NUMBER).ToString(),       "common_participant_identification_type_number");
+        p_options.Add( (BSDelegationRules.PARTICIPANT_IDENTIFICATION_COLOR_NUMBER).ToString(), "common_participant_identification_type_color_number");
+        p_options.Add( (BSDelegationRules.PARTICIPANT_IDENTIFICATION_LANE).ToString(),         "common_participant_identification_type_lane");
+        p_options.Add( (BSDelegationRules.PARTICIPANT_IDENTIFICATION_NAME).ToString(),         "common_participant_identification_type_name");
         p_fields.Add( BSDataFieldDescriptor.CreateDropdown(
             "participant_identification", 
             "common_form_participant_identification_title", 
@@ -1702,7 +1698,7 @@ public class BSAdminFormBuilder
         p_mainField = CreateJerseyColorsField();
         // Jersey colours matter only when participants are identified by colour, so the field
         // shows for the colour and colour-plus-number modes.
-        p_mainField.addCondition( "participant_identification", new string[] { "" + (int)BSApp.CompParticipantIdentification.color, "" + (int)BSApp.CompParticipantIdentification.color_number } );
+        p_mainField.addCondition( "participant_identification", new string[] { "" + BSDelegationRules.PARTICIPANT_IDENTIFICATION_COLOR, "" + BSDelegationRules.PARTICIPANT_IDENTIFICATION_COLOR_NUMBER } );
         p_fields.Add( p_mainField );
 
         p_fields.Add( BSDataFieldDescriptor.CreateToggle(
@@ -1803,7 +1799,7 @@ public class BSAdminFormBuilder
         // Every registration field requires a non-test single competition. Fields after this one
         // also require reg_activated, so turning it off hides them all.
         p_mainField.addCondition( "is_test", "" + 0 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         _fields.Add( p_mainField );
 
         // Required memberships are listed only when the caller passes a non-empty dictionary. The
@@ -1819,7 +1815,7 @@ public class BSAdminFormBuilder
                 );
             p_mainField.addCondition( "is_test", "" + 0 );
             p_mainField.addCondition( "reg_activated", "" + 1 );
-            p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+            p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
             _fields.Add( p_mainField );
         }
 
@@ -1829,7 +1825,7 @@ public class BSAdminFormBuilder
             BSFormField.Type.Date);
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         _fields.Add( p_mainField );
 
         p_mainField = BSDataFieldDescriptor.CreateDate(
@@ -1838,7 +1834,7 @@ public class BSAdminFormBuilder
             BSFormField.Type.Date);
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         // The end date is linked to reg_date_start, as event and membership end dates are linked
         // to their start dates.
         p_mainField.addLinkedValue( "reg_date_start", "" );
@@ -1852,7 +1848,7 @@ public class BSAdminFormBuilder
             BSFormField.Type.ListTitle);
         p_mainField.addCondition( "is_test", "" + 0 );        
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         _fields.Add( p_mainField );
         
         p_mainField = BSDataFieldDescriptor.CreateToggle(
@@ -1861,7 +1857,7 @@ public class BSAdminFormBuilder
             false );
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         _fields.Add( p_mainField );
 
         p_mainField = BSDataFieldDescriptor.CreateInt(
@@ -1872,7 +1868,7 @@ public class BSAdminFormBuilder
             0, true, 100, 1 );
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         p_mainField.addCondition( "reg_discount_multidiv_activated", "" + 1 );
         _fields.Add( p_mainField );
 
@@ -1885,7 +1881,7 @@ public class BSAdminFormBuilder
             true );
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         _fields.Add( p_mainField );
         
         return _fields;
@@ -1906,7 +1902,7 @@ public class BSAdminFormBuilder
             false );
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         _fields.Add( p_mainField );
 
         p_mainField = BSDataFieldDescriptor.CreateLongText(
@@ -1917,7 +1913,7 @@ public class BSAdminFormBuilder
             false );
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         p_mainField.addCondition( "reg_terms_activated", "" + 1 );
         _fields.Add( p_mainField );
 
@@ -1927,7 +1923,7 @@ public class BSAdminFormBuilder
             false );
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         _fields.Add( p_mainField );
         
         p_mainField = BSDataFieldDescriptor.CreateToggle(
@@ -1936,7 +1932,7 @@ public class BSAdminFormBuilder
             false );
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         _fields.Add( p_mainField );
         
         p_mainField = BSDataFieldDescriptor.CreateToggle(
@@ -1945,7 +1941,7 @@ public class BSAdminFormBuilder
             false );
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         _fields.Add( p_mainField );
         
         p_mainField = BSDataFieldDescriptor.CreateToggle(
@@ -1954,7 +1950,7 @@ public class BSAdminFormBuilder
             false );
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         _fields.Add( p_mainField );
         
         p_mainField = BSDataFieldDescriptor.CreateToggle(
@@ -1963,7 +1959,7 @@ public class BSAdminFormBuilder
             false );
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         _fields.Add( p_mainField );
         
         p_mainField = BSDataFieldDescriptor.CreateToggle(
@@ -1972,7 +1968,7 @@ public class BSAdminFormBuilder
             false );
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         _fields.Add( p_mainField );
         
         p_mainField = BSDataFieldDescriptor.CreateToggle(
@@ -1981,7 +1977,7 @@ public class BSAdminFormBuilder
             false );
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         // The transponder price toggle and the price need form_transponder. The price also needs
         // its own toggle, making a chain of five conditions.
         p_mainField.addCondition( "form_transponder", "" + 1 );
@@ -1995,7 +1991,7 @@ public class BSAdminFormBuilder
             0 );
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         p_mainField.addCondition( "form_transponder", "" + 1 );
         p_mainField.addCondition( "form_transponder_price_activated", "" + 1 );
         _fields.Add( p_mainField );
@@ -2006,7 +2002,7 @@ public class BSAdminFormBuilder
             false );
         p_mainField.addCondition( "is_test", "" + 0 );
         p_mainField.addCondition( "reg_activated", "" + 1 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         _fields.Add( p_mainField );
         
         
@@ -2073,8 +2069,8 @@ public class BSAdminFormBuilder
                 p_fields.Add( BSDataFieldDescriptor.CreateSeparator(
                     "common_form_event_type_sep" ) );
 
-                // The toggle stores event_type. Several later fields compare it to the singleComp
-                // or singleGame integers, so their values must match what this toggle writes.
+                // The toggle stores event_type. Several later fields compare it to BSEvent.TYPE_TOURNAMENT
+                // or BSEvent.TYPE_GAME, so their values must match what this toggle writes.
                 p_fields.Add( BSDataFieldDescriptor.CreateToggleLabels( 
                     "event_type", 
                     "common_form_event_type_info", 
@@ -2132,13 +2128,13 @@ public class BSAdminFormBuilder
         p_fields.Add( p_mainField );
 
         // Game divisions are created with the event, so these fields exist only on the create form
-        // and only show when event_type is singleGame.
+        // and only show when event_type is BSEvent.TYPE_GAME.
         if ( _isNew )
         {
             // Division for game.
             p_mainField = BSDataFieldDescriptor.CreateSeparator(
                 "common_form_event_game_division_sep" );
-            p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleGame ); 
+            p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_GAME ); 
             p_fields.Add( p_mainField );
 
             // This is the same sport source that decides above whether the type toggle is shown.
@@ -2147,7 +2143,7 @@ public class BSAdminFormBuilder
                 "division_id_sport", 
                 "org_tpl_division_add_form_sport", 
                 p_optionsSports ); 
-            p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleGame ); 
+            p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_GAME ); 
             p_fields.Add( p_mainField );             
 
             // Game division gender includes the extra option requested by true, as on division
@@ -2157,7 +2153,7 @@ public class BSAdminFormBuilder
                 "division_ageclass_gender", 
                 "org_ageclass_add_form_field_gender", 
                 p_options ); 
-            p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleGame ); 
+            p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_GAME ); 
             p_fields.Add( p_mainField );             
             
             p_options = BSApp.Instance.getOptionsForAgeLimitMin();
@@ -2165,7 +2161,7 @@ public class BSAdminFormBuilder
                 "division_ageclass_age_min", 
                 "org_ageclass_add_form_field_age_min", 
                 p_options ); 
-            p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleGame ); 
+            p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_GAME ); 
             p_fields.Add( p_mainField );
 
             p_options = BSApp.Instance.getOptionsForAgeLimitMax();
@@ -2173,7 +2169,7 @@ public class BSAdminFormBuilder
                 "division_ageclass_age_max", 
                 "org_ageclass_add_form_field_age_max", 
                 p_options ); 
-            p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleGame ); 
+            p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_GAME ); 
             p_fields.Add( p_mainField );
         }
             
@@ -2181,7 +2177,7 @@ public class BSAdminFormBuilder
         // date_start.
         p_mainField = BSDataFieldDescriptor.CreateDate("date_end", "common_form_date_end_title", BSFormField.Type.Date, default(DateTime), false, _isNew ? 1 : 0);
         p_mainField.addCondition( "is_test", "" + 0 );
-        p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+        p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
         p_mainField.addLinkedValue( "date_start", "" );
         p_fields.Add( p_mainField );
 
@@ -2200,7 +2196,7 @@ public class BSAdminFormBuilder
             p_mainField = BSDataFieldDescriptor.CreateSeparator(
                     "common_form_event_registration_sep" );
             p_mainField.addCondition( "is_test", "" + 0 );
-            p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+            p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
             p_fields.Add( p_mainField );
             
             // _moreData is forwarded so the registration block can offer required memberships.
@@ -2213,7 +2209,7 @@ public class BSAdminFormBuilder
                     "common_form_event_registration_fields_sep" );
             p_mainField.addCondition( "is_test", "" + 0 );
             p_mainField.addCondition( "reg_activated", "" + 1 );
-            p_mainField.addCondition( "event_type", "" + (int)BSEvent.EventType.singleComp );
+            p_mainField.addCondition( "event_type", "" + BSEvent.TYPE_TOURNAMENT );
             p_fields.Add( p_mainField );
         
             p_fields = AddFieldsForRegistrationFormFields(p_fields);
@@ -2293,11 +2289,11 @@ public class BSAdminFormBuilder
         // String lists of scoring type integers used as condition values. A field tied to one of
         // these shows when scoring_judging_type equals any listed value.
         return new string[] {  
-            ((int)BSEventMgtScoringRules.ScoringType.crossCounting).ToString(),
-            ((int)BSEventMgtScoringRules.ScoringType.judging).ToString(),
-            ((int)BSEventMgtScoringRules.ScoringType.fitness_judging_speed).ToString(),
-            ((int)BSEventMgtScoringRules.ScoringType.competitive).ToString(),
-            ((int)BSEventMgtScoringRules.ScoringType.competitive_criteria).ToString()
+            (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString(),
+            (BSEventMgtScoringRules_judging.TYPE_OVERALL_TIME).ToString(),
+            (BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL).ToString(),
+            (BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL_PTS).ToString(),
+            (BSEventMgtScoringRules_judging.TYPE_CRITERIA).ToString()
             };
     }
 
@@ -2307,8 +2303,8 @@ public class BSAdminFormBuilder
     public static string[] GetScoringTypeWithOverall()
     {
         return new string[] {  
-            ((int)BSEventMgtScoringRules.ScoringType.crossCounting).ToString(),
-            ((int)BSEventMgtScoringRules.ScoringType.judging).ToString()
+            (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString(),
+            (BSEventMgtScoringRules_judging.TYPE_OVERALL_TIME).ToString()
             };
     }
 
@@ -2318,17 +2314,17 @@ public class BSAdminFormBuilder
     public static string[] GetScoringTypeWithOverallTricks()
     {
         return new string[] {  
-            ((int)BSEventMgtScoringRules.ScoringType.fitness_judging_speed).ToString(),
-            ((int)BSEventMgtScoringRules.ScoringType.competitive).ToString()
+            (BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL).ToString(),
+            (BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL_PTS).ToString()
             };
     }
 
     public static string[] GetScoringTypeWithTricks()
     {
         return new string[] {  
-            ((int)BSEventMgtScoringRules.ScoringType.fitness_judging).ToString(),
-            ((int)BSEventMgtScoringRules.ScoringType.fitness_judging_speed).ToString(),
-            ((int)BSEventMgtScoringRules.ScoringType.competitive).ToString()
+            (BSEventMgtScoringRules_judging.TYPE_TRICKS).ToString(),
+            (BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL).ToString(),
+            (BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL_PTS).ToString()
             };
     }
     
@@ -2388,8 +2384,8 @@ public class BSAdminFormBuilder
         Dictionary<string, string> p_options;
 
         p_options = new Dictionary<string, string>();
-        p_options.Add( "" + (int)BSEventMgtScoringRules.TurnOrder.round,  "common_scoring_turnbyturn_order_0" );
-        p_options.Add( "" + (int)BSEventMgtScoringRules.TurnOrder.heat,  "common_scoring_turnbyturn_order_1" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.TURNBYTURN_ORDER_RUN_ALL_RIDERS,  "common_scoring_turnbyturn_order_0" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.TURNBYTURN_ORDER_RIDER_ALL_RUNS,  "common_scoring_turnbyturn_order_1" );
         p_mainField = BSDataFieldDescriptor.CreateDropdown(
                     "scoring_judging_turnbyturn_order",
                     "common_form_scoring_turnbyturn_order_title",
@@ -2413,9 +2409,9 @@ public class BSAdminFormBuilder
         _fields.Add( p_mainField  );
             
         p_options = new Dictionary<string, string>();
-        p_options.Add( "" + (int)BSEventMgtScoringRules.LinesType.linesCount,  "common_scoring_lines_type_0" );
-        p_options.Add( "" + (int)BSEventMgtScoringRules.LinesType.linesName,   "common_scoring_lines_type_1" );
-        p_options.Add( "" + (int)BSEventMgtScoringRules.LinesType.fitnessModalities, "common_scoring_lines_type_2" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.LINES_TYPE_NONE,  "common_scoring_lines_type_0" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.LINES_TYPE_CATEGORIES,   "common_scoring_lines_type_1" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.LINES_TYPE_ROSTER, "common_scoring_lines_type_2" );
         p_mainField = BSDataFieldDescriptor.CreateDropdown(
             "scoring_judging_lines_type", 
             "common_form_lines_type_title", 
@@ -2435,7 +2431,7 @@ public class BSAdminFormBuilder
             false, 
             1, true, -1, 1);
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_lines_type", "" + (int)BSEventMgtScoringRules.LinesType.linesName );
+        p_mainField.addCondition( "scoring_judging_lines_type", "" + BSEventMgtScoringRules_judging.LINES_TYPE_CATEGORIES );
         _fields.Add( p_mainField  );
         p_mainField = BSDataFieldDescriptor.CreateInt(
             "scoring_judging_lines_nb", 
@@ -2444,7 +2440,7 @@ public class BSAdminFormBuilder
             false, 
             1, true, -1, 1);
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_lines_type", "" + (int)BSEventMgtScoringRules.LinesType.fitnessModalities );
+        p_mainField.addCondition( "scoring_judging_lines_type", "" + BSEventMgtScoringRules_judging.LINES_TYPE_ROSTER );
         _fields.Add( p_mainField  );
 
         p_mainField = BSDataFieldDescriptor.CreateText(
@@ -2455,13 +2451,13 @@ public class BSAdminFormBuilder
             UnityEngine.UI.InputField.ContentType.Standard,
             false);
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_lines_type", "" + (int)BSEventMgtScoringRules.LinesType.linesName );
+        p_mainField.addCondition( "scoring_judging_lines_type", "" + BSEventMgtScoringRules_judging.LINES_TYPE_CATEGORIES );
         _fields.Add( p_mainField  );
             
         p_options = new Dictionary<string, string>();
-        p_options.Add( "" + (int)BSEventMgtScoringRules.LinesCalculationType.linesCalc_bestRunOverall,  "common_scoring_lines_calculation_0" );
-        p_options.Add( "" + (int)BSEventMgtScoringRules.LinesCalculationType.linesCalc_bestRuns,        "common_scoring_lines_calculation_1" );
-        p_options.Add( "" + (int)BSEventMgtScoringRules.LinesCalculationType.linesCalc_bestRunsPerLine, "common_scoring_lines_calculation_2" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.LINES_CALCULATION_MERGE,  "common_scoring_lines_calculation_0" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.LINES_CALCULATION_SUM,        "common_scoring_lines_calculation_1" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.LINES_CALCULATION_BEST, "common_scoring_lines_calculation_2" );
         p_mainField = BSDataFieldDescriptor.CreateDropdown(
             "scoring_judging_lines_calculation", 
             "common_form_scoring_lines_calculation_title", 
@@ -2469,13 +2465,13 @@ public class BSAdminFormBuilder
             BSFormField.Type.ListTitleDescription,
             true );
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_lines_type", "" + (int)BSEventMgtScoringRules.LinesType.linesName );
+        p_mainField.addCondition( "scoring_judging_lines_type", "" + BSEventMgtScoringRules_judging.LINES_TYPE_CATEGORIES );
         _fields.Add( p_mainField );        
 
         p_options = new Dictionary<string, string>();
-        p_options.Add( "" + (int)BSEventMgtScoringRules.LinesCalculationType.linesCalc_bestRunOverall,  "common_scoring_lines_calculation_roster_0" );
-        p_options.Add( "" + (int)BSEventMgtScoringRules.LinesCalculationType.linesCalc_bestRuns,        "common_scoring_lines_calculation_roster_1" );
-        p_options.Add( "" + (int)BSEventMgtScoringRules.LinesCalculationType.linesCalc_bestRunsPerLine, "common_scoring_lines_calculation_roster_2" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.LINES_CALCULATION_MERGE,  "common_scoring_lines_calculation_roster_0" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.LINES_CALCULATION_SUM,        "common_scoring_lines_calculation_roster_1" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.LINES_CALCULATION_BEST, "common_scoring_lines_calculation_roster_2" );
         p_mainField = BSDataFieldDescriptor.CreateDropdown(
             "scoring_judging_lines_calculation", 
             "common_form_scoring_lines_calculation_roster_title", 
@@ -2483,12 +2479,12 @@ public class BSAdminFormBuilder
             BSFormField.Type.ListTitleDescription,
             true );
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_lines_type", "" + (int)BSEventMgtScoringRules.LinesType.fitnessModalities );
+        p_mainField.addCondition( "scoring_judging_lines_type", "" + BSEventMgtScoringRules_judging.LINES_TYPE_ROSTER );
         _fields.Add( p_mainField );        
 
         p_options = new Dictionary<string, string>();
-        p_options.Add( "" + (int) BSEventMgtScoringRules.LinesOrder.byDrawOrLaneOrder,  "common_scoring_lines_order_0" );
-        p_options.Add( "" + (int) BSEventMgtScoringRules.LinesOrder.byOutPositionOrRank,   "common_scoring_lines_order_1" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.LINES_ORDER_SEQUENCE,  "common_scoring_lines_order_0" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.LINES_ORDER_ALTERNATE,   "common_scoring_lines_order_1" );
         p_mainField = BSDataFieldDescriptor.CreateDropdown(
             "scoring_judging_lines_order", 
             "common_form_scoring_lines_order_title", 
@@ -2496,12 +2492,12 @@ public class BSAdminFormBuilder
             BSFormField.Type.ListTitleDescription,
             true );
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_lines_type", "" + (int)BSEventMgtScoringRules.LinesType.linesName );
+        p_mainField.addCondition( "scoring_judging_lines_type", "" + BSEventMgtScoringRules_judging.LINES_TYPE_CATEGORIES );
         _fields.Add( p_mainField );
             
         p_options = new Dictionary<string, string>();
-        p_options.Add( "" + (int) BSEventMgtScoringRules.LinesOrder.byDrawOrLaneOrder,  "common_scoring_lines_order_roster_0" );
-        p_options.Add( "" + (int) BSEventMgtScoringRules.LinesOrder.byOutPositionOrRank,   "common_scoring_lines_order_roster_1" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.LINES_ORDER_SEQUENCE,  "common_scoring_lines_order_roster_0" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.LINES_ORDER_ALTERNATE,   "common_scoring_lines_order_roster_1" );
         p_mainField = BSDataFieldDescriptor.CreateDropdown(
             "scoring_judging_lines_order", 
             "common_form_scoring_lines_order_title", 
@@ -2509,7 +2505,7 @@ public class BSAdminFormBuilder
             BSFormField.Type.ListTitleDescription,
             true );
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_lines_type", "" + (int)BSEventMgtScoringRules.LinesType.fitnessModalities );
+        p_mainField.addCondition( "scoring_judging_lines_type", "" + BSEventMgtScoringRules_judging.LINES_TYPE_ROSTER );
         _fields.Add( p_mainField );
 
         p_mainField = BSDataFieldDescriptor.CreateInt(
@@ -2521,7 +2517,7 @@ public class BSAdminFormBuilder
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
         // run_max defaults to 20 with a minimum of 1 and no maximum, and is relabelled per lines
         // type.
-        p_mainField.addCondition( "scoring_judging_lines_type", "" + (int)BSEventMgtScoringRules.LinesType.linesCount );
+        p_mainField.addCondition( "scoring_judging_lines_type", "" + BSEventMgtScoringRules_judging.LINES_TYPE_NONE );
         _fields.Add( p_mainField  );
         p_mainField = BSDataFieldDescriptor.CreateInt(
             "scoring_judging_run_max", 
@@ -2530,7 +2526,7 @@ public class BSAdminFormBuilder
             false, 
             20, true, -1, 1);
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_lines_type", "" + (int)BSEventMgtScoringRules.LinesType.linesName );
+        p_mainField.addCondition( "scoring_judging_lines_type", "" + BSEventMgtScoringRules_judging.LINES_TYPE_CATEGORIES );
         _fields.Add( p_mainField  );
         p_mainField = BSDataFieldDescriptor.CreateInt(
             "scoring_judging_run_max", 
@@ -2539,7 +2535,7 @@ public class BSAdminFormBuilder
             false, 
             20, true, -1, 1);
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_lines_type", "" + (int)BSEventMgtScoringRules.LinesType.fitnessModalities );
+        p_mainField.addCondition( "scoring_judging_lines_type", "" + BSEventMgtScoringRules_judging.LINES_TYPE_ROSTER );
         _fields.Add( p_mainField  ); 
 
         p_mainField = BSDataFieldDescriptor.CreateInt(
@@ -2551,7 +2547,7 @@ public class BSAdminFormBuilder
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
         // The number of runs to count applies to the best-run-overall calculation. The copy below,
         // labelled as runs to sum, applies to best runs.
-        p_mainField.addCondition( "scoring_judging_lines_calculation", "" + (int)BSEventMgtScoringRules.LinesCalculationType.linesCalc_bestRunOverall );
+        p_mainField.addCondition( "scoring_judging_lines_calculation", "" + BSEventMgtScoringRules_judging.LINES_CALCULATION_MERGE );
         _fields.Add( p_mainField  );
         p_mainField = BSDataFieldDescriptor.CreateInt(
             "scoring_judging_run_tocount", 
@@ -2560,12 +2556,12 @@ public class BSAdminFormBuilder
             false, 
             2, true, -1, 1);
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_lines_calculation", "" + (int)BSEventMgtScoringRules.LinesCalculationType.linesCalc_bestRuns );
+        p_mainField.addCondition( "scoring_judging_lines_calculation", "" + BSEventMgtScoringRules_judging.LINES_CALCULATION_SUM );
         _fields.Add( p_mainField  );
         
         p_options = new Dictionary<string, string>();
-        p_options.Add( "" + (int)BSEventMgtScoringRules.TotalCalculationType.linesCalc_bestRun, "common_scoring_total_calc_0" );
-        p_options.Add( "" + (int)BSEventMgtScoringRules.TotalCalculationType.linesCalc_sum,     "common_scoring_total_calc_1" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM, "common_scoring_total_calc_0" );
+        p_options.Add( "" + BSEventMgtScoringRules_judging.TOTAL_CALCULATION_AVG,     "common_scoring_total_calc_1" );
         p_mainField = BSDataFieldDescriptor.CreateDropdown(
             "scoring_judging_total_calculation", 
             "common_form_scoring_total_calc_title",
@@ -2582,12 +2578,12 @@ public class BSAdminFormBuilder
             "eventaction_summary_section_title_scoring" ) );
         
         p_options = new Dictionary<string, string>();
-        p_options.Add( ((int)BSEventMgtScoringRules.ScoringType.crossCounting).ToString(),             "common_scoring_type_0" );
-        p_options.Add( ((int)BSEventMgtScoringRules.ScoringType.judging).ToString(),                   "common_scoring_type_1" );
-        p_options.Add( ((int)BSEventMgtScoringRules.ScoringType.fitness_judging).ToString(),           "common_scoring_type_2" );
-        p_options.Add( ((int)BSEventMgtScoringRules.ScoringType.fitness_judging_speed).ToString(),     "common_scoring_type_3" );
-        p_options.Add( ((int)BSEventMgtScoringRules.ScoringType.competitive).ToString(),               "common_scoring_type_4" );
-        p_options.Add( ((int)BSEventMgtScoringRules.ScoringType.competitive_criteria).ToString(),      "common_scoring_type_5" );
+        p_options.Add( (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString(),             "common_scoring_type_0" );
+        p_options.Add( (BSEventMgtScoringRules_judging.TYPE_OVERALL_TIME).ToString(),                   "common_scoring_type_1" );
+        p_options.Add( (BSEventMgtScoringRules_judging.TYPE_TRICKS).ToString(),           "common_scoring_type_2" );
+        p_options.Add( (BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL).ToString(),     "common_scoring_type_3" );
+        p_options.Add( (BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL_PTS).ToString(),               "common_scoring_type_4" );
+        p_options.Add( (BSEventMgtScoringRules_judging.TYPE_CRITERIA).ToString(),      "common_scoring_type_5" );
         p_mainField = BSDataFieldDescriptor.CreateDropdown(
             "scoring_judging_type", 
             "common_form_scoring_type_title", 
@@ -2616,10 +2612,10 @@ public class BSAdminFormBuilder
         _fields.Add( p_mainField );
 
         p_options = new Dictionary<string, string>();
-        p_options.Add( ((int) BSEventMgtScoringRules.JudgeScoreTotalCalculation.sum).ToString( ), "common_scoring_judge_calc_0" );
-        p_options.Add( ((int) BSEventMgtScoringRules.JudgeScoreTotalCalculation.drop_one).ToString( ), "common_scoring_judge_calc_1" );
-        p_options.Add( ((int) BSEventMgtScoringRules.JudgeScoreTotalCalculation.drop_2).ToString( ), "common_scoring_judge_calc_2" );
-        p_options.Add( ((int) BSEventMgtScoringRules.JudgeScoreTotalCalculation.avg).ToString( ), "common_scoring_judge_calc_3" );
+        p_options.Add( (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString( ), "common_scoring_judge_calc_0" );
+        p_options.Add( (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AVG).ToString( ), "common_scoring_judge_calc_1" );
+        p_options.Add( (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_SUM).ToString( ), "common_scoring_judge_calc_2" );
+        p_options.Add( (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_DROP_SUM).ToString( ), "common_scoring_judge_calc_3" );
         p_mainField = BSDataFieldDescriptor.CreateDropdown(
             "scoring_judging_judge_total_calc",
             "common_form_scoring_judge_calc_title",
@@ -2660,7 +2656,7 @@ public class BSAdminFormBuilder
             -1, -1
             );
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_type", "" + (int)BSEventMgtScoringRules.ScoringType.judging );
+        p_mainField.addCondition( "scoring_judging_type", "" + BSEventMgtScoringRules_judging.TYPE_OVERALL_TIME );
         _fields.Add( p_mainField );
 
         p_mainField = BSDataFieldDescriptor.CreateInt(
@@ -2673,7 +2669,7 @@ public class BSAdminFormBuilder
             -1, -1
             );
         p_mainField.addCondition( "session_separate_rules", "1", true );
-        p_mainField.addCondition( "scoring_judging_type", "" + (int)BSEventMgtScoringRules.ScoringType.judging );
+        p_mainField.addCondition( "scoring_judging_type", "" + BSEventMgtScoringRules_judging.TYPE_OVERALL_TIME );
         _fields.Add( p_mainField );
 
         p_mainField = BSDataFieldDescriptor.CreateInt(
@@ -2702,8 +2698,8 @@ public class BSAdminFormBuilder
         _fields.Add( p_mainField );
 
         p_options = new Dictionary<string, string>();
-        p_options.Add( ((int) BSEventMgtScoringRules.JudgeScoreTotalCalculation.sum).ToString( ), "common_scoring_tricks_calc_0" );
-        p_options.Add( ((int) BSEventMgtScoringRules.JudgeScoreTotalCalculation.drop_one).ToString( ), "common_scoring_tricks_calc_1" );
+        p_options.Add( (BSEventMgtScoringRules_judging.TRICKS_CALC_SUM).ToString( ), "common_scoring_tricks_calc_0" );
+        p_options.Add( (BSEventMgtScoringRules_judging.TRICKS_CALC_BEST).ToString( ), "common_scoring_tricks_calc_1" );
         p_mainField = BSDataFieldDescriptor.CreateDropdown(
             "scoring_judging_tricks_calc",
             "common_form_scoring_tricks_calc_title",
@@ -2754,7 +2750,7 @@ public class BSAdminFormBuilder
             999, 0
             );
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_type", "" + (int)BSEventMgtScoringRules.ScoringType.competitive );
+        p_mainField.addCondition( "scoring_judging_type", "" + BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL_PTS );
         _fields.Add( p_mainField );
         // scoring_judging_tricks_pts also appears earlier for trick types. This copy, labelled as
         // criteria points, covers competitive_criteria, which that list does not include.
@@ -2767,7 +2763,7 @@ public class BSAdminFormBuilder
             true
         );
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_type", "" + (int)BSEventMgtScoringRules.ScoringType.competitive_criteria );
+        p_mainField.addCondition( "scoring_judging_type", "" + BSEventMgtScoringRules_judging.TYPE_CRITERIA );
         _fields.Add( p_mainField );
         p_mainField = BSDataFieldDescriptor.CreateToggle(
             "scoring_judging_tricks_input_enabled", 
@@ -2775,7 +2771,7 @@ public class BSAdminFormBuilder
             false
         );
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_type", "" + (int)BSEventMgtScoringRules.ScoringType.competitive_criteria );
+        p_mainField.addCondition( "scoring_judging_type", "" + BSEventMgtScoringRules_judging.TYPE_CRITERIA );
         _fields.Add( p_mainField );
         p_mainField = BSDataFieldDescriptor.CreateInt(
             "scoring_judging_tricks_input", 
@@ -2787,7 +2783,7 @@ public class BSAdminFormBuilder
             -1, 1
             );
         p_mainField.addCondition( "session_separate_rules", "1", true ); 
-        p_mainField.addCondition( "scoring_judging_type", "" + (int)BSEventMgtScoringRules.ScoringType.competitive_criteria );
+        p_mainField.addCondition( "scoring_judging_type", "" + BSEventMgtScoringRules_judging.TYPE_CRITERIA );
         // Criteria input needs the criteria type and its own enable toggle.
         p_mainField.addCondition( "scoring_judging_tricks_input_enabled", "1" );
         _fields.Add( p_mainField );

@@ -212,7 +212,7 @@ public class BSDataLogger
                 __log.Add(_dataHeatResult);
 
                 // Runs are taken in their own order, not by score, and empty runs are left out.
-                List<BSEventMgtHeatRun> _runs = _participant.getJudging().getRuns(includeEmpty: false, sortByScore: false);
+                List<BSEventMgtHeatRun> _runs = _participant.getJudging().getRuns(_notNull: true);
                 for(int _r = 0; _r < _runs.Count; _r++)
                 {
                     if (_runs[_r].isValidated())

@@ -188,7 +188,7 @@ public class BSDelegationRules
     public string[] getJerseyColors(int _nbRidersInHeat)
     {
         // Non-colour modes still return one empty entry per rider, so callers can index by rider.
-        if (dontUseColors()) return ISUtils.CreateArray<string>(_nbRidersInHeat, "");
+        if (dontUseColors()) return ISUtils.CreateArray(_nbRidersInHeat, "");
 
         int iColors = _nbRidersInHeat - JERSEY_COLORS_MIN;
         if (iColors >= 0 && iColors < __jerseyColors.Count) return __jerseyColors[iColors];

@@ -45,7 +45,7 @@ public class BSEventDivision : BSDivisionObjectStatus {
 
 	/// <summary>
 	/// Builds a fresh division with a new GUID; a team division also switches participant
-	/// identification to TEAM before setDivision runs.
+	/// identification to NAME before setDivision runs.
 	/// </summary>
 	public BSEventDivision(string _eventId, BSApp.Sport _sport,  BSAgeClass.Gender _gender, int _ageMin, int _ageMax, bool _isTeam) {
 		__id = ISUtils.GenerateGUID();
@@ -53,8 +53,8 @@ public class BSEventDivision : BSDivisionObjectStatus {
 		__sport = _sport;
 		__isTeam = _isTeam;
 		if(__isTeam) {
-			// by default if it is a team, team identification
-			__rules.setParticipantIdentification(BSDelegationRules.ParticipantIdentification.TEAM);
+			// by default if it is a team, identification by team name
+			__rules.setParticipantIdentification(BSDelegationRules.PARTICIPANT_IDENTIFICATION_NAME);
 		}
 
 		setDivision(_gender, _ageMin, _ageMax);

@@ -331,7 +331,7 @@ public class BSEventMgtSessionParticipantResult : BSObject
         // Named : getResults. We don't want to highlight results are not used in total.
 
         // _forceSort : can be set to false when we don't want re-sorts and calculation issues because it's the same set.
-        List<float> resultsModified = ISUtils.CreateList<float>(__results.Count, 0f);
+        List<float> resultsModified = ISUtils.CreateList(__results.Count, 0f);
 
         // Ranked scoring without a forced sort keeps the stored order and skips every penalty.
         if (calcIsRankedBased() && !_forceSort)

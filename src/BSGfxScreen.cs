@@ -44,6 +44,7 @@ public class BSGfxScreen : MonoBehaviour {
 		small_vertical
 	}
 	public enum Heat {
+		none = -1,
 		active,
 		active_b,
 		previous,

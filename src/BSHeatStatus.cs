@@ -50,7 +50,7 @@ public class BSHeatStatus : MonoBehaviour
 			{
 				BSEventMgtHeatMgrScoring_timing	timing = __heat.getTiming();
 
-				if (timing.getRaceType() == BSEventMgtHeatMgrScoring_timing.RaceType.laps && !__heat.isForcedRanks())
+				if (timing.getRaceType() == BSEventMgtScoringRules_timing.Type.total && !__heat.isForcedRanks())
 				{
 					string	lapStr = ISLocalization.LocalizeAndReplace("common_heat_name_lap", timing.getCurrentLap(), "%v").Replace("%t", timing.getNbLaps().ToString());
 
@@ -212,7 +212,7 @@ public class BSHeatStatus : MonoBehaviour
 			{
 				string	trName = "";
 				
-				if (status == BSEventMgtHeat.STATUS_RESULT_PENDING)
+				if (status == BSEventMgtHeat.STATUS_FINISHED_PENDING)
 					trName = "common_heat_status_pending";
 				else if (status == BSEventMgtHeat.STATUS_WAITING || status == BSEventMgtHeat.STATUS_READY)
 					trName = "common_heat_status_upcoming";

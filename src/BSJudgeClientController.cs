@@ -74,7 +74,7 @@ public class BSJudgeClientController : BSOrganizerAppJudgingPageController {
             // Status 3 is the state after waiting for start, the one where BSJudgeClientView marks
             // all steps done.
             if (jStatus == 3) {
-                getUICtrl().showPageJudging(__type);
+                getUICtrl().showPageJudging(__type, null);
                 return;
             }
         }

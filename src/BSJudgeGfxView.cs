@@ -308,7 +308,7 @@ public class BSListItem_gfxScreen : BSListItem
             // variation left out when it is none.
             customDescription = ISLocalization.Localize("judge_gfx_screen_layout_"+__item.m_layout.ToString());
 
-            if(__item.m_variation != BSGfxScreen.Variation.none)
+            if(__item.m_variation != BSGfxScreen.Heat.none)
             {
                 customDescription += " - " + ISLocalization.Localize("judge_gfx_screen_heat_" + __item.m_variation.ToString());
             }

@@ -18,7 +18,7 @@ public class BSLiveStreamingGFXMgr : MonoBehaviour
         Instance = this;
         m_gfxMgr.setAWS(BSApp.Instance.getAws());
         // The graphics are configured once with a fully transparent white background.
-        m_gfxMgr.setConfiguration(2, new Color(1, 1, 1, 0), "");
+        m_gfxMgr.setConfiguration(2, new Color(1, 1, 1, 0), "", null);
     }
 
     public void setVideoFile(string _file)

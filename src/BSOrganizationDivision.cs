@@ -53,10 +53,10 @@ public class BSOrganizationDivision : BSOrganizationSettingObject
 			int fromAge = ISString.ParseInt(_values["ageclass_age_min"], 0);
 			// Unparsable bounds fall back to ages 0 to 99.
 			int toAge = ISString.ParseInt(_values["ageclass_age_max"], 99);
-			int rangeType = ISString.ParseInt(_values["ageclass_age_type"], (int)BSAgeClass.RangeType.Range);
+			int rangeType = ISString.ParseInt(_values["ageclass_age_type"], BSAgeClass.TYPE_RANGE);
 			// Up-to ranges start at 0 and from ranges end at 99, whatever bound the form sent.
-			if(rangeType == (int)BSAgeClass.RangeType.UpTo)			{ fromAge = 0; }
-			else if(rangeType == (int)BSAgeClass.RangeType.From) 	{ toAge = 99; }
+			if(rangeType == BSAgeClass.TYPE_UNDER)			{ fromAge = 0; }
+			else if(rangeType == BSAgeClass.TYPE_ABOVE) 	{ toAge = 99; }
 			
 			__idAgeClass = BSAgeClass.CreateCode(
 				BSAgeClass.StringToGender(_values["ageclass_gender"]),

@@ -301,7 +301,7 @@ public class BSPlayBuilder : MonoBehaviour
         if (__status == Status.inputvalue)
         {
             BSSports.AdditionalInputValue inputValue = __play.getValueToInput(1);
-            if (inputValue != BSSports.AdditionalInputValue.empty)
+            if (inputValue != BSSports.AdditionalInputValue.none)
             {
                 // Extra values are asked only at advanced level, or for reserved plays at any
                 // level.
@@ -319,7 +319,7 @@ public class BSPlayBuilder : MonoBehaviour
         if (__status == Status.inputvalue2)
         {
             BSSports.AdditionalInputValue inputValue = __play.getValueToInput(2);
-            if (inputValue != BSSports.AdditionalInputValue.empty)
+            if (inputValue != BSSports.AdditionalInputValue.none)
             {
                 if (isLevelAdvanced() || currentPlayIsReserved())
                 {
@@ -784,7 +784,7 @@ public class BSPlayBuilder : MonoBehaviour
         // updateUIFromStatus applies.
         if (__status == Status.player_1)
 		{
-            if (__play.getValueToInput(2) != BSSports.AdditionalInputValue.empty)
+            if (__play.getValueToInput(2) != BSSports.AdditionalInputValue.none)
             {
                 if (isLevelAdvanced() || currentPlayIsReserved())
                 {
@@ -793,7 +793,7 @@ public class BSPlayBuilder : MonoBehaviour
                 }
             }
 
-            if (__play.getValueToInput(1) != BSSports.AdditionalInputValue.empty)
+            if (__play.getValueToInput(1) != BSSports.AdditionalInputValue.none)
             {
                 if (isLevelAdvanced() || currentPlayIsReserved())
                 {

@@ -51,7 +51,7 @@ public class BSPopupInputTricks : ISPopupModule
         m_listFinal.initUI();
 
         // The available list is built once per init; only the final list is rebuilt as it changes.
-        BSDataFieldDescriptor dd = BSDataFieldDescriptor.CreateDropdown(PARAM_AVAILABLE, "popup_input_tricks_lbl_tricks_available", __availableTricks, type: BSFormField.Type.ListTitle, canBlank: true);
+        BSDataFieldDescriptor dd = BSDataFieldDescriptor.CreateDropdown(PARAM_AVAILABLE, "popup_input_tricks_lbl_tricks_available", __availableTricks, _type: BSFormField.Type.ListTitle, _isOption: true);
         m_listAvailable.init(dd, false);
 
         refreshFinalTricks();
@@ -77,7 +77,7 @@ public class BSPopupInputTricks : ISPopupModule
             val = (i + 1).ToString() + ". " + val;  // add order
             finalTricksDico.Add(key, val);
         }
-        BSDataFieldDescriptor dd = BSDataFieldDescriptor.CreateDropdown(PARAM_FINAL, "popup_input_tricks_lbl_tricks_final", finalTricksDico, type: BSFormField.Type.ListTitle, canBlank: true);
+        BSDataFieldDescriptor dd = BSDataFieldDescriptor.CreateDropdown(PARAM_FINAL, "popup_input_tricks_lbl_tricks_final", finalTricksDico, _type: BSFormField.Type.ListTitle, _isOption: true);
         m_listFinal.init(dd, false);
     }
 

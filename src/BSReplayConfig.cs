@@ -53,7 +53,7 @@ public class BSReplayConfig
 
 		string path = getConfigFilePath();
 		string localFileContent = "";
-		int r = ISUnityUtils.ReadText(ref localFileContent, path);
+		int r = ISUnityUtils.ReadText(ref localFileContent, path, false);
 		if(r != 0)
 		{
 			if(_createDefault)

@@ -718,7 +718,7 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
         // Only this preset uses the summary judging type; all the others use overall.
         __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
-        // With one judge, the judge-total sum equals that judge's score. For example, a score of
+        // With one judge, the judge total equals that judge's score. For example, a score of
         // 8.5 gives a total of 8.5.
         __values.Add("scoring_judging_nb_judges"        , "1");
         __values.Add("scoring_judging_judge_total_calc" , (BSEventMgtScoringRules_judging.JUDGE_TOTAL_CALC_AUTO).ToString());

@@ -36,7 +36,7 @@ public class BSStatItem_summary : BSStatItem
                     break;//No more available
                 }
             }
-            else if (cs[i].getType() == BSStatsChartData.ChartType.summary)
+            else if (cs[i].getType() == BSStatsChartData.ChartType.value)
             {
                 m_values[valueIndex].setData(cs[i]);
                 m_values[valueIndex].gameObject.SetActive(true);

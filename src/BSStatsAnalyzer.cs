@@ -226,8 +226,8 @@ public class BSStatsAnalyzer
 		// points as the longest race.
 		while(true)
 		{
-			bool hasLaps;
-			List<BSRaceParticipantLap> pLaps = _scoring.getParticipantsLapsAt(lap + 1, pResult, out hasLaps);
+			bool hasLaps = false;
+			List<BSRaceParticipantLap> pLaps = _scoring.getParticipantsLapsAt(lap + 1, pResult, ref hasLaps);
 			if (hasLaps)
 			{
 				data.addLabel((lap + 1).ToString(), false);
@@ -345,7 +345,7 @@ public class BSStatsAnalyzer
 				string scoreStr = ""; float score = -1;
 				// Player stats are looked up with the player id appended after a colon, matching
 				// how the generated data log keys per-player values.
-				BSStatsGenerator.CalculateStat(pDataLog, pStatsTable[i][1], pStatsTable[i][2], pStatsTable[i][3], out scoreStr, out score, ":" + _players[j].getIdUser());
+				BSStatsGenerator.CalculateStat(pDataLog, pStatsTable[i][1], pStatsTable[i][2], pStatsTable[i][3], ref scoreStr, ref score, ":" + _players[j].getIdUser());
 				_scores[i].Add(scoreStr);
 				_isBest[i].Add(false);
 

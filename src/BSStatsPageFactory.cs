@@ -75,13 +75,13 @@ public static class BSStatsPageFactory
 		BSStatsChartData summary_bar_0 = new BSStatsChartData_value( "stats_event_result_summary_tournament_sum", tournament_total, BSStatUIChartMaterialConfiguration.Style.green, true );
 		BSStatsChartData summary_bar_1 = new BSStatsChartData_value( "stats_event_result_summary_tournament_wins", tournament_wins, BSStatUIChartMaterialConfiguration.Style.blue, true );
 		BSStatsChartData summary_bar_2 = new BSStatsChartData_pourcentageCircle( "stats_event_result_summary_tournament_wins_percentage", tournament_wins, tournament_total, BSStatUIChartMaterialConfiguration.Style.orange, true );
-		pages.Add( BSStatsPage.BuildSummary( "stats_event_result_summary_title", summary_bar_0, summary_bar_1, summary_bar_2, hasFooter:true, _priority:1 ) );
+		pages.Add( BSStatsPage.BuildSummary( "stats_event_result_summary_title", summary_bar_0, summary_bar_1, summary_bar_2, _translate:true, _subscriptionLevel:1 ) );
 
 		// rank comparison
 		BSStatsChartData_pie rank_pie = new BSStatsChartData_pie( "stats_event_result_rank_comparison_average", _data.avgIfMoreThan( "rank", 0 ), BSStatUIChartMaterialConfiguration.Style.green, true );
 		rank_pie.setValues( _data.countIfEquals( "rank", 1 ), _data.countIfEquals( "rank", 2 ), _data.countIfEquals( "rank", 3 ), _data.countIfEquals( "rank", 5 ), _data.countIfMoreThan("rank", 5) );
 		rank_pie.setLabels( "stats_event_result_rank_comparison_pie_label_rank_1", "stats_event_result_rank_comparison_pie_label_rank_2", "stats_event_result_rank_comparison_pie_label_rank_3", "stats_event_result_rank_comparison_pie_label_rank_5", "stats_event_result_rank_comparison_pie_label_rank_5_more" );
-		pages.Add( BSStatsPage.BuildPie( "stats_event_result_rank_comparison_title", rank_pie, hasFooter:true, _priority:1 ) );
+		pages.Add( BSStatsPage.BuildPie( "stats_event_result_rank_comparison_title", rank_pie, _translate:true, _subscriptionLevel:1 ) );
 
 		// rounds comparison
 		BSStatsChartData_pie round_pie = new BSStatsChartData_pie( "", -1, BSStatUIChartMaterialConfiguration.Style.green, true );
@@ -89,7 +89,7 @@ public static class BSStatsPageFactory
 		// together cover all rows.
 		round_pie.setValues( _data.countIfEquals( "round_id", "m1" ), _data.countIfEquals( "round_id", "m2" ), _data.countIfEquals( "round_id", "m3" ), _data.countIfNotIn( "round_id", new List<string>{ "m1", "m2", "m3" } ) );
 		round_pie.setLabels( "stats_event_result_round_comparison_pie_label_round_1", "stats_event_result_round_comparison_pie_label_round_2", "stats_event_result_round_comparison_pie_label_round_3", "stats_event_result_round_comparison_pie_label_round_0" );
-		pages.Add( BSStatsPage.BuildPie( "stats_event_result_round_comparison_title", round_pie, hasFooter:true, _priority:1 ) );
+		pages.Add( BSStatsPage.BuildPie( "stats_event_result_round_comparison_title", round_pie, _translate:true, _subscriptionLevel:1 ) );
 
 		return pages;
 	}
@@ -126,7 +126,7 @@ public static class BSStatsPageFactory
 		// The radar is normalized per label across users after all series are added. A series
 		// added after this call would not be scaled with the others.
 		radar.normalizeFromSumPerLabel();
-		pages.Add( BSStatsPage.BuildRadarOrVS( "stats_event_result_multi_summary_title", radar, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildRadarOrVS( "stats_event_result_multi_summary_title", radar, _translate:true, _subscriptionLevel:2 ) );
 
 		return pages;
 	}
@@ -327,7 +327,7 @@ public static class BSStatsPageFactory
 		}
 		radar.normalizeFromSumPerLabel();
 
-		return BSStatsPage.BuildRadarOrVS( _title, radar, hasFooter:true, _priority:2 );
+		return BSStatsPage.BuildRadarOrVS( _title, radar, _translate:true, _subscriptionLevel:2 );
 	} 
 
 	///////////
@@ -343,7 +343,7 @@ public static class BSStatsPageFactory
 
 		radar.normalizeFromSumPerLabel();
 
-		return BSStatsPage.BuildRadarOrVS( "stats_heat_result_summary_title", radar, hasFooter:true, _priority:2 );
+		return BSStatsPage.BuildRadarOrVS( "stats_heat_result_summary_title", radar, _translate:true, _subscriptionLevel:2 );
 	} 
 
 	/// <summary>
@@ -397,7 +397,7 @@ public static class BSStatsPageFactory
 	public static BSStatsPage BuildGameLog( BSStatsDataLogReport _data )
 	{
 		BSStatsChartData_table table = BuildTeamLogTable( _data, true, true );
-		return BSStatsPage.BuildTable( "stats_team_game_log_title", table, hasFooter:true, _priority:1 );
+		return BSStatsPage.BuildTable( "stats_team_game_log_title", table, _translate:true, _subscriptionLevel:1 );
 	} 
 
 	/// <summary>
@@ -412,7 +412,7 @@ public static class BSStatsPageFactory
 		
 		BSStatsChartData_shortchart shot_chart = new BSStatsChartData_shortchart( _data.getSport() );
 		shot_chart.addShots( BSApp.GetObjectName( "user:"+_data.getUserId() ), striker_shot_n, striker_shot_y );
-    	return BSStatsPage.BuildShotChart( "stats_shotchart_title", shot_chart, hasFooter:true, _priority:2 );
+    	return BSStatsPage.BuildShotChart( "stats_shotchart_title", shot_chart, _translate:true, _subscriptionLevel:2 );
 	} 
 	
 	public static BSStatsPage BuildRivalry( BSStatsDataLogReport _data )
@@ -420,7 +420,7 @@ public static class BSStatsPageFactory
 		// Asks for up to 20 rivals sorted by highest total. Priority 0 places this page below the
 		// priority 1 and 2 pages.
 		List<BSStatsDataHeatRival> rivals = _data.getRivalries(20, BSStatsDataHeatRival.Sort.highest_total );
-    	return BSStatsPage.BuildRivalry( "stats_heat_result_rivalry_title", rivals, hasFooter:true, _priority:0 );
+    	return BSStatsPage.BuildRivalry( "stats_heat_result_rivalry_title", rivals, _translate:true, _subscriptionLevel:0 );
 	} 
 
 	public static BSStatsPage BuildWinLossComparison( BSStatsDataLogReport _data )
@@ -462,7 +462,7 @@ public static class BSStatsPageFactory
 		radar.addValues( "lbl:stats_heat_result_winloss_lbl_loss", BSStatUIChartMaterialConfiguration.Style.blue, loss );
 		radar.normalizeFromSumPerLabel();
 
-		return BSStatsPage.BuildVSBar( "stats_heat_result_winloss_title", radar, hasFooter:true, _priority:2 );
+		return BSStatsPage.BuildVSBar( "stats_heat_result_winloss_title", radar, _translate:true, _subscriptionLevel:2 );
 	} 
 
 	//////////////////////////////////////////////////////////////////
@@ -579,7 +579,7 @@ public static class BSStatsPageFactory
 		rank_pie.setLabels( "stats_heat_result_rank_comparison_pie_label_rank_1", "stats_heat_result_rank_comparison_pie_label_rank_2", 
 			"stats_heat_result_rank_comparison_pie_label_rank_3", "stats_heat_result_rank_comparison_pie_label_rank_4",
 			"stats_heat_result_rank_comparison_pie_label_rank_5" );
-		pages.Add( BSStatsPage.BuildPie( "stats_heat_result_rank_comparison_title", rank_pie, hasFooter:true, _priority:1 ) );
+		pages.Add( BSStatsPage.BuildPie( "stats_heat_result_rank_comparison_title", rank_pie, _translate:true, _subscriptionLevel:1 ) );
 
 		BSStatUIChartMaterialConfiguration.Style[] styles = GetStylesMulti();
 
@@ -594,7 +594,7 @@ public static class BSStatsPageFactory
 		round_pie.addValues( "lbl:stats_heat_result_round_comparison_wins", styles[1], _data.toInt( "round_win_o", 0 ), _data.toInt( "round_win_m4", 0 ), _data.toInt( "round_win_m3", 0 ), _data.toInt( "round_win_m2", 0 ), _data.toInt( "round_win_m1", 0 ) );
 		// A plain normalize() is used here, unlike the per-label scaling of the multi radars.
 		round_pie.normalize();
-		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_round_comparison_title", round_pie, hasFooter:true, _priority:1 ) );
+		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_round_comparison_title", round_pie, _translate:true, _subscriptionLevel:1 ) );
 
 		// points summary
 		BSStatsChartData summary_bar_2 = new BSStatsChartData_value( "stats_heat_result_summary_pts_sum", _data.toInt( "pts_count", 0 ), BSStatUIChartMaterialConfiguration.Style.green, true );
@@ -607,7 +607,7 @@ public static class BSStatsPageFactory
 		points_pie.setValues( _data.toInt( "pts_sum_1", 0 ), _data.toInt( "pts_sum_2", 0 ), _data.toInt( "pts_sum_3", 0 ), _data.toInt( "pts_sum_4", 0 ), _data.toInt( "pts_sum_5", 0 ), _data.toInt( "pts_sum_6", 0) );
 		points_pie.setLabels( "stats_heat_result_pts_comparison_pie_label_1", "stats_heat_result_pts_comparison_pie_label_2", "stats_heat_result_pts_comparison_pie_label_3", 
 			"stats_heat_result_pts_comparison_pie_label_4", "stats_heat_result_pts_comparison_pie_label_5", "stats_heat_result_pts_comparison_pie_label_6" );
-		pages.Add( BSStatsPage.BuildPie( "stats_heat_result_pts_comparison_title", points_pie, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildPie( "stats_heat_result_pts_comparison_title", points_pie, _translate:true, _subscriptionLevel:2 ) );
 
 		// runs summary
 		BSStatsChartData summary_bar_5 = new BSStatsChartData_value( "stats_heat_result_summary_runs_avg", _data.toFloat( "nb_runs_avg", 0 ), BSStatUIChartMaterialConfiguration.Style.green, true );
@@ -623,7 +623,7 @@ public static class BSStatsPageFactory
 		// Both bars are scaled against a fixed 10 so that best-1 and best-2 scores share the same
 		// axis.
 		best_2_bar.normalize( new float[]{ 10, 10 } );
-		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_best12_comparison_title", best_2_bar, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_best12_comparison_title", best_2_bar, _translate:true, _subscriptionLevel:2 ) );
 
 		// winloss comparison
 		BSStatsChartData_radar winloss_vs = new BSStatsChartData_radar( BSStatUIChartMaterialConfiguration.Style.green );
@@ -635,18 +635,18 @@ public static class BSStatsPageFactory
 		// There is one entry per label, in label order. The sum and runs columns use -1 while the
 		// score columns use fixed 20 and 10, so keep this array the same length as the labels.
 		winloss_vs.normalize( new float[]{ -1, 20, 20, 10, 10, -1 } );
-		pages.Add( BSStatsPage.BuildVSBar( "stats_heat_result_winloss_title", winloss_vs, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildVSBar( "stats_heat_result_winloss_title", winloss_vs, _translate:true, _subscriptionLevel:2 ) );
 
 		// wins by comparison
 		BSStatsChartData_pie winsby_pie = new BSStatsChartData_pie( "stats_heat_result_winsby_comparison_total", _data.toInt( "sum_rank_1", 0 ), BSStatUIChartMaterialConfiguration.Style.green, true );
 		winsby_pie.setValues( _data.toInt( "wins_by_10", 0 ), _data.toInt( "wins_by_5", 0 ), _data.toInt( "wins_by_3", 0 ), _data.toInt( "wins_by_1", 0 ), _data.toInt( "wins_by_0", 0 ) );
 		winsby_pie.setLabels( "stats_heat_result_winsby_comparison_pie_label_1", "stats_heat_result_winsby_comparison_pie_label_2", "stats_heat_result_winsby_comparison_pie_label_3", 
 			"stats_heat_result_winsby_comparison_pie_label_4", "stats_heat_result_winsby_comparison_pie_label_5" );
-		pages.Add( BSStatsPage.BuildPie( "stats_heat_result_winsby_comparison_title", winsby_pie, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildPie( "stats_heat_result_winsby_comparison_title", winsby_pie, _translate:true, _subscriptionLevel:2 ) );
 
 		// rivals
 		List<BSStatsDataHeatRival> rivals = _data.getRivalries(20, BSStatsDataHeatRival.Sort.highest_total );
-    	pages.Add( BSStatsPage.BuildRivalry( "stats_heat_result_rivalry_title", rivals, hasFooter:true, _priority:0 ) );
+    	pages.Add( BSStatsPage.BuildRivalry( "stats_heat_result_rivalry_title", rivals, _translate:true, _subscriptionLevel:0 ) );
 
 		return pages;
 	}
@@ -670,7 +670,7 @@ public static class BSStatsPageFactory
 		// The summary mixes counts with rates, so per-label normalization keeps counts from
 		// dwarfing the rates.
 		radar.normalizePerLabel();
-		pages.Add( BSStatsPage.BuildRadar( "stats_heat_result_multi_summary_title", radar, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildRadar( "stats_heat_result_multi_summary_title", radar, _translate:true, _subscriptionLevel:2 ) );
 
 		// rank comparison
 		BSStatsChartData_radar rank_pie = new BSStatsChartData_radar( BSStatUIChartMaterialConfiguration.Style.green );
@@ -682,7 +682,7 @@ public static class BSStatsPageFactory
 				_data[i].toInt( "sum_rank_3", 0 ), _data[i].toInt( "sum_rank_4", 0 ), _data[i].toInt( "sum_rank_5", 0 ) );
 		}
 		rank_pie.normalize();
-		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_rank_comparison_title", rank_pie, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_rank_comparison_title", rank_pie, _translate:true, _subscriptionLevel:2 ) );
 
 		// rounds comparison 
 		BSStatsChartData_radar round_pie = new BSStatsChartData_radar( BSStatUIChartMaterialConfiguration.Style.green );
@@ -692,7 +692,7 @@ public static class BSStatsPageFactory
 			round_pie.addValues( _data[i].getUserId(), styles[i], _data[i].toFloat( "round_count_o", 0 ), _data[i].toFloat( "round_count_m4", 0 ), _data[i].toFloat( "round_count_m3", 0 ), _data[i].toFloat( "round_count_m2", 0 ), _data[i].toFloat( "round_count_m1", 0 ) );
 		}
 		round_pie.normalize();
-		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_round_comparison_title_appearance", round_pie, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_round_comparison_title_appearance", round_pie, _translate:true, _subscriptionLevel:2 ) );
 
 		// rounds comparison (win ratio)
 		BSStatsChartData_radar round_pie_ratio = new BSStatsChartData_radar( BSStatUIChartMaterialConfiguration.Style.green );
@@ -704,7 +704,7 @@ public static class BSStatsPageFactory
 		// Win rates are on a 0 to 100 scale, so each round is capped at 100 and not at the largest
 		// user's value.
 		round_pie_ratio.normalize( new float[]{ 100, 100, 100, 100, 100 } );
-		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_round_comparison_title_rate", round_pie_ratio, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_round_comparison_title_rate", round_pie_ratio, _translate:true, _subscriptionLevel:2 ) );
 
 		// points summary
 		BSStatsChartData_radar summary_bar_2 = new BSStatsChartData_radar( BSStatUIChartMaterialConfiguration.Style.green );
@@ -716,7 +716,7 @@ public static class BSStatsPageFactory
 		// Same pattern as the single-user page: the sum uses -1 and the average and max use fixed
 		// 20.
 		summary_bar_2.normalize( new float[]{ -1, 20, 20 } );
-		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_summary_pts_title", summary_bar_2, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_summary_pts_title", summary_bar_2, _translate:true, _subscriptionLevel:2 ) );
 
 		// points comparison
 		BSStatsChartData_radar points_pie = new BSStatsChartData_radar( BSStatUIChartMaterialConfiguration.Style.green );
@@ -728,7 +728,7 @@ public static class BSStatsPageFactory
 				_data[i].toInt( "pts_sum_4", 0 ), _data[i].toInt( "pts_sum_5", 0 ), _data[i].toInt( "pts_sum_6", 0 ) );
 		}
 		points_pie.normalize();
-		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_pts_comparison_title", points_pie, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_pts_comparison_title", points_pie, _translate:true, _subscriptionLevel:2 ) );
 
 		// runs summary
 		BSStatsChartData_radar summary_bar_3 = new BSStatsChartData_radar( BSStatUIChartMaterialConfiguration.Style.green );
@@ -738,7 +738,7 @@ public static class BSStatsPageFactory
 			summary_bar_3.addValues( _data[i].getUserId(), styles[i], _data[i].toFloat( "nb_runs_avg", 0 ), _data[i].toFloat( "nb_runs_max", 0 ), _data[i].toFloat( "nb_inter_avg", 0 ) );
 		}
 		summary_bar_3.normalizePerLabel();
-		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_summary_runs_title", summary_bar_3, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_summary_runs_title", summary_bar_3, _translate:true, _subscriptionLevel:2 ) );
 
 		// best 1 comparison
 		BSStatsChartData_radar best_1_vs = new BSStatsChartData_radar( BSStatUIChartMaterialConfiguration.Style.green );
@@ -757,7 +757,7 @@ public static class BSStatsPageFactory
 		}
 		// A single cap of 10 is applied to every bar.
 		best_1_vs.normalize( 10 );
-		pages.Add( BSStatsPage.BuildVSBar( "stats_heat_result_best12_comparison_best_1", best_1_vs, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildVSBar( "stats_heat_result_best12_comparison_best_1", best_1_vs, _translate:true, _subscriptionLevel:2 ) );
 
 		// best 2 comparison
 		BSStatsChartData_radar best_2_vs = new BSStatsChartData_radar( BSStatUIChartMaterialConfiguration.Style.green );
@@ -771,7 +771,7 @@ public static class BSStatsPageFactory
 			best_2_vs.addValue( 1, _data[i].toFloat( "best_2_max", 0 ) );
 		}
 		best_2_vs.normalize( 10 );
-		pages.Add( BSStatsPage.BuildVSBar( "stats_heat_result_best12_comparison_best_2", best_2_vs, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildVSBar( "stats_heat_result_best12_comparison_best_2", best_2_vs, _translate:true, _subscriptionLevel:2 ) );
 
 		// winloss comparison (win)
 		BSStatsChartData_radar winloss_vs = new BSStatsChartData_radar( BSStatUIChartMaterialConfiguration.Style.green );
@@ -785,7 +785,7 @@ public static class BSStatsPageFactory
 		// Only win-row stats go on this chart, and loss rows go on the next, so each user appears
 		// once per chart.
 		winloss_vs.normalize( new float[]{ -1, 20, 20, 10, 10, -1 } );
-		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_winloss_title_win", winloss_vs, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_winloss_title_win", winloss_vs, _translate:true, _subscriptionLevel:2 ) );
 
 		// winloss comparison (loss)
 		BSStatsChartData_radar winloss_vs_loss = new BSStatsChartData_radar( BSStatUIChartMaterialConfiguration.Style.green );
@@ -796,7 +796,7 @@ public static class BSStatsPageFactory
 				_data[i].toFloat( "l_best_1_avg", 0 ), _data[i].toFloat( "l_best_2_avg", 0 ), _data[i].toFloat( "l_nb_runs_avg", 0 ) );
 		}
 		winloss_vs_loss.normalize( new float[]{ -1, 20, 20, 10, 10, -1 } );
-		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_winloss_title_loss", winloss_vs_loss, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_winloss_title_loss", winloss_vs_loss, _translate:true, _subscriptionLevel:2 ) );
 
 		// wins by comparison
 		BSStatsChartData_radar winsby_pie = new BSStatsChartData_radar( BSStatUIChartMaterialConfiguration.Style.green );
@@ -807,7 +807,7 @@ public static class BSStatsPageFactory
 			winsby_pie.addValues( _data[i].getUserId(), styles[i], _data[i].toInt( "wins_by_10", 0 ), _data[i].toInt( "wins_by_5", 0 ), _data[i].toInt( "wins_by_3", 0 ), _data[i].toInt( "wins_by_1", 0 ), _data[i].toInt( "wins_by_0", 0 ) );
 		}
 		winsby_pie.normalize();
-		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_winsby_comparison_title", winsby_pie, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildBar( "stats_heat_result_winsby_comparison_title", winsby_pie, _translate:true, _subscriptionLevel:2 ) );
 
 
 		return pages;
@@ -828,7 +828,7 @@ public static class BSStatsPageFactory
 		points_pie.setValues( _data.toInt( "pts_sum_1", 0 ), _data.toInt( "pts_sum_2", 0 ), _data.toInt( "pts_sum_3", 0 ), _data.toInt( "pts_sum_4", 0 ), _data.toInt( "pts_sum_5", 0 ), _data.toInt( "pts_sum_6", 0) );
 		points_pie.setLabels( "stats_wave_result_pts_comparison_pie_label_1", "stats_wave_result_pts_comparison_pie_label_2", "stats_wave_result_pts_comparison_pie_label_3", 
 			"stats_wave_result_pts_comparison_pie_label_4", "stats_wave_result_pts_comparison_pie_label_5", "stats_wave_result_pts_comparison_pie_label_6" );
-		pages.Add( BSStatsPage.BuildPie( "stats_wave_result_pts_comparison_title", points_pie, hasFooter:true, _priority:1 ) );
+		pages.Add( BSStatsPage.BuildPie( "stats_wave_result_pts_comparison_title", points_pie, _translate:true, _subscriptionLevel:1 ) );
 
 		return pages;
 	}
@@ -852,7 +852,7 @@ public static class BSStatsPageFactory
 				_data[i].toFloat( "sum", 0 ), _data[i].toFloat( "pts_sum", 0 ), _data[i].toFloat( "pts_max", 0 ), _data[i].toFloat( "pts_avg", 0 ) );
 		}
 		radar.normalize( new float[]{ -1, -1, 10, 10 } );
-		pages.Add( BSStatsPage.BuildRadar( "stats_wave_result_multi_summary_title", radar, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildRadar( "stats_wave_result_multi_summary_title", radar, _translate:true, _subscriptionLevel:2 ) );
 
 		BSStatsChartData_radar points_pie = new BSStatsChartData_radar( BSStatUIChartMaterialConfiguration.Style.green );
 		points_pie.setLabels( "stats_wave_result_multi_pts_comparison_label_1", "stats_wave_result_multi_pts_comparison_label_2", "stats_wave_result_multi_pts_comparison_label_3", 
@@ -863,7 +863,7 @@ public static class BSStatsPageFactory
 				_data[i].toFloat( "pts_sum_4", 0 ), _data[i].toFloat( "pts_sum_5", 0 ), _data[i].toFloat( "pts_sum_6", 0 ) );
 		}
 		points_pie.normalizePerLabel();
-		pages.Add( BSStatsPage.BuildRadar( "stats_wave_result_multi_pts_comparison_title", points_pie, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildRadar( "stats_wave_result_multi_pts_comparison_title", points_pie, _translate:true, _subscriptionLevel:2 ) );
 
 		return pages;
 	}
@@ -915,14 +915,14 @@ public static class BSStatsPageFactory
 		rank_pie.setValues( _data.toInt( "sum_rank_1", 0 ), _data.toInt( "sum_rank_2", 0 ), _data.toInt( "sum_rank_3", 0 ), _data.toInt( "sum_rank_4", 0 ), _data.toInt( "sum_rank_10", 0 ), _data.toInt( "sum_rank_20", 0 ), _data.toInt( "sum_rank_21", 0 ) );
 		rank_pie.setLabels( "stats_event_result_rank_comparison_pie_label_rank_1", "stats_event_result_rank_comparison_pie_label_rank_2", "stats_event_result_rank_comparison_pie_label_rank_3", 
 			"stats_event_result_rank_comparison_pie_label_rank_4", "stats_event_result_rank_comparison_pie_label_rank_10", "stats_event_result_rank_comparison_pie_label_rank_20", "stats_event_result_rank_comparison_pie_label_rank_21" );
-		pages.Add( BSStatsPage.BuildPie( "stats_event_result_rank_comparison_title", rank_pie, hasFooter:true, _priority:1 ) );
+		pages.Add( BSStatsPage.BuildPie( "stats_event_result_rank_comparison_title", rank_pie, _translate:true, _subscriptionLevel:1 ) );
 
 		// rounds comparison 
 		BSStatsChartData_pie round_pie = new BSStatsChartData_pie( "", -1, BSStatUIChartMaterialConfiguration.Style.green, true );
 		round_pie.setValues( _data.toInt( "round_sum_m1", 0 ), _data.toInt( "round_sum_m2", 0 ), _data.toInt( "round_sum_m3", 0 ), _data.toInt( "round_sum_m4", 0 ), _data.toInt( "round_sum_o", 0 ) );
 		round_pie.setLabels( "stats_event_result_round_comparison_pie_label_round_1", "stats_event_result_round_comparison_pie_label_round_2", 
 			"stats_event_result_round_comparison_pie_label_round_3", "stats_event_result_round_comparison_pie_label_round_4", "stats_event_result_round_comparison_pie_label_round_0" );
-		pages.Add( BSStatsPage.BuildPie( "stats_event_result_round_comparison_title", round_pie, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildPie( "stats_event_result_round_comparison_title", round_pie, _translate:true, _subscriptionLevel:2 ) );
 
 		return pages;
 	}
@@ -946,7 +946,7 @@ public static class BSStatsPageFactory
 		}
 		// Per-label normalization lets counts, rates and strength share one radar.
 		radar.normalizePerLabel();
-		pages.Add( BSStatsPage.BuildRadar( "stats_event_result_multi_summary_title", radar, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildRadar( "stats_event_result_multi_summary_title", radar, _translate:true, _subscriptionLevel:2 ) );
 
 		return pages;
 	}
@@ -966,7 +966,7 @@ public static class BSStatsPageFactory
 		rank_pie.setValues( _data.toInt( "sum_rank_1", 0 ), _data.toInt( "sum_rank_2", 0 ), _data.toInt( "sum_rank_3", 0 ), _data.toInt( "sum_rank_4", 0 ), _data.toInt( "sum_rank_10", 0 ), _data.toInt( "sum_rank_20", 0 ), _data.toInt( "sum_rank_21", 0 ) );
 		rank_pie.setLabels( "stats_tour_result_rank_comparison_pie_label_rank_1", "stats_tour_result_rank_comparison_pie_label_rank_2", "stats_tour_result_rank_comparison_pie_label_rank_3", 
 			"stats_tour_result_rank_comparison_pie_label_rank_4", "stats_tour_result_rank_comparison_pie_label_rank_10", "stats_tour_result_rank_comparison_pie_label_rank_20", "stats_tour_result_rank_comparison_pie_label_rank_21" );
-		pages.Add( BSStatsPage.BuildPie( "stats_tour_result_rank_comparison_title", rank_pie, hasFooter:true, _priority:1 ) );
+		pages.Add( BSStatsPage.BuildPie( "stats_tour_result_rank_comparison_title", rank_pie, _translate:true, _subscriptionLevel:1 ) );
 
 		return pages;
 	}
@@ -989,7 +989,7 @@ public static class BSStatsPageFactory
 				_data[i].toFloat( "nb_riders_sum", 0 ), _data[i].toFloat( "nb_riders_beat_sum", 0 ), _data[i].toFloat( "strength_avg", 0 ) );
 		}
 		radar.normalizePerLabel();
-		pages.Add( BSStatsPage.BuildRadar( "stats_tour_result_multi_summary_title", radar, hasFooter:true, _priority:2 ) );
+		pages.Add( BSStatsPage.BuildRadar( "stats_tour_result_multi_summary_title", radar, _translate:true, _subscriptionLevel:2 ) );
 
 		return pages;
 	}

@@ -54,4 +54,9 @@ public static class ISStringExtensions
 	{
 		return ISString.Serialize(_list, _delimiter);
 	}
+
+	public static List<float> DeserializeListToFloat(this string _input, char _delimiter = '|')
+	{
+		return ISString.DeserializeListToFloat(_input, _delimiter);
+	}
 }

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.Internal;
+
+// The tests share the engine stand-in's one world, so they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Points the apps' data folder at a fresh folder before anything reads it, and starts apps the way the host does.
+/// </summary>
+static class TestSetup
+{
+    public static readonly List<string> Log = new List<string>();
+
+    [ModuleInitializer]
+    internal static void Init()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "bs_tests_" + Environment.ProcessId);
+        if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("BS_DATA_PATH", dir);
+        Application.logMessageReceived += (text, stack, type) => { lock (Log) Log.Add(type + ": " + text); };
+    }
+
+    /// <summary>Creates the UI controller on a new GameObject (Awake), as the host does.</summary>
+    public static T StartApp<T>() where T : MonoBehaviour
+    {
+        return new GameObject(typeof(T).Name).AddComponent<T>();
+    }
+
+    /// <summary>Steps frames until the condition holds or the frame count runs out; answers the condition.</summary>
+    public static bool StepUntil(Func<bool> _condition, int _frames = 300)
+    {
+        for (int i = 0; i < _frames && !_condition(); i++)
+        {
+            Engine.Step();
+            System.Threading.Thread.Sleep(1);
+        }
+        return _condition();
+    }
+
+    public static void Step(int _frames = 1)
+    {
+        for (int i = 0; i < _frames; i++) Engine.Step();
+    }
+
+    /// <summary>The log lines (of every kind) since the last clear.</summary>
+    public static List<string> TakeLog()
+    {
+        lock (Log) { var copy = new List<string>(Log); Log.Clear(); return copy; }
+    }
+}
