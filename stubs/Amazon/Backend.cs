@@ -8,7 +8,7 @@
 //   edit/update/set  merge the parameters into the document named by "id" (else by its reference fields; a save of
 //                {"id","content"} creates it); delete removes that document.
 // Every answer is {"error":0,"content":...}; a failure is {"error":N}, N != 0 (unknown function: 501, no such
-// document: 404, id taken: 409). The functions whose callers read a particular shape are written out in Special().
+// document: 404, id taken: -2, the code the add screens read as "id exists"). The functions whose callers read a particular shape are written out in Special().
 // Nothing here grants anything: a document holds only what a call stored.
 using System;
 using System.Collections.Generic;
@@ -24,7 +24,7 @@ namespace Amazon
 {
 	public static class Backend
 	{
-		public const int ERROR_NOT_FOUND = 404, ERROR_EXISTS = 409, ERROR_UNKNOWN_FUNCTION = 501;
+		public const int ERROR_NOT_FOUND = 404, ERROR_EXISTS = -2, ERROR_UNKNOWN_FUNCTION = 501;
 		// Codes the sign-up screens read: -2 email already used, -3 organization name taken / wrong email code.
 		public const int ERROR_EMAIL_USED = -2, ERROR_REFUSED = -3;
 		public const string FEED_STREAM_PREFIX = "bs_eventfeed_";
@@ -334,6 +334,26 @@ namespace Amazon
 						Store("events_participant", participant);
 					}
 					return new JObject();
+				case "events_confirmParticipant":
+				{
+					JObject participant = Need("events_participant", id);
+					participant["registration"] = "confirmed";
+					Store("events_participant", participant);
+					return new JObject();
+				}
+				case "events_moveParticipant":
+				{
+					// The participant goes to the destination division and is answered.
+					JObject participant = Need("events_participant", id);
+					participant["id_event"] = _p["id_destination"];
+					return Store("events_participant", participant);
+				}
+				case "events_exportData":
+				{
+					// One flat row (the document's plain fields) per participant, member or order of the object.
+					string family = Str(_p["type"]) == "member" ? "registration_member" : Str(_p["type"]) == "event_orders" ? "events_order" : "events_participant";
+					return new JArray(Query(family, new JObject { { "id", id } }).Select(d => new JObject(((JObject)d).Properties().Where(f => f.Value is JValue))));
+				}
 				case "events_updateSchedule":
 				{
 					JObject ev = Need("events", Str(_p["id_event"]));
@@ -342,12 +362,12 @@ namespace Amazon
 					return Expand("events", Store("events", ev));
 				}
 				case "events_getHeatDraw":
-					// A division never saved has an empty draw.
-					return Load("events_heatdraw", id) ?? new JObject();
+					// A division never saved has an empty draw (no actions).
+					return Load("events_heatdraw", id) ?? new JObject { { "actions", new JArray() } };
 				case "events_getDetailed":
 					return new JObject
 					{
-						{ "heat_draw", Load("events_heatdraw", id) ?? new JObject() },
+						{ "heat_draw", Load("events_heatdraw", id) ?? new JObject { { "actions", new JArray() } } },
 						{ "participants", Query("events_participant", new JObject { { "id", id } }) },
 						{ "feed", Feed(id, int.MinValue) },
 					};
