@@ -109,7 +109,7 @@ public class BSEventMgrDivision
 
 	public static class eFeedEventFilters
 	{
-		public const int eventMgr_ALL = BSEventMgr.FEED_FILTER_TYPE_EVENT;
+		public const int eventMgr_ALL = BSEventMgr.FEED_FILTER_NONE;
 	}
 
 

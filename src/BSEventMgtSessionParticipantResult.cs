@@ -709,7 +709,7 @@ public class BSEventMgtSessionParticipantResult : BSObject
         }
 
         // If we still can't put them in order, we use the seed.
-        return __user.SeedCompareTo(_bItem.getParticipant(), false);   
+        return -__user.SeedCompareTo(_bItem.getParticipant(), false);   
     }
 
     /// <summary>

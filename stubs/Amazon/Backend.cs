@@ -158,8 +158,23 @@ namespace Amazon
 			if (_family == "events")
 				doc["divisions"] = new JArray(All("events_division").Where(d => Refers(d, id)).Select(d => Expand("events_division", d)));
 			else if (_family == "events_division")
-				doc["tour_stops"] = new JArray(All("tour_stop").Where(d => Refers(d, id)));
+			{
+				// An event division's stops read "tour_stops", a tour division's "events" and "nb_stops".
+				doc["tour_stops"] = new JArray(All("tour_stop").Where(d => Refers(d, id)).Select(StopWithEvent));
+				doc["events"] = doc["tour_stops"].DeepClone();
+				doc["nb_stops"] = ((JArray)doc["events"]).Count;
+			}
+			else if (_family == "registration_membership")
+				doc["divisions"] = new JArray(All("registration_membershiptype").Where(d => Refers(d, id)));
 			return doc;
+		}
+
+		// A tour stop with the event of its event division (id, name, dates).
+		static JObject StopWithEvent(JObject _stop)
+		{
+			JObject ev = Load("events", Str(Load("events_division", Str(_stop["id_eventdivision"]))?["id_event"]));
+			if (ev != null) foreach (string f in new[] { "id", "name", "date_start", "date_end" }) _stop[f == "id" ? "id_event" : f == "name" ? "event_name" : f] = ev[f];
+			return _stop;
 		}
 
 		// The document an edit or delete names: by "id", else the one whose reference fields all agree with the
@@ -184,6 +199,7 @@ namespace Amazon
 				case "user": case "athlete": return "user";
 				case "event": case "competition": case "tour": return "events";
 				case "organization": case "organizer": return "organization";
+				case "organization_division": return "org_ageclass";
 			}
 			return _default;
 		}
@@ -287,6 +303,10 @@ namespace Amazon
 					return names;
 				}
 				case "events_find": return FindEvents(_p);
+				case "stats_get":
+					// The stats the backend keeps for a user under a filter key (documents of the family "stats").
+					return All("stats").FirstOrDefault(d => Str(d["user_id"]) == Str(_p["user_id"]) && Str(d["filter_key"]) == Str(_p["filter_key"]))
+						?? throw new Failure(ERROR_NOT_FOUND);
 				case "events_add":
 				{
 					// "division_to_create" is a division's JSON text, made in the new event.
@@ -356,14 +376,46 @@ namespace Amazon
 				}
 				case "events_updateSchedule":
 				{
+					// Empty starts or breaks are left as they are; each round's schedule goes into its division's draw.
 					JObject ev = Need("events", Str(_p["id_event"]));
-					ev["schedule_starts"] = _p["starts"];
-					ev["schedule_breaks"] = _p["breaks"];
+					if (Str(_p["starts"]) != "") ev["schedule_starts"] = _p["starts"];
+					if (Str(_p["breaks"]) != "") ev["schedule_breaks"] = _p["breaks"];
+					foreach (string division in Split(_p["divisions"]))
+					{
+						JObject draw = Load("events_heatdraw", division);
+						if (draw == null) continue;
+						foreach (JObject action in (draw["actions"] as JArray ?? new JArray()).OfType<JObject>())
+							foreach (JObject round in (_p["rounds"] as JArray ?? new JArray()).OfType<JObject>().Where(r => Str(r["id"]) == Str(action["id"])))
+								action.Merge(round);
+						Store("events_heatdraw", draw);
+					}
 					return Expand("events", Store("events", ev));
+				}
+				case "events_importResults":
+				{
+					// An event's final results: each participant's entry takes its rank, prize money and data log, and
+					// each tour stop result goes to its tour division's ranking (as tour_editPoints does).
+					foreach (JObject item in (_p["participants"] as JArray ?? new JArray()).OfType<JObject>())
+					{
+						JObject participant = Load("events_participant", Str(item["id"]));
+						if (participant == null) continue;
+						participant.Merge(item);
+						Store("events_participant", participant);
+					}
+					foreach (JObject item in (_p["tour_stop_participants"] as JArray ?? new JArray()).OfType<JObject>())
+					{
+						JObject stop = Load("tour_stop", Str(item["id_tourdivisionstop"]));
+						if (stop != null)
+							Special("tour_editPoints", new JObject { { "id", stop["id_tourdivision"] }, { "id_stop", item["id_tourdivisionstop"] },
+								{ "id_user", item["id_user"] }, { "points", item["points"] } });
+					}
+					return new JObject();
 				}
 				case "events_getHeatDraw":
 					// A division never saved has an empty draw (no actions).
 					return Load("events_heatdraw", id) ?? new JObject { { "actions", new JArray() } };
+				case "events_getNbParticipants":
+					return Query("events_participant", new JObject { { "id", id } }).Count;
 				case "events_getDetailed":
 					return new JObject
 					{
@@ -395,9 +447,47 @@ namespace Amazon
 				case "registration_getMembers":
 					return new JObject
 					{
-						{ "members", Query("registration_member", new JObject { { "id_organization", _p["id_organization"] } }) },
+						{ "members", Members(Str(_p["id_organization"]), "") },
 						{ "selected", _p["filter_type"] }, { "page", _p["page"] }, { "page_nb", 1 },
 					};
+				case "tour_editPoints":
+				{
+					// The user's points at a stop of the tour division; totals and ranks follow.
+					JObject entry = All("tour_ranking").FirstOrDefault(d => Str(d["id_tourdivision"]) == id && Str(d["id_user"]) == Str(_p["id_user"]))
+						?? new JObject { { "id_tourdivision", id }, { "id_user", _p["id_user"] }, { "results", new JArray() } };
+					JArray results = (JArray)entry["results"];
+					results.Where(r => Str(r["id_tourdivisionstop"]) == Str(_p["id_stop"])).ToList().ForEach(r => r.Remove());
+					results.Add(new JObject { { "id_tourdivisionstop", _p["id_stop"] }, { "id_user", _p["id_user"] }, { "points", (int)Num(_p["points"]) } });
+					entry["points"] = results.Sum(r => (int)Num(r["points"]));
+					Store("tour_ranking", entry);
+					int rank = 1;
+					foreach (JObject e in All("tour_ranking").Where(d => Str(d["id_tourdivision"]) == id).OrderByDescending(d => Num(d["points"])))
+					{
+						e["rank"] = rank++;
+						Store("tour_ranking", e);
+					}
+					return new JObject();
+				}
+				case "tour_getRanking":
+					return new JArray(Query("tour_ranking", new JObject { { "id", id } }).OrderBy(d => Num(d["rank"])));
+				case "tour_validateDivision":
+				{
+					JObject division = Need("events_division", id);
+					division["status"] = 4;
+					return Expand("events_division", Store("events_division", division));
+				}
+				case "tour_getDivisionList":
+				{
+					// The organization's tour divisions of the same age class and sport, by id and name.
+					var options = new JObject();
+					foreach (JObject d in All("events_division").Where(d => Str(d["id_division"]) == Str(_p["id_division"]) && Str(d["id_sport"]) == Str(_p["id_sport"])))
+					{
+						JObject tour = Load("events", Str(d["id_event"]));
+						if (tour != null && Str(tour["tour"]) == "1" && Str(tour["organization_id"]) == Str(_p["id_org"])) options[Str(d["id"])] = Str(tour["name"]) + " - " + Str(d["name"]);
+					}
+					return options;
+				}
+				case "registration_getMembershipsOptionsCompetitor":
 				case "registration_bibGetMemberships":
 				{
 					var options = new JObject();
@@ -405,15 +495,35 @@ namespace Amazon
 						options[Str(m["id"])] = Str(m["name"]);
 					return options;
 				}
+				case "registration_searchMember":
+					return Members(Str(_p["id_organization"]), Str(_p["search"]).ToLowerInvariant());
 				case "registration_deleteUserMembership":
 				{
 					string membership = Str(_p["id_membership_user"]);
 					Need("registration_membershipuser", membership);
 					File.Delete(FileOf("registration_membershipuser", membership));
-					return new JObject { { "id", _p["id_athlete"] } };
+					return (JObject)Members(Str(_p["id_organization"]), "").FirstOrDefault(m => Str(m["id"]) == Str(_p["id_athlete"]))
+						?? new JObject { { "id", _p["id_athlete"] } };
 				}
+				case "registration_bibGetMembers":
+					// The race numbers of a membership: one row per user membership, with its athlete's and membership's names.
+					return new JArray(All("registration_membershipuser").Where(d => Str(d["id_membership"]) == Str(_p["id_membership"])).Select(d => new JObject
+					{
+						{ "id", d["id"] }, { "athlete_id", d["id_athlete"] }, { "name", Str(Load("user", Str(d["id_athlete"]))?["name"]) },
+						{ "membership_name", Str(Load("registration_membership", Str(d["id_membership"]))?["name"]) },
+						{ "bib_number", d["bib_number"] }, { "id_region", d["id_region"] }, { "id_division", d["id_division"] },
+					}));
 			}
 			return null;
+		}
+
+		// An organization's members: the users holding its memberships (registration_membershipuser documents), each
+		// with its user document and memberships; _search keeps the users whose name holds it.
+		static JArray Members(string _orgId, string _search)
+		{
+			return new JArray(All("registration_membershipuser").Where(d => Str(d["id_organization"]) == _orgId).GroupBy(d => Str(d["id_athlete"]))
+				.Select(g => new JObject { { "id", g.Key }, { "user", Load("user", g.Key) }, { "memberships", new JArray(g) } })
+				.Where(m => Str((m["user"] as JObject)?["name"]).ToLowerInvariant().Contains(_search)));
 		}
 
 		static double Num(JToken _t)
