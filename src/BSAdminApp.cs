@@ -1459,7 +1459,7 @@ public abstract class BSAdminApp : BSApp
 					else if( indexLocal > divisionPair.Value )
 					{
 						Debug.LogError("SYNC ERROR: "+ divisionPair.Key+ " remote needs update: "+indexLocal+ " VS "+ divisionPair.Value);
-						List<BSEventMgtFeedEvent> feedEvents = __eventMgr.getFeedEvents(divisionPair.Key, divisionPair.Value);
+						List<BSEventMgtFeedEvent> feedEvents = __eventMgr.getFeedEvents(divisionPair.Key, divisionPair.Value, BSEventMgr.FEED_FILTER_NONE, _reverseOrder: false);
 						feedEventsToAdd.AddRange(feedEvents);
 					}
 				}

@@ -354,7 +354,7 @@ public class ScoringTests
         RestartScoring();
         Close("settings_home_popup_sync_title");
         TestSetup.Step();
-        Assert.Equal(5, AmazonKinesisClient.ReadAll(stream).Max(b => ISAWS.GetValueFromJSONToInt(new JSONObject(System.Text.Encoding.UTF8.GetString(b)), "event_index")));
+        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, AmazonKinesisClient.ReadAll(stream).Select(b => ISAWS.GetValueFromJSONToInt(new JSONObject(System.Text.Encoding.UTF8.GetString(b)), "event_index")).OrderBy(i => i));
         Close("settings_home_popup_sync_ok_title");
         Assert.True(TestSetup.StepUntil(() => !ISAWSKinesisQueueMgr.BE_OFFLINE));
         Assert.Equal("Cid,Ana,Ben,Dan", Order(Heat()));

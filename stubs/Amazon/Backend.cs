@@ -8,7 +8,8 @@
 //   edit/update/set  merge the parameters into the document named by "id" (else by its reference fields; a save of
 //                {"id","content"} creates it); delete removes that document.
 // Every answer is {"error":0,"content":...}; a failure is {"error":N}, N != 0 (unknown function: 501, no such
-// document: 404, id taken: -2, the code the add screens read as "id exists"). The functions whose callers read a particular shape are written out in Special().
+// document: 404, id taken: -2, the add screens' "id exists"). The functions whose callers read a particular shape
+// are written out in Special().
 // Nothing here grants anything: a document holds only what a call stored.
 using System;
 using System.Collections.Generic;
