@@ -202,6 +202,7 @@ public abstract class BSOrganizerAppJudgingActionPageController : BSOrganizerApp
 
         if (widget != null)
         {
+            widget.getScoring().setIdEvent(_params["event_id"] as string);
             widget.setHeat(sDivision,
                 sRound,
                 sRoundName,

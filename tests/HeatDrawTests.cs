@@ -131,6 +131,7 @@ public class HeatDrawTests
         Competition.SaveDraw(div, "8|" + semis.getId());
         Competition.AddParticipants(div, 8);
 
+        TestSetup.TakeLog();
         Competition.Load(ev);
         BSHeatDrawData draw = Competition.Draw(div);
         var left = draw.getActions().Where(a => a.isSession()).ToList();

@@ -37,7 +37,7 @@ static class Competition
     {
         var division = new BSEventDivision("", _sport, BSAgeClass.Gender.man, 0, 99, false);
         Assert.Equal(0, Wait<int>(cb => App().admin_addEvent(new Dictionary<string, string> { { "name", "Cup" } }, cb, false, division)));
-        _eventId = Amazon.Backend.All("events").Last()["id"].ToString();
+        _eventId = Amazon.Backend.Load("events_division", division.getId())["id_event"].ToString();
         // the heat draw editor opens the division's draw
         Draw(division.getId());
         return division.getId();
