@@ -257,7 +257,7 @@ public class BSAdminAppScoringWidget_timingOperator : BSAdminAppScoringWidget_op
         }
 
         // Only event type 6 changes the displayed connection status.
-        if (_eventType == 6)
+        if (_eventType == 6 && __raceReader != null)
         {
             setConnectionStatus(__raceReader.getConnectionStatus());
         }
