@@ -2,7 +2,7 @@
 // Plain replacement, not the server: a JSON document store kept in <LocalData.Folder>/backend/<family>/<id>.json
 // (ids from the counter backend/next_id). A function "<prefix>_<verb><Noun>" (or "<prefix>_<noun><Verb>") works on
 // the family "<prefix>_<noun>" (noun in lower case, made singular; some families are aliased below):
-//   add          stores the parameters under their "id", or a new number id, and answers the document;
+//   add/create   stores the parameters under their "id", or a new number id, and answers the document;
 //   get          answers the document with that id, else the family's documents that refer to it (a list);
 //   find/search/getList/get<Plural>/get…Multi  answer the family's documents that match the reference parameters;
 //   edit/update/set  merge the parameters into the document named by "id" (else by its reference fields; a save of
@@ -33,7 +33,7 @@ namespace Amazon
 		class Failure : Exception { public int Code; public Failure(int _code) { Code = _code; } }
 
 		static readonly object __lock = new object();
-		static readonly string[] Verbs = { "add", "get", "find", "search", "edit", "update", "set", "delete" };
+		static readonly string[] Verbs = { "add", "create", "get", "find", "search", "edit", "update", "set", "delete" };
 		static readonly Dictionary<string, string> Aliases = new Dictionary<string, string>
 		{
 			{ "events_user", "user" }, { "events_organizer", "organization" }, { "tour", "events" }, { "tour_fromorganizer", "events" },
@@ -240,6 +240,7 @@ namespace Amazon
 			switch (verb)
 			{
 				case "add":
+				case "create":
 					return Add(family, _p);
 				case "edit":
 				case "update":
