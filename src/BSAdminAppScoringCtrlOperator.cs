@@ -1090,7 +1090,7 @@ public class BSAdminAppScoringCtrlOperator : BSAdminAppScoringCtrlJudge
                 }
 
                 // IF OVERALL
-                if (__heatJudging.getJudgingType() == BSEventMgt.JUDGING_TYPE_OVERALL_NO_HEAT_TOTAL)
+                if (__heatJudging.getJudgingType() == BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL_PTS)
                 {
                     // When the run did not exist before the popup, it is read again here because
                     // the start event above has just created it.
@@ -1159,7 +1159,7 @@ public class BSAdminAppScoringCtrlOperator : BSAdminAppScoringCtrlJudge
 
             if (isHeatWithTricks())
             {
-                if (__heatJudging.getJudgingType() != BSEventMgt.JUDGING_TYPE_OVERALL_NO_HEAT_TOTAL)
+                if (__heatJudging.getJudgingType() != BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL_PTS)
                 {
                     actions.Add(RUN_ACTION_EDIT, ISLocalization.Localize("headjudge_scoring_run_actions_edit"));
                     actions.Add(RUN_ACTION_MARK_CRASH, ISLocalization.Localize("headjudge_scoring_run_actions_mark_incomplete"));
@@ -2011,7 +2011,7 @@ public class BSAdminAppScoringCtrlOperator : BSAdminAppScoringCtrlJudge
     
             if (_status == STATUS_PAUSE || _status == STATUS_RESUME || _status == STATUS_FINISH)
             {
-                if (__heatJudging.getJudgingType() == BSEventMgt.JUDGING_TYPE_STANDARD && __heatJudging.canEnterScore())
+                if (__heatJudging.getJudgingType() == BSEventMgtScoringRules_judging.TYPE_OVERALL && __heatJudging.canEnterScore())
                 {
                     actions.Add(BSAdminAppScoringCtrlOperator.ACTION_TABULATION, ISLocalization.Localize("headjudge_scoring_actions_btn_tabulation"));
                 }
@@ -2466,12 +2466,12 @@ public class BSAdminAppScoringCtrlOperator : BSAdminAppScoringCtrlJudge
 		int manageStatus = 0;
 		// This maps the heat status to the menu status. Any status not listed stays 0, which
 		// equals STATUS_START.
-		if (status == BSEventMgt.STATUS_HEAT_ACTIVE) manageStatus = STATUS_START;
-		else if (status == BSEventMgt.STATUS_HEAT_FINISHED_FROM_RUNS) manageStatus = STATUS_FINISH;
-		else if (status == BSEventMgt.STATUS_HEAT_FINISHED_FROM_TIMER) manageStatus = STATUS_FINISH;
-		else if (status == BSEventMgt.STATUS_HEAT_RUNNING) manageStatus = STATUS_PAUSE;
-		else if (status == BSEventMgt.STATUS_HEAT_PAUSED) manageStatus = STATUS_RESUME;
-        else if (status == BSEventMgt.STATUS_HEAT_DONE) manageStatus = STATUS_DONE;
+		if (status == BSEventMgtHeat.STATUS_READY) manageStatus = STATUS_START;
+		else if (status == BSEventMgtHeat.STATUS_FINISHED_PENDING) manageStatus = STATUS_FINISH;
+		else if (status == BSEventMgtHeat.STATUS_TIMER_OVER) manageStatus = STATUS_FINISH;
+		else if (status == BSEventMgtHeat.STATUS_RUNNING) manageStatus = STATUS_PAUSE;
+		else if (status == BSEventMgtHeat.STATUS_PAUSED) manageStatus = STATUS_RESUME;
+        else if (status == BSEventMgtHeat.STATUS_FINISHED) manageStatus = STATUS_DONE;
 
 		openMenu(manageStatus);
 	}

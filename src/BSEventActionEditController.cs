@@ -25,7 +25,7 @@ public class BSEventActionEditController : BSAdminAppScreenPageFormCtrl
 		return "page_eventaction_edit";
 	}
 
-	protected void initFromParams(Dictionary<string, object> _params)
+	protected override void openRaw(Dictionary<string, object> _params = null, bool _fromReload = false)
 	{
 		__action = _params.ContainsKey(PARAM_ACTION) ? _params[PARAM_ACTION] as BSEventMgtAction : null;
 		__links = _params.ContainsKey(PARAM_LINKS) ? (bool)_params[PARAM_LINKS] : false;
@@ -35,11 +35,6 @@ public class BSEventActionEditController : BSAdminAppScreenPageFormCtrl
 		{
 			__page = BSEventMgtAction.PAGE_LINKS;
 		}
-	}
-
-	protected override void openRaw(Dictionary<string, object> _params = null, bool _fromReload = false)
-	{
-		initFromParams(_params);
 
 		initHeaders("");
 		getView().showScreen();
@@ -76,20 +71,28 @@ public class BSEventActionEditController : BSAdminAppScreenPageFormCtrl
 		}
 		getApp().heatMgr_refreshLinks(eventId);
 
-		if (__links)
+		if (__links && ReopenOnNext(getUICtrl(), getApp().heatMgr_getActionAfterOrder(eventId, __action.getCreationOrder(), false, true, false)))
 		{
-			BSEventMgtAction next = getApp().heatMgr_getActionAfterOrder(eventId, __action.getCreationOrder(), false, true, false);
-			if (next != null)
-			{
-				// Same screen: it reopens on the next action.
-				Dictionary<string, object> nextParams = new Dictionary<string, object>();
-				nextParams.Add(PARAM_ACTION, next);
-				nextParams.Add(PARAM_LINKS, true);
-				getUICtrl().reloadCurrentScreen(nextParams);
-				return;
-			}
+			return;
 		}
 
 		gotoPreviousScreen();
+	}
+
+	/// <summary>
+	/// Reopens the current screen, in links mode, on the next action of the links pass; false when
+	/// there is none. Also used by BSEventActionEditSeedingController.
+	/// </summary>
+	public static bool ReopenOnNext(ISUIController _uiCtrl, BSEventMgtAction _next)
+	{
+		if (_next == null)
+		{
+			return false;
+		}
+		Dictionary<string, object> nextParams = new Dictionary<string, object>();
+		nextParams.Add(PARAM_ACTION, _next);
+		nextParams.Add(PARAM_LINKS, true);
+		_uiCtrl.reloadCurrentScreen(nextParams);
+		return true;
 	}
 }

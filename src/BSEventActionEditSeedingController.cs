@@ -9,9 +9,6 @@ using UnityEngine;
 /// </summary>
 public class BSEventActionEditSeedingController : BSAdminAppScreenPageListCtrl
 {
-	public const string PARAM_ACTION = "action";
-	public const string PARAM_LINKS = "links";
-
 	protected BSEventMgtAction_round __round;
 	protected bool __links = false;
 	protected BSEventMgtActionSeed __selectedSeed = null;
@@ -32,8 +29,8 @@ public class BSEventActionEditSeedingController : BSAdminAppScreenPageListCtrl
 
 	protected override void openRaw(Dictionary<string, object> _params = null, bool _fromReload = false)
 	{
-		__round = _params.ContainsKey(PARAM_ACTION) ? _params[PARAM_ACTION] as BSEventMgtAction_round : null;
-		__links = _params.ContainsKey(PARAM_LINKS) ? (bool)_params[PARAM_LINKS] : false;
+		__round = _params.ContainsKey(BSEventActionEditController.PARAM_ACTION) ? _params[BSEventActionEditController.PARAM_ACTION] as BSEventMgtAction_round : null;
+		__links = _params.ContainsKey(BSEventActionEditController.PARAM_LINKS) ? (bool)_params[BSEventActionEditController.PARAM_LINKS] : false;
 		__selectedSeed = null;
 
 		initHeaders();
@@ -137,18 +134,10 @@ public class BSEventActionEditSeedingController : BSAdminAppScreenPageListCtrl
 		}
 		getApp().heatMgr_refreshLinks(eventId);
 
-		if (__links)
+		BSEventMgtAction_round next = __links ? getApp().heatMgr_getActionAfterOrder(eventId, __round.getCreationOrder(), true, false, true) as BSEventMgtAction_round : null;
+		if (BSEventActionEditController.ReopenOnNext(getUICtrl(), next))
 		{
-			BSEventMgtAction_round next = getApp().heatMgr_getActionAfterOrder(eventId, __round.getCreationOrder(), true, false, true) as BSEventMgtAction_round;
-			if (next != null)
-			{
-				// Same screen: it reopens on the next round.
-				Dictionary<string, object> nextParams = new Dictionary<string, object>();
-				nextParams.Add(PARAM_ACTION, next);
-				nextParams.Add(PARAM_LINKS, true);
-				getUICtrl().reloadCurrentScreen(nextParams);
-				return;
-			}
+			return;
 		}
 
 		getUICtrl().gotoPreviousScreen();

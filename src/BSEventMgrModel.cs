@@ -15,12 +15,6 @@ public class BSEventMgrModel : BSObject
 {
 	public const string OBJECT_TYPE = "EventMgrModel";
 
-	// Round status values, as read by BSEventMgtAction_round.getRealStatus and BSEventMgrHeats.
-	protected const int ROUND_STATUS_WAITING	= 0;
-	protected const int ROUND_STATUS_READY		= 1;
-	protected const int ROUND_STATUS_LIVE		= 2;
-	protected const int ROUND_STATUS_FINISHED	= 5;
-
 	//================== PROTECTED
 	protected BSEvent							__event;
 	protected BSEventDivision					__division;
@@ -77,7 +71,7 @@ public class BSEventMgrModel : BSObject
 		List<BSEventMgtAction_round> rounds = __heatDraw.getAllRounds(false);
 		for (int i = 0; i < rounds.Count; i++)
 		{
-			rounds[i].setStatus(ROUND_STATUS_WAITING);
+			rounds[i].setStatus(BSEventMgtHeat.STATUS_WAITING);
 		}
 
 		List<BSOrganizationEventParticipant> participants = new List<BSOrganizationEventParticipant>();
@@ -173,7 +167,7 @@ public class BSEventMgrModel : BSObject
 		}
 		for (int i = 0; i < rounds.Count; i++)
 		{
-			if (rounds[i].getStatus() != ROUND_STATUS_FINISHED)
+			if (rounds[i].getStatus() != BSEventMgtHeat.STATUS_FINISHED)
 			{
 				return false;
 			}
@@ -248,7 +242,7 @@ public class BSEventMgrModel : BSObject
 
 		refreshRoundStatus(_round);
 		BSEventMgtAction_round parent = _round.getSessionParent();
-		if (_round.getStatus() == ROUND_STATUS_FINISHED)
+		if (_round.getStatus() == BSEventMgtHeat.STATUS_FINISHED)
 		{
 			if (parent != null)
 			{
@@ -268,7 +262,7 @@ public class BSEventMgrModel : BSObject
 		if (parent != null)
 		{
 			refreshRoundStatus(parent);
-			if (parent.getStatus() == ROUND_STATUS_FINISHED)
+			if (parent.getStatus() == BSEventMgtHeat.STATUS_FINISHED)
 			{
 				onRoundFinished(parent);
 			}
@@ -308,7 +302,7 @@ public class BSEventMgrModel : BSObject
 
 	/// <summary>
 	/// Finished when all its heats (or sessions) are finished, live once one has started, ready
-	/// once they are filled, waiting before.
+	/// once they are filled, waiting before. A round's status takes the heat status codes.
 	/// </summary>
 	protected void refreshRoundStatus(BSEventMgtAction_round _round)
 	{
@@ -322,10 +316,10 @@ public class BSEventMgrModel : BSObject
 			for (int i = 0; i < nbSessions; i++)
 			{
 				BSEventMgtAction_round session = _round.getSessionAtIndex(i);
-				int status = (session != null) ? session.getStatus() : ROUND_STATUS_WAITING;
-				if (status != ROUND_STATUS_FINISHED) allFinished = false;
-				if (status == ROUND_STATUS_LIVE || status == ROUND_STATUS_FINISHED) anyStarted = true;
-				if (status == ROUND_STATUS_READY) anyReady = true;
+				int status = (session != null) ? session.getStatus() : BSEventMgtHeat.STATUS_WAITING;
+				if (status != BSEventMgtHeat.STATUS_FINISHED) allFinished = false;
+				if (status == BSEventMgtHeat.STATUS_RUNNING || status == BSEventMgtHeat.STATUS_FINISHED) anyStarted = true;
+				if (status == BSEventMgtHeat.STATUS_READY) anyReady = true;
 			}
 			if (nbSessions == 0) allFinished = false;
 		}
@@ -341,10 +335,10 @@ public class BSEventMgrModel : BSObject
 			if (heats.Count == 0) allFinished = false;
 		}
 
-		int newStatus = ROUND_STATUS_WAITING;
-		if (allFinished) newStatus = ROUND_STATUS_FINISHED;
-		else if (anyStarted) newStatus = ROUND_STATUS_LIVE;
-		else if (anyReady) newStatus = ROUND_STATUS_READY;
+		int newStatus = BSEventMgtHeat.STATUS_WAITING;
+		if (allFinished) newStatus = BSEventMgtHeat.STATUS_FINISHED;
+		else if (anyStarted) newStatus = BSEventMgtHeat.STATUS_RUNNING;
+		else if (anyReady) newStatus = BSEventMgtHeat.STATUS_READY;
 		_round.setStatus(newStatus);
 	}
 
@@ -375,7 +369,7 @@ public class BSEventMgrModel : BSObject
 		for (int i = 0; i < sources.Count; i++)
 		{
 			BSEventMgtAction_round source = sources[i].getSourceActionObject() as BSEventMgtAction_round;
-			if (source != null && source.getStatus() != ROUND_STATUS_FINISHED)
+			if (source != null && source.getStatus() != BSEventMgtHeat.STATUS_FINISHED)
 			{
 				return false;
 			}
@@ -848,14 +842,14 @@ public class BSEventMgrModel : BSObject
 		List<BSEventMgtAction_round> rounds = __heatDraw.getAllRounds(true);
 		for (int i = 0; i < rounds.Count; i++)
 		{
-			if (!rounds[i].isRoundWithSessions() && rounds[i].getStatus() == ROUND_STATUS_LIVE)
+			if (!rounds[i].isRoundWithSessions() && rounds[i].getStatus() == BSEventMgtHeat.STATUS_RUNNING)
 			{
 				return rounds[i];
 			}
 		}
 		for (int i = 0; i < rounds.Count; i++)
 		{
-			if (!rounds[i].isRoundWithSessions() && rounds[i].getStatus() == ROUND_STATUS_READY)
+			if (!rounds[i].isRoundWithSessions() && rounds[i].getStatus() == BSEventMgtHeat.STATUS_READY)
 			{
 				return rounds[i];
 			}
@@ -909,17 +903,17 @@ public class BSEventMgrModel : BSObject
 		return __heats.findAllHeats();
 	}
 
-	public List<BSEventMgtHeat> findAllActiveHeats(int _areaFilter = -1, bool _addFinishedPending = false)
+	public List<BSEventMgtHeat> findAllActiveHeats(int _areaFilter, bool _addFinishedPending)
 	{
 		return __heats.findAllActiveHeats(_areaFilter, _addFinishedPending);
 	}
 
-	public List<BSEventMgtHeat> findAllHeatsFinishedPending(int _areaFilter = -1)
+	public List<BSEventMgtHeat> findAllHeatsFinishedPending(int _areaFilter)
 	{
 		return __heats.findAllHeatsFinishedPending(_areaFilter);
 	}
 
-	public List<BSEventMgtHeat> findAllHeatsFinished(int _areaFilter = -1)
+	public List<BSEventMgtHeat> findAllHeatsFinished(int _areaFilter)
 	{
 		return __heats.findAllHeatsFinished(_areaFilter);
 	}
@@ -944,7 +938,7 @@ public class BSEventMgrModel : BSObject
 		return __heatDraw.getActions();
 	}
 
-	public List<BSEventMgtAction_round> getAllRounds(bool _sortReverse = true)
+	public List<BSEventMgtAction_round> getAllRounds(bool _sortReverse)
 	{
 		return __heatDraw.getAllRounds(_sortReverse);
 	}
@@ -988,7 +982,7 @@ public class BSEventMgrModel : BSObject
 
 
 	//================== PARTICIPANTS
-	public List<BSOrganizationEventParticipant> getParticipants(bool _onlyValid = false)
+	public List<BSOrganizationEventParticipant> getParticipants(bool _onlyValid)
 	{
 		if (__participants.getParticipantsOriginal() == null)
 		{

@@ -32,13 +32,13 @@ public class BSImgStatus : MonoBehaviour
 		
 		switch (_status)
 		{
-		case BSEventMgt.STATUS_READY: colorName = "status_ready"; break;
-		case BSEventMgt.STATUS_RUNNING: colorName = "status_running"; break;
-		case BSEventMgt.STATUS_PAUSED: colorName = "status_paused"; break;
+		case BSEventMgtHeat.STATUS_READY: colorName = "status_ready"; break;
+		case BSEventMgtHeat.STATUS_RUNNING: colorName = "status_running"; break;
+		case BSEventMgtHeat.STATUS_PAUSED: colorName = "status_paused"; break;
 		// Pending results use the same colour as timer over.
-		case BSEventMgt.STATUS_RESULT_PENDING: colorName = "status_timer_over"; break;
-		case BSEventMgt.STATUS_TIMER_OVER: colorName = "status_timer_over"; break;
-		case BSEventMgt.STATUS_FINISHED: colorName = "status_finished"; break;
+		case BSEventMgtHeat.STATUS_FINISHED_PENDING: colorName = "status_timer_over"; break;
+		case BSEventMgtHeat.STATUS_TIMER_OVER: colorName = "status_timer_over"; break;
+		case BSEventMgtHeat.STATUS_FINISHED: colorName = "status_finished"; break;
 		}
 		
 		return colorName;
@@ -54,14 +54,14 @@ public class BSImgStatus : MonoBehaviour
 		
 		switch (_status)
 		{
-		case BSEventMgt.STATUS_PAUSED:
-			if (_subStatus == BSEventMgt.STATUS_RUNNING)
+		case BSEventMgtHeat.STATUS_PAUSED:
+			if (_subStatus == BSEventMgtHeat.STATUS_RUNNING)
 				colorName = "status_running";
 			else
 				colorName = "status_ready";
 			break;
 			
-		case BSEventMgt.STATUS_TIMER_OVER: colorName = "status_finished"; break;
+		case BSEventMgtHeat.STATUS_TIMER_OVER: colorName = "status_finished"; break;
 		}
 		
 		return colorName;

@@ -23,7 +23,7 @@ public class BSScreenshotMgr : MonoBehaviour
     /// answer is false with no files when the sheet is missing or has nothing to show. With
     /// _hideAfter the sheet is hidden again once captured.
     /// </summary>
-    public static void RenderScreen(string _id, Dictionary<string, object> _params, string _destination, Action<bool, List<string>> _callback, bool _hideAfter = true)
+    public static void RenderScreen(string _id, Dictionary<string, object> _params, string _destination, Action<bool, List<string>> _callback, bool _hideAfter)
     {
         BSScreenshotScreen screen = (Instance != null) ? Instance.findScreen(_id) : null;
         if (screen == null)

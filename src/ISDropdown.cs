@@ -5,8 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Drop-down list of options, each a value (the key) and its label. It holds the options and the
-/// selected one; selecting another option raises onValueChanged with its index, whether the user
-/// or the code selects it.
+/// selected one; selecting another option raises onValueChanged with its index.
 /// </summary>
 public class ISDropdown : MonoBehaviour
 {
@@ -123,25 +122,14 @@ public class ISDropdown : MonoBehaviour
     public void setValue(string _value)
     {
         int index = __values.IndexOf(_value);
-        if (index >= 0)
-        {
-            select(index);
-        }
-    }
-
-    /// <summary>
-    /// Selects the option at this index, as a click on it does.
-    /// </summary>
-    public void select(int _index)
-    {
-        if (_index < 0 || _index >= __values.Count || _index == __selection)
+        if (index < 0 || index == __selection)
         {
             return;
         }
-        __selection = _index;
+        __selection = index;
         if (onValueChanged != null)
         {
-            onValueChanged(_index);
+            onValueChanged(index);
         }
     }
 

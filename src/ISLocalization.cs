@@ -29,7 +29,7 @@ public class ISLocalization
     /// Reloading replaces every text; on a read failure the table is left empty and keys are shown
     /// as they are.
     /// </summary>
-    public int load(string _path, bool _fromResources = true)
+    public void load(string _path, bool _fromResources)
     {
         Debug.Log("[ISLocalization] Loading translations: " + _path);
         __texts.Clear();
@@ -40,14 +40,13 @@ public class ISLocalization
         if (ISUnityUtils.ReadText(ref json, _path, _fromResources) == -1)
         {
             Debug.LogError("[ISLocalization] Can't load translation file: " + _path);
-            return -1;
+            return;
         }
         foreach (KeyValuePair<string, string> pair in new JSONObject(json).ToDictionary())
         {
             __texts[pair.Key] = pair.Value;
         }
         Debug.Log("[ISLocalization] " + __texts.Count + " texts loaded for " + __lang);
-        return 0;
     }
 
     public bool hasKey(string _key)
@@ -79,26 +78,13 @@ public class ISLocalization
         return null;
     }
 
-    public string localize(string _key, string _default = null)
-    {
-        string key = findKey(_key);
-        if (key != null)
-        {
-            return __texts[key];
-        }
-        // A missing key gives the default when one is passed, else the key itself.
-        return _default ?? _key;
-    }
-
     //  STATIC HELPERS
 
     public static string Localize(string _key, string _default = null)
     {
-        if (Instance == null)
-        {
-            return _default ?? _key;
-        }
-        return Instance.localize(_key, _default);
+        string key = (Instance != null) ? Instance.findKey(_key) : null;
+        // A missing key gives the default when one is passed, else the key itself.
+        return (key != null) ? Instance.__texts[key] : (_default ?? _key);
     }
 
     /// <summary>

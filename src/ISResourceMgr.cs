@@ -55,7 +55,7 @@ public class ISResourceMgr
     /// Loads an image from Resources or from a file path as a sprite, from the cache when it was
     /// kept there; null when it can't be read.
     /// </summary>
-    public static Sprite LoadSprite(string _path, bool _fromResources = true, bool _addToResources = true)
+    public static Sprite LoadSprite(string _path, bool _fromResources, bool _addToResources)
     {
         Sprite sprite = FindSprite(_path);
         if (sprite != null)

@@ -10,12 +10,12 @@ public static class ISStringExtensions
 		return ISString.IsEmpty(_txt);
 	}
 
-	public static int ParseInt(this string _str, int _default = 0, bool _clean = false)
+	public static int ParseInt(this string _str, int _default = 0)
 	{
-		return ISString.ParseInt(_str, _default, _clean);
+		return ISString.ParseInt(_str, _default);
 	}
 
-	public static float ParseFloat(this string _str, float _default = 0.0f, bool _manage0 = false)
+	public static float ParseFloat(this string _str, float _default, bool _manage0)
 	{
 		return ISString.ParseFloat(_str, _default, _manage0);
 	}
@@ -25,7 +25,7 @@ public static class ISStringExtensions
 		return ISString.AbbreviateName(_str);
 	}
 
-	public static string WordsFirstLetter(this string _str, bool _onlyIfUpper = true)
+	public static string WordsFirstLetter(this string _str, bool _onlyIfUpper)
 	{
 		return ISString.WordsFirstLetter(_str, _onlyIfUpper);
 	}
@@ -35,27 +35,27 @@ public static class ISStringExtensions
 		return ISString.FindEnumInString<T>(_str);
 	}
 
-	public static string FormatTime(this int _seconds, bool _hideHours = false)
+	public static string FormatTime(this int _seconds)
+	{
+		return ISString.FormatTime(_seconds);
+	}
+
+	public static string FormatTime(this float _seconds, bool _hideHours)
 	{
 		return ISString.FormatTime(_seconds, _hideHours);
 	}
 
-	public static string FormatTime(this float _seconds, bool _hideHours = false)
-	{
-		return ISString.FormatTime(_seconds, _hideHours);
-	}
-
-	public static string Serialize(this List<string> _list, string _delimiter = ",", bool _skipEmpty = false)
-	{
-		return ISString.Serialize(_list, _delimiter, _skipEmpty);
-	}
-
-	public static string Serialize(this string[] _list, char _delimiter = ',')
+	public static string Serialize(this List<string> _list, string _delimiter)
 	{
 		return ISString.Serialize(_list, _delimiter);
 	}
 
-	public static List<float> DeserializeListToFloat(this string _input, char _delimiter = '|')
+	public static string Serialize(this string[] _list, char _delimiter)
+	{
+		return ISString.Serialize(_list, _delimiter);
+	}
+
+	public static List<float> DeserializeListToFloat(this string _input, char _delimiter)
 	{
 		return ISString.DeserializeListToFloat(_input, _delimiter);
 	}

@@ -74,13 +74,13 @@ public class ISUIVerticalLayout : MonoBehaviour
     }
 
     public float addItem(GameObject _item, bool _sendBeforeAddEvent = true, ISUIListItem.Type _type = ISUIListItem.Type.item,
-        string _id = "", string _parentId = "", bool _reposition = true, string _objectType = "")
+        string _id = "", string _parentId = "")
     {
         if (_item == null)
         {
             return __size;
         }
-        return addItem(_item.GetComponent<RectTransform>(), _sendBeforeAddEvent, _type, _id, _parentId, _reposition, _objectType);
+        return addItem(_item.GetComponent<RectTransform>(), _sendBeforeAddEvent, _type, _id, _parentId);
     }
 
     /// <summary>

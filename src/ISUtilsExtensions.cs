@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// </summary>
 public static class ISUtilsExtensions
 {
-	public static string GetAt(this Dictionary<string, string> _object, int _index, string _default = "")
+	public static string GetAt(this Dictionary<string, string> _object, int _index, string _default)
 	{
 		return ISUtils.GetAt(_object, _index, _default);
 	}

@@ -27,7 +27,7 @@ namespace Amazon
 
 	public static class AWSConfigs
 	{
-		public enum HttpClientOption { UnityWWW, UnityWebRequest }
+		public enum HttpClientOption { UnityWebRequest }
 		public static HttpClientOption HttpClient { get; set; }
 	}
 
@@ -61,6 +61,5 @@ namespace Amazon.Runtime
 		public TRequest Request { get; set; }
 		public TResponse Response { get; set; }
 		public Exception Exception { get; set; }
-		public object state { get; set; }
 	}
 }

@@ -44,11 +44,6 @@ namespace Amazon
 
 		public static string Root { get { return Path.Combine(LocalData.Folder, "backend"); } }
 
-		public static void Reset()
-		{
-			lock (__lock) if (Directory.Exists(Root)) Directory.Delete(Root, true);
-		}
-
 		public static string Invoke(string _function, string _payload)
 		{
 			lock (__lock)

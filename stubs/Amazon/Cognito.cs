@@ -88,7 +88,6 @@ namespace Amazon.CognitoSync.SyncManager
 	{
 		public string Key { get { return RemoteRecord.Key; } }
 		public Record RemoteRecord { get; }
-		public SyncConflict(Record _remote) { RemoteRecord = _remote; }
 		public Record ResolveWithValue(string _value) { return new Record(Key, _value); }
 	}
 

@@ -127,7 +127,7 @@ namespace Amazon.Kinesis
 
 namespace Amazon.Kinesis.Model
 {
-	public enum ShardIteratorType { AT_SEQUENCE_NUMBER, AFTER_SEQUENCE_NUMBER, TRIM_HORIZON, LATEST }
+	public enum ShardIteratorType { AT_SEQUENCE_NUMBER, AFTER_SEQUENCE_NUMBER, LATEST }
 
 	public class PutRecordsRequestEntry
 	{
@@ -171,7 +171,7 @@ namespace Amazon.Kinesis.Model
 
 	public class GetRecordsResponse
 	{
-		public List<StreamRecord> Records { get; set; } = new List<StreamRecord>();
+		public List<StreamRecord> Records { get; } = new List<StreamRecord>();
 		public string NextShardIterator { get; set; }
 	}
 }

@@ -9,7 +9,7 @@ using Amazon.Runtime;
 
 namespace Amazon.Lambda
 {
-	public enum InvocationType { RequestResponse, Event, DryRun }
+	public enum InvocationType { RequestResponse }
 
 	public class AmazonLambdaClient
 	{

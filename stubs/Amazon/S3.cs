@@ -9,7 +9,7 @@ using Amazon.S3.Model;
 
 namespace Amazon.S3
 {
-	public enum S3CannedACL { Private, PublicRead }
+	public enum S3CannedACL { Private }
 
 	public class AmazonS3Client
 	{
@@ -22,10 +22,10 @@ namespace Amazon.S3
 
 		public void GetObjectAsync(string _bucket, string _key, Action<AmazonServiceResult<GetObjectRequest, GetObjectResponse>> _callback)
 		{
-			var result = new AmazonServiceResult<GetObjectRequest, GetObjectResponse> { Request = new GetObjectRequest { BucketName = _bucket, Key = _key } };
+			var result = new AmazonServiceResult<GetObjectRequest, GetObjectResponse> { Request = new GetObjectRequest() };
 			string path = PathOf(_bucket, _key);
 			if (File.Exists(path))
-				result.Response = new GetObjectResponse { ResponseStream = new MemoryStream(File.ReadAllBytes(path)), HttpStatusCode = HttpStatusCode.OK };
+				result.Response = new GetObjectResponse { ResponseStream = new MemoryStream(File.ReadAllBytes(path)) };
 			else
 				result.Exception = new FileNotFoundException("The specified key does not exist: " + _bucket + "/" + _key);
 			_callback?.Invoke(result);
@@ -56,16 +56,11 @@ namespace Amazon.S3
 
 namespace Amazon.S3.Model
 {
-	public class GetObjectRequest
-	{
-		public string BucketName { get; set; }
-		public string Key { get; set; }
-	}
+	public class GetObjectRequest { }
 
 	public class GetObjectResponse
 	{
 		public Stream ResponseStream { get; set; }
-		public HttpStatusCode HttpStatusCode { get; set; }
 	}
 
 	public class PostObjectRequest

@@ -1,5 +1,5 @@
 // Stand-in for the ChartAndGraph asset (pie, graph and radar chart renderers).
-// Plain holders: each chart keeps the categories, groups and values that the code sets on its DataSource; nothing is drawn.
+// Plain stand-in: a graph or radar DataSource knows its categories (the code asks HasCategory); nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -25,11 +25,9 @@ namespace ChartAndGraph
     // ---- pie ----
     public class PieData
     {
-        protected Dictionary<string, double> __values = new Dictionary<string, double>();
-
-        public void Clear() { __values.Clear(); }
-        public void AddCategory(string name, Material material) { __values[name] = 0; }
-        public void SetValue(string category, double value) { __values[category] = value; }
+        public void Clear() { }
+        public void AddCategory(string name, Material material) { }
+        public void SetValue(string category, double value) { }
     }
 
     public class CanvasPieChart : MonoBehaviour
@@ -40,22 +38,18 @@ namespace ChartAndGraph
     // ---- graph ----
     public class GraphData
     {
-        // category -> its points; the look (materials, sizes) is the renderer's and isn't kept
-        protected Dictionary<string, List<Vector2>> __categories = new Dictionary<string, List<Vector2>>();
+        readonly HashSet<string> __categories = new HashSet<string>();
 
         public void Clear() { __categories.Clear(); }
-        public bool HasCategory(string name) { return __categories.ContainsKey(name); }
-        public void ClearCategory(string name) { __categories[name].Clear(); }
+        public bool HasCategory(string name) { return __categories.Contains(name); }
+        public void ClearCategory(string name) { }
 
         public void AddCategory(string name, Material lineMaterial, double lineThickness, MaterialTiling lineTiling, Material innerFill, bool stretchFill, Material pointMaterial, double pointSize)
         {
-            __categories[name] = new List<Vector2>();
+            __categories.Add(name);
         }
 
-        public void AddPointToCategory(string category, double x, double y, double pointSize)
-        {
-            __categories[category].Add(new Vector2((float)x, (float)y));
-        }
+        public void AddPointToCategory(string category, double x, double y, double pointSize) { }
     }
 
     public class GraphChart : MonoBehaviour
@@ -67,27 +61,22 @@ namespace ChartAndGraph
     // ---- radar ----
     public class RadarData
     {
-        protected List<string> __groups = new List<string>();
-        // category -> group -> value
-        protected Dictionary<string, Dictionary<string, double>> __categories = new Dictionary<string, Dictionary<string, double>>();
+        readonly HashSet<string> __categories = new HashSet<string>();
 
         public bool AutomaticMaxValue = true;
         public double MaxValue;
 
         public void ClearCategories() { __categories.Clear(); }
-        public void ClearGroups() { __groups.Clear(); }
-        public void AddGroup(string name) { __groups.Add(name); }
-        public bool HasCategory(string name) { return __categories.ContainsKey(name); }
+        public void ClearGroups() { }
+        public void AddGroup(string name) { }
+        public bool HasCategory(string name) { return __categories.Contains(name); }
 
         public void AddCategory(string name, PathGenerator linePrefab, Material lineMaterial, double lineThickness, GameObject pointPrefab, Material pointMaterial, double pointSize, Material fillMaterial)
         {
-            __categories[name] = new Dictionary<string, double>();
+            __categories.Add(name);
         }
 
-        public void SetValue(string category, string group, double value)
-        {
-            __categories[category][group] = value;
-        }
+        public void SetValue(string category, string group, double value) { }
     }
 
     public class CanvasRadarChart : MonoBehaviour

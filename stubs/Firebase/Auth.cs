@@ -1,6 +1,6 @@
 // Stand-in for Firebase Authentication (Firebase.Auth). Plain stand-in for a sign-in service: accounts (email,
 // a hash of the password, user id) are kept in <persistentDataPath>/firebase/auth.json; signing in works only with
-// a pair that was signed up, otherwise the task faults with a FirebaseException.
+// a pair that was signed up, otherwise the task faults.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,7 +14,6 @@ namespace Firebase.Auth
 	public class FirebaseUser
 	{
 		public string UserId { get; internal set; }
-		public string Email { get; internal set; }
 		public string DisplayName { get { return ""; } }
 	}
 
@@ -22,13 +21,7 @@ namespace Firebase.Auth
 	{
 		class Account { public string uid; public string password_sha256; }
 
-		static string __file;
-		// Where the accounts are kept; a test may point it elsewhere.
-		public static string StoreFile
-		{
-			get { return __file ?? Path.Combine(UnityEngine.Application.persistentDataPath, "firebase", "auth.json"); }
-			set { __file = value; }
-		}
+		static string StoreFile { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "firebase", "auth.json"); } }
 
 		public static FirebaseAuth DefaultInstance { get; } = new FirebaseAuth();
 		public FirebaseUser CurrentUser { get; private set; }
@@ -45,7 +38,7 @@ namespace Firebase.Auth
 
 		static Task<FirebaseUser> Fail(string _message)
 		{
-			return Task.FromException<FirebaseUser>(new FirebaseException(1, _message));
+			return Task.FromException<FirebaseUser>(new Exception(_message));
 		}
 
 		public Task<FirebaseUser> CreateUserWithEmailAndPasswordAsync(string _email, string _password)
@@ -59,7 +52,7 @@ namespace Firebase.Auth
 				accounts[email] = new Account { uid = Guid.NewGuid().ToString("N"), password_sha256 = Hash(_password) };
 				Directory.CreateDirectory(Path.GetDirectoryName(StoreFile));
 				File.WriteAllText(StoreFile, JsonConvert.SerializeObject(accounts, Formatting.Indented));
-				CurrentUser = new FirebaseUser { UserId = accounts[email].uid, Email = email };
+				CurrentUser = new FirebaseUser { UserId = accounts[email].uid };
 				return Task.FromResult(CurrentUser);
 			}
 		}
@@ -71,7 +64,7 @@ namespace Firebase.Auth
 				string email = (_email ?? "").Trim().ToLowerInvariant();
 				if (!Load().TryGetValue(email, out Account account) || account.password_sha256 != Hash(_password))
 					return Fail("The email address or the password is wrong.");
-				CurrentUser = new FirebaseUser { UserId = account.uid, Email = email };
+				CurrentUser = new FirebaseUser { UserId = account.uid };
 				return Task.FromResult(CurrentUser);
 			}
 		}

@@ -7,13 +7,7 @@ using System.Threading.Tasks;
 
 namespace Firebase
 {
-	public enum DependencyStatus { Available, UnavailableOther }
-
-	public class FirebaseException : Exception
-	{
-		public int ErrorCode { get; }
-		public FirebaseException(int _errorCode, string _message) : base(_message) { ErrorCode = _errorCode; }
-	}
+	public enum DependencyStatus { Available }
 
 	public class FirebaseApp
 	{
@@ -50,8 +44,8 @@ namespace Firebase.RemoteConfig
 	{
 		public LastFetchStatus LastFetchStatus { get; set; } = LastFetchStatus.Pending;
 		public DateTime FetchTime { get; set; }
-		public FetchFailureReason LastFetchFailureReason { get; set; }
-		public DateTime ThrottledEndTime { get; set; }
+		public FetchFailureReason LastFetchFailureReason { get; }
+		public DateTime ThrottledEndTime { get; }
 	}
 
 	public static class FirebaseRemoteConfig

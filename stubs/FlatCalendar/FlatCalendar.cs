@@ -1,6 +1,5 @@
-// Stand-in for the FlatCalendar asset (a calendar widget). Plain holder of the selected date and of the marked events.
+// Stand-in for the FlatCalendar asset (a calendar widget). Plain holder of the selected date; marked events are not drawn.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class FlatCalendar : MonoBehaviour
@@ -13,12 +12,10 @@ public class FlatCalendar : MonoBehaviour
 
     public class EventObj
     {
-        public string name, description;
-        public EventObj(string _name, string _description) { name = _name; description = _description; }
+        public EventObj(string _name, string _description) { }
     }
 
     public TimeObj currentTime = new TimeObj(DateTime.Now);
-    protected Dictionary<DateTime, List<EventObj>> __events = new Dictionary<DateTime, List<EventObj>>();
 
     public void initFlatCalendar()
     {
@@ -30,18 +27,8 @@ public class FlatCalendar : MonoBehaviour
         currentTime = new TimeObj(_date);
     }
 
-    public void addEvent(int _year, int _month, int _day, EventObj _ev)
-    {
-        DateTime d = new DateTime(_year, _month, _day);
-        if (!__events.ContainsKey(d)) __events[d] = new List<EventObj>();
-        __events[d].Add(_ev);
-    }
-
-    public void removeAllCalendarEvents()
-    {
-        __events.Clear();
-    }
-
-    // Drawing is the engine's; nothing to redraw here.
+    // Drawing is the engine's; nothing to draw here.
+    public void addEvent(int _year, int _month, int _day, EventObj _ev) { }
+    public void removeAllCalendarEvents() { }
     public void refreshView() { }
 }

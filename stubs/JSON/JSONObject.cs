@@ -67,7 +67,6 @@ public class JSONObject
 		list.Add(_o ?? new JSONObject(Type.NULL));
 	}
 	public void AddField(string _key, string _v) { AddField(_key, _v == null ? new JSONObject(Type.NULL) : Str(_v)); }
-	public void AddField(string _key, bool _v) { AddField(_key, new JSONObject(Type.BOOL) { b = _v }); }
 	public void AddField(string _key, int _v) { AddField(_key, Number(_v)); }
 	public void AddField(string _key, float _v) { AddField(_key, Number((double)_v)); }
 

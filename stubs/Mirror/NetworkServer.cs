@@ -56,11 +56,6 @@ namespace Mirror
             handlers[MessageId.Of(typeof(T))] = NetworkLoop.Wrap(handler);
         }
 
-        public static void UnregisterHandler<T>() where T : IMessageBase
-        {
-            handlers.Remove(MessageId.Of(typeof(T)));
-        }
-
         public static void SendToClient<T>(int connectionId, T msg) where T : IMessageBase
         {
             if (connections.TryGetValue(connectionId, out NetworkConnection conn)) conn.Send(msg);

@@ -16,7 +16,7 @@ namespace UnityEngine.Internal
         static readonly List<Object> s_destroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
 
-        class Timer { public MonoBehaviour owner; public string method; public Action action; public float at, repeat; }
+        class Timer { public MonoBehaviour owner; public string method; public Action action; public float at; }
 
         // set by Application.Quit(); the host's frame loop stops on it
         public static bool quitRequested;
@@ -91,7 +91,7 @@ namespace UnityEngine.Internal
         }
         static void Sleep(MonoBehaviour mb)
         {
-            StopCoroutines(mb, null);
+            StopCoroutines(mb);
             if (mb.m_onEnabled) { mb.m_onEnabled = false; Send(mb, "OnDisable"); }
         }
 
@@ -159,7 +159,7 @@ namespace UnityEngine.Internal
             catch (Exception e) { Debug.LogException(e); c.done = true; return; }
             c.frame = Time.frameCount;
             object w = c.routine.Current;
-            if (w is IEnumerator nested && !(w is CustomYieldInstruction)) w = StartCoroutine(c.owner, nested);
+            if (w is IEnumerator nested) w = StartCoroutine(c.owner, nested);
             else if (w is WaitForSeconds ws) c.resumeAt = Time.time + ws.m_Seconds;
             c.wait = w;
         }
@@ -170,7 +170,7 @@ namespace UnityEngine.Internal
             {
                 case WaitForSeconds _: return Time.time >= c.resumeAt;
                 case Coroutine k: return k.done;
-                case CustomYieldInstruction y: return !y.keepWaiting;
+                case WWW www: return www.isDone;
                 case AsyncOperation a: return a.isDone;
                 default: return true;
             }
@@ -189,19 +189,16 @@ namespace UnityEngine.Internal
             s_coroutines.RemoveAll(c => c.done);
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, object which)
+        static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine c in s_coroutines)
-            {
-                if (c.owner != owner) continue;
-                if (which == null || which == c) c.done = true;
-            }
+                if (c.owner == owner) c.done = true;
         }
 
         // ---- Invoke timers
-        internal static void AddTimer(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddTimer(MonoBehaviour owner, string method, float time)
         {
-            s_timers.Add(new Timer { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+            s_timers.Add(new Timer { owner = owner, method = method, at = Time.time + time });
         }
         internal static void Later(float time, Action action)
         {
@@ -216,10 +213,9 @@ namespace UnityEngine.Internal
             foreach (Timer t in s_timers.ToArray())
             {
                 if (t.at > Time.time || !s_timers.Contains(t)) continue;
-                if (t.repeat > 0) t.at += t.repeat; else s_timers.Remove(t);
+                s_timers.Remove(t);
                 if (t.action != null) t.action();
-                else if (t.owner.m_destroyed) s_timers.Remove(t);
-                else Send(t.owner, t.method);
+                else if (!t.owner.m_destroyed) Send(t.owner, t.method);
             }
         }
     }
@@ -227,9 +223,7 @@ namespace UnityEngine.Internal
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -239,30 +233,13 @@ namespace UnityEngine
         internal bool done;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting { get { return !m_predicate(); } }
-    }
-
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
     }

@@ -14,16 +14,11 @@ namespace UnityEngine
         internal bool m_active = true;
         Transform m_transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
             SetTransform(new RectTransform());
             Engine.s_objects.Add(this);
-        }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
         }
 
         void SetTransform(Transform t)
@@ -35,7 +30,6 @@ namespace UnityEngine
 
         public Transform transform { get { return m_transform; } }
         public GameObject gameObject { get { return this; } }
-        public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool activeSelf { get { return m_active; } }
         public bool activeInHierarchy
@@ -56,7 +50,7 @@ namespace UnityEngine
         {
             if (typeof(Transform).IsAssignableFrom(type)) return m_transform;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (Type r in new[] { req.m_Type0, req.m_Type1 })
                     if (r != null && GetComponent(r) == null) AddComponent(r);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
@@ -113,7 +107,6 @@ namespace UnityEngine
         {
             var g = new GameObject(name);
             g.m_active = m_active;
-            g.tag = tag;
             g.layer = layer;
             g.m_components.Clear();
             map[this] = g;
@@ -143,15 +136,12 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject?.transform; } }
         public override string name { get { return m_gameObject?.name; } set { m_gameObject.name = value; } }
-        public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
 
         internal virtual void ResetCopy() { }
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
@@ -180,11 +170,8 @@ namespace UnityEngine
         internal override void ResetCopy() { m_awoken = m_started = m_onEnabled = false; }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 
-        public void Invoke(string methodName, float time) { Engine.AddTimer(this, methodName, time, 0f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddTimer(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { Engine.AddTimer(this, methodName, time); }
         public void CancelInvoke() { Engine.CancelTimers(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelTimers(this, methodName); }
     }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int v) { return Math.Abs(v); }
-        public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
@@ -28,8 +27,7 @@ namespace UnityEngine
     {
         static System.Random s_rng = new System.Random();
 
-        // int: max exclusive; float: max inclusive
+        // max exclusive
         public static int Range(int min, int max) { return max <= min ? min : s_rng.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)s_rng.NextDouble() * (max - min); }
     }
 }

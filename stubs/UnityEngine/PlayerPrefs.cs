@@ -30,13 +30,9 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { object v = Get(key); return v is long || v is int ? System.Convert.ToInt32(v) : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { object v = Get(key); return v is double || v is float || v is long ? System.Convert.ToSingle(v) : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key) is string s ? s : defaultValue; }
-        public static bool HasKey(string key) { return Get(key) != null; }
         public static void Save() { lock (s_lock) File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values, Formatting.Indented)); }
     }
 }

@@ -1,51 +1,38 @@
 // Stand-in for the Unity engine (UnityEngine): the renderer's objects (Camera, Canvas, Material, Mesh, RenderTexture,
 // FontStyle, Cursor, clipboard) as plain holders. Nothing is drawn. Plain replacement, not the engine.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-    public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
+    public enum FontStyle { Normal = 0, Bold = 1 }
+    public enum RenderTextureFormat { ARGB32 = 0 }
 
     public class Material : Object
     {
         public Texture mainTexture { get; set; }
-        readonly Dictionary<string, int> m_ints = new Dictionary<string, int>();
-        internal Material() { }
-        public Material(Material source) { name = source.name; mainTexture = source.mainTexture; }
-        public void SetInt(string name, int value) { m_ints[name] = value; }
+        public void SetInt(string name, int value) { }
     }
 
     public class Renderer : Component
     {
         Material m_material;
-        public Material material
-        {
-            get { if (m_material == null) m_material = new Material(); return m_material; }
-            set { m_material = value; }
-        }
+        public Material material { get { if (m_material == null) m_material = new Material(); return m_material; } }
     }
     public sealed class MeshRenderer : Renderer { }
 
     public sealed class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
+        public Vector3[] vertices { get; } = new Vector3[0];
+        public Vector3[] normals { get; } = new Vector3[0];
         public Vector4[] tangents { get; set; } = new Vector4[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public int[] triangles { get; set; } = new int[0];
+        public Vector2[] uv { get; } = new Vector2[0];
+        public int[] triangles { get; } = new int[0];
         public int vertexCount { get { return vertices.Length; } }
     }
 
     public class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
-        {
-            this.width = width; this.height = height; this.depth = depth; this.format = format;
-        }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; }
         public bool Create() { return true; }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
         {
@@ -55,9 +42,7 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public RenderTexture targetTexture { get; set; }
-        public float orthographicSize { get; set; } = 5f;
-        public void Render() { }
+        public float orthographicSize { get; } = 5f;
         // an orthographic camera at the transform's position, orthographicSize units high
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {

@@ -10,8 +10,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] m_bytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { m_bytes = bytes; }
         public byte[] bytes { get { return m_bytes; } }
         public string text
@@ -30,7 +28,6 @@ namespace UnityEngine
         static readonly string[] s_images = { ".png", ".jpg", ".jpeg" };
         static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {

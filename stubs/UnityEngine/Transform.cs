@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): Transform and RectTransform, the parent/children tree with sibling
-// order and plain position/rotation/scale and rect values. Plain replacement, not the engine.
+// Stand-in for the Unity engine (UnityEngine): Transform and RectTransform, the parent/children tree with
+// plain position/rotation/scale and rect values. Plain replacement, not the engine.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Internal;
@@ -17,8 +17,7 @@ namespace UnityEngine
 
         internal override void ResetCopy() { m_parent = null; m_children = new List<Transform>(); }
 
-        public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
-        public Transform root { get { return m_parent == null ? this : m_parent.root; } }
+        public Transform parent { get { return m_parent; } }
         public int childCount { get { return m_children.Count; } }
         public Transform GetChild(int index) { return m_children[index]; }
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
@@ -36,37 +35,8 @@ namespace UnityEngine
             if (was != gameObject.activeInHierarchy) Engine.ActiveChanged(gameObject, !was);
         }
 
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform found = null;
-                foreach (Transform c in t.m_children)
-                    if (c.gameObject.name == part) { found = c; break; }
-                if (found == null) return null;
-                t = found;
-            }
-            return t;
-        }
-
-        public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
-        public void SetSiblingIndex(int index)
-        {
-            if (m_parent == null) return;
-            List<Transform> l = m_parent.m_children;
-            l.Remove(this);
-            l.Insert(Mathf.Clamp(index, 0, l.Count), this);
-        }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
         public Vector3 lossyScale { get { return m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale); } }
-        public Quaternion rotation
-        {
-            get { return m_parent == null ? localRotation : m_parent.rotation * localRotation; }
-            set { localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
-        }
+        public Quaternion rotation { get { return m_parent == null ? localRotation : m_parent.rotation * localRotation; } }
         public Vector3 position
         {
             get { return m_parent == null ? localPosition : m_parent.TransformPoint(localPosition); }

@@ -7,22 +7,17 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW
     {
         static readonly HttpClient s_http = new HttpClient();
         readonly Task m_task;
         byte[] m_bytes;
 
-        public string url { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return m_task.IsCompleted; } }
-        public override bool keepWaiting { get { return !isDone; } }
-        public byte[] bytes { get { return m_bytes ?? new byte[0]; } }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 
         public WWW(string url)
         {
-            this.url = url;
             m_task = Task.Run(async () =>
             {
                 try

@@ -19,7 +19,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public Vector2 pressPosition { get; set; }
-        public Camera pressEventCamera { get; set; }
+        public Vector2 pressPosition { get; }
+        public Camera pressEventCamera { get; }
     }
 }

@@ -12,8 +12,6 @@ namespace UnityEngine.Events
     {
         protected readonly List<D> listeners = new List<D>();
         public void AddListener(D call) { listeners.Add(call); }
-        public void RemoveListener(D call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
     }
 
     public class UnityEvent : UnityEventBase<UnityAction>

@@ -6,7 +6,7 @@ namespace UnityEngine.UI
 {
     public class CanvasScaler : UIBehaviour
     {
-        public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
+        public Vector2 referenceResolution { get; } = new Vector2(800f, 600f);
     }
 
     public static class LayoutRebuilder
