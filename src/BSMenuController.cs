@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Firebase.Extensions;
 
 //-------------------------------------------------------------------------------------
 // BSMenuController : controller managing the app menus

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Firebase.Extensions;
 
 //-------------------------------------------------------------------------------------
 // BSMenuGroup : menu settings for each menu screen

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Firebase.Extensions;
 
 //-------------------------------------------------------------------------------------
 // BSMenuView : view for the menu bar

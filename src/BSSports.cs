@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Firebase.Extensions;
 
 //-------------------------------------------------------------------------------------
 // BSSports : simple class to store information about diferent sport. 

@@ -1,5 +1,7 @@
 using Xunit;
 
+// The division codes (BSDivisionObject, BSOrganizationDivision): a legacy code stands for its class, any other class
+// is coded by gender and range. (A computed code read back through a division: OrganizerDataTests.)
 public class AgeClassTests
 {
     [Fact]
@@ -8,12 +10,12 @@ public class AgeClassTests
         string code = BSAgeClass.CreateCode(BSAgeClass.Gender.man, 30, 39);
         Assert.Equal("mas", code);
         BSAgeClass masters = BSAgeClass.CreateFromCode(code);
-        Assert.True(masters.matches(35, BSAgeClass.Gender.man));
-        Assert.False(masters.matches(40, BSAgeClass.Gender.man));
-        Assert.False(masters.matches(35, BSAgeClass.Gender.woman));
+        Assert.Equal(BSAgeClass.Gender.man, masters.getGender());
+        Assert.Equal(30, masters.getAgeMin());
+        Assert.Equal(39, masters.getAgeMax());
 
         BSAgeClass range = BSAgeClass.CreateFromCode(BSAgeClass.CreateCode(BSAgeClass.Gender.coed, 12, 35));
         Assert.Equal(BSAgeClass.TYPE_RANGE, range.getRangeType());
-        Assert.True(range.matches(20, BSAgeClass.Gender.woman));
+        Assert.Equal(BSAgeClass.Gender.coed, range.getGender());
     }
 }

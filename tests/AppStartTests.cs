@@ -38,13 +38,6 @@ public class AppStartTests : System.IDisposable
     }
 
     [Fact]
-    public void LauncherStartsOnItsPage()
-    {
-        Start<BSLauncherAppUI>(BSLauncherAppUI.SCREEN_NAME_PAGE_LAUNCHER);
-        AssertReachedHost(BSLauncherAppUI.SCREEN_NAME_PAGE_LAUNCHER);
-    }
-
-    [Fact]
     public void OrganizerShowsThePresentationOnceThenSignIn()
     {
         PlayerPrefs.SetInt(BSOrganizerCacheMgr.CACHE_KEY_1ST_EXP, 0);   // a fresh install
@@ -57,13 +50,14 @@ public class AppStartTests : System.IDisposable
         AssertReachedHost(BSAdminAppUI.SCREEN_NAME_PAGE_SIGNIN);
     }
 
-    // The launcher's job: the crew role chosen on its page is cached and its scene asked for; the judging scene
-    // then starts on the judge client for that role. The test plays the engine's part of giving the page its
+    // The launcher starts on its page, and its job: the crew role chosen there is cached and its scene asked for;
+    // the judging scene then starts on the judge client for that role. The test plays the engine's part of giving the page its
     // prefab: a launcher view with an empty form, on which the role is chosen.
     [Fact]
-    public void LauncherRoleChoiceStartsTheJudgingAppOnTheJudgeClient()
+    public void LauncherStartsAndItsRoleChoiceStartsTheJudgingAppOnTheJudgeClient()
     {
         BSLauncherAppUI launcher = Start<BSLauncherAppUI>(BSLauncherAppUI.SCREEN_NAME_PAGE_LAUNCHER);
+        AssertReachedHost(BSLauncherAppUI.SCREEN_NAME_PAGE_LAUNCHER);
         var page = (BSLauncherController)typeof(ISUIController).GetMethod("findScreen", BindingFlags.NonPublic | BindingFlags.Instance)
             .Invoke(launcher, new object[] { BSLauncherAppUI.SCREEN_NAME_PAGE_LAUNCHER });
         GameObject prefab = new GameObject(BSLauncherAppUI.SCREEN_NAME_PAGE_LAUNCHER);

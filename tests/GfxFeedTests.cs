@@ -6,7 +6,6 @@ using Xunit;
 
 public class GfxFeedTests
 {
-    const string JUDGING = "\"scoring_type\":\"judging\",\"scoring_judging_nb_judges\":3,\"scoring_judging_run_tocount\":2";
 
     static string S3Feed(string _eventId) { return Amazon.S3.AmazonS3Client.PathOf(BSAppConfig.GetAWSS3BucketURL(), "event_data/" + _eventId + ".xml"); }
 
@@ -14,7 +13,7 @@ public class GfxFeedTests
     static void PublishFeed()
     {
         BSOrganizerEventExporter exporter = new GameObject("exporter").AddComponent<BSOrganizerEventExporter>();
-        BSOrganizerApp app = EventFixture.Load("surf", JUDGING, 3, ",\"gfx_active\":1,\"gfx_template\":\"stab_high_19\"");
+        BSOrganizerApp app = EventFixture.Load("surf", EventFixture.JUDGING, 3, ",\"gfx_active\":1,\"gfx_template\":\"stab_high_19\"");
         EventFixture.Feed(app, BSEventMgtFeedEvent.CreateHeatStart("d1", "r1", 0, 900, 3));
         EventFixture.ScoreRun(app, 0, 0, 6);
         EventFixture.ScoreRun(app, 1, 0, 7.5f);

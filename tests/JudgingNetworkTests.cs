@@ -54,25 +54,6 @@ public class JudgingNetworkTests : System.IDisposable
         return mgr;
     }
 
-    // Event ev1, division d1: one round r1 with one heat of two riders and one judge, loaded from the local backup.
-    static BSEventMgtHeat LoadHeat(BSOrganizerApp _app)
-    {
-        BSEvent ev = new BSEvent(new JSONObject("{\"id\":\"ev1\",\"name\":\"Cup\",\"divisions\":[{\"id\":\"d1\",\"id_event\":\"ev1\",\"name\":\"Open\"}]}"));
-        JSONObject draw = new JSONObject("{\"actions\":[{\"id\":\"seed\",\"type\":\"EventMgtActionSeeding\",\"id_event\":\"d1\",\"result_output\":\"2|r1\",\"creation_order\":1}," +
-            "{\"id\":\"r1\",\"type\":\"EventMgtActionRound\",\"id_event\":\"d1\",\"creation_order\":2,\"round_nb_heats\":1,\"round_nb_riders_per_heat\":2," +
-            "\"result_output\":\"ranking,ranking\",\"scoring_type\":\"judging\",\"scoring_judging_nb_judges\":1}]}");
-        List<BSOrganizationEventParticipant> riders = new List<BSOrganizationEventParticipant>();
-        for (int i = 1; i <= 2; i++)
-            riders.Add(new BSOrganizationEventParticipant(new JSONObject("{\"id\":\"p" + i + "\",\"id_event\":\"d1\",\"id_user\":\"u" + i + "\",\"seed\":" + i + ",\"user\":{\"id\":\"u" + i + "\",\"name\":\"Rider " + i + "\"}}")));
-        _app.getEventMgr().initForEvent(ev);
-        _app.getEventMgr().backupEvent(ev);
-        _app.getEventMgr().backupDivision("ev1", "d1", new BSHeatDrawData(draw), riders, new List<BSEventMgtFeedEvent>());
-        int error = 1;
-        _app.loadAllDivisionsDataFromBackUp("ev1", (int _error) => error = _error);
-        Assert.True(TestSetup.StepUntil(() => error != 1) && error == 0);
-        return _app.getEventMgr().findHeat("d1", "r1", 0);
-    }
-
     [Fact]
     public void JudgeScoreReachesHeadJudgeHeat()
     {
@@ -87,7 +68,8 @@ public class JudgingNetworkTests : System.IDisposable
         go.SetActive(true);
         Assert.True(TestSetup.StepUntil(() => ui.getCurrentScreenName() != ""));
         BSOrganizerApp app = ui.getApp();
-        BSEventMgtHeat heat = LoadHeat(app);
+        // Event ev1, division d1: one heat of two riders scored by one judge.
+        BSEventMgtHeat heat = EventFixture.Backup(app, "surf", "\"scoring_type\":\"judging\",\"scoring_judging_nb_judges\":1", 2);
 
         // The head judge's scoring page for ev1, the test giving it its prefab: the page starts the head judge and
         // takes the next heat to score, up to the operator widget's prefab.

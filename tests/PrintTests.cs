@@ -7,7 +7,6 @@ using Xunit;
 
 public class PrintTests
 {
-    const string JUDGING = "\"scoring_type\":\"judging\",\"scoring_judging_nb_judges\":3,\"scoring_judging_run_tocount\":2";
 
     /// <summary>The organizer scene's screenshot manager with the sheets among its children, hidden, 800x1100 each.</summary>
     static Dictionary<string, BSScreenshotScreen> ScreenshotScene(params Type[] _sheets)
@@ -35,7 +34,7 @@ public class PrintTests
     // Day 1, area 1 starts at 8:00 with a 30 minutes check-in; the final is its first round.
     static BSOrganizerApp ScheduledEvent()
     {
-        return EventFixture.Load("surf", JUDGING + ",\"round_schedule_day\":1,\"round_schedule_order\":1,\"round_schedule_area\":1", 3,
+        return EventFixture.Load("surf", EventFixture.JUDGING + ",\"round_schedule_day\":1,\"round_schedule_order\":1,\"round_schedule_area\":1", 3,
             ",\"schedule_starts\":\"1!1!800!30\"");
     }
 
@@ -141,7 +140,7 @@ public class PrintTests
     [Fact]
     public void SocialMediaPostsForEachType()
     {
-        EventFixture.Load("surf", JUDGING, 2);
+        EventFixture.Load("surf", EventFixture.JUDGING, 2);
         BSSocialMediaGenerator generator = SocialMediaScene();
         // Two riders' heat stats (u1 beat u2 3 times in 4), and u1's event stats, for the Coastal Wave League in 2019.
         BSDataRequest request = BSDataRequest.CreateStatsMulti(new List<string> { "u1", "u2" }, "surf", "heat_result", "y_2019", "o_selvenia", "all", "all");

@@ -138,7 +138,9 @@ public class RoundsTests
         Assert.Equal(new[] { 5, 6, 7, 8 }, new[] { "u4", "u6", "u7", "u1" }.Select(u => Competition.RankOf(div, u)));
         Assert.False(mgr.isEventFinished(div));
 
+        // ranks forced on the final finish it, and the event
         Competition.SetRanks(div, final.getId(), 0, 2, 1, 4, 3);
+        Assert.True(mgr.findHeat(div, final.getId(), 0).isFinished() && mgr.findHeat(div, final.getId(), 0).isForcedRanks());
         Assert.True(mgr.isEventFinished(div));
         Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { "u2", "u8", "u5", "u3" }.Select(u => Competition.RankOf(div, u)));
         Assert.Equal("u2", mgr.getWinner(div).getIdUser());

@@ -15,9 +15,6 @@ using Xunit;
 public class ScoringTests
 {
     const string EV = "ev1", DIV = "d1", R1 = "r1";
-    const string JUDGING = "\"scoring_type\":\"judging\",\"scoring_judging_nb_judges\":3,\"scoring_judging_run_tocount\":2";
-
-    static readonly string[] Names = { "Ana", "Ben", "Cid", "Dan" };
 
     BSOrganizerApp __app;
     BSOrganizerAppUI __ui;
@@ -25,32 +22,15 @@ public class ScoringTests
     // ------------------------------------------------------------------ fixture
 
     /// <summary>
-    /// Starts the app, backs up an event whose division has the seeding and one round of one heat
-    /// (its riders sent to the ranking) with the given rules, and loads it from the backup.
+    /// Starts the app and loads event ev1 from its backup (EventFixture): one round of one heat of the given places,
+    /// with the given rules, filled by the riders u1.. (its riders sent to the ranking).
     /// </summary>
-    BSEventMgtHeat LoadRound(string _rules, int _nbRiders = 4, int _perHeat = 4)
+    BSEventMgtHeat LoadRound(string _rules, int _nbRiders = 4, int _perHeat = 4, string _sport = "surf")
     {
         // what an earlier test left in the Kinesis queue goes out before the stores are cleared
         ISAWSKinesisQueueMgr.BE_OFFLINE = false;
         TestSetup.StepUntil(() => ISAWSKinesisQueueMgr.GetQueueSize() == 0, 100);
-        Amazon.LocalData.Reset();
-        StartApp();
-
-        BSEvent ev = new BSEvent(new JSONObject("{\"id\":\"" + EV + "\",\"name\":\"Cup\",\"divisions\":[{\"id\":\"" + DIV + "\",\"id_event\":\"" + EV + "\",\"name\":\"Open\"}]}"));
-        string actions = "{\"id\":\"seed\",\"type\":\"EventMgtActionSeeding\",\"id_event\":\"" + DIV + "\",\"creation_order\":1,\"result_output\":\"" + _perHeat + "|" + R1 + "\"},"
-            + "{\"id\":\"" + R1 + "\",\"type\":\"EventMgtActionRound\",\"id_event\":\"" + DIV + "\",\"creation_order\":2,\"round_nb_heats\":1,\"round_nb_riders_per_heat\":" + _perHeat
-            + ",\"result_output\":\"" + string.Join(",", Enumerable.Repeat("ranking", _perHeat)) + "\"," + _rules + "}";
-        List<BSOrganizationEventParticipant> riders = new List<BSOrganizationEventParticipant>();
-        for (int i = 0; i < _nbRiders; i++)
-        {
-            riders.Add(new BSOrganizationEventParticipant(new JSONObject("{\"id\":\"p" + i + "\",\"id_event\":\"" + DIV + "\",\"id_user\":\"u" + i
-                + "\",\"seed\":" + (i + 1) + ",\"id_3rd_party\":\"" + (101 + i) + "\",\"user\":{\"id\":\"u" + i + "\",\"name\":\"" + Names[i] + "\"}}")));
-        }
-        BSEventMgr mgr = __app.getEventMgr();
-        mgr.initForEvent(ev);
-        mgr.backupEvent(ev);
-        mgr.backupDivision(EV, DIV, new BSHeatDrawData(new JSONObject("{\"actions\":[" + actions + "]}")), riders, new List<BSEventMgtFeedEvent>());
-        Restart();
+        __app = EventFixture.Load(_sport, _rules, _perHeat, "", _nbRiders);
         return Heat();
     }
 
@@ -61,9 +41,9 @@ public class ScoringTests
     }
 
     /// <summary>A new app loads the event from the local backup, replaying the stored feed.</summary>
-    void Restart(bool _newApp = false)
+    void Restart()
     {
-        if (_newApp) StartApp();
+        StartApp();
         int error = 99;
         __app.loadAllDivisionsDataFromBackUp(EV, e => error = e);
         Assert.True(TestSetup.StepUntil(() => error != 99));
@@ -98,7 +78,7 @@ public class ScoringTests
 
     static string Order(BSEventMgtHeat _heat)
     {
-        return string.Join(",", _heat.getResult().Select(p => p.isUserEmpty() ? "-" : p.getName(false, false)));
+        return string.Join(",", _heat.getResult().Select(p => p.isUserEmpty() ? "-" : p.getUserId()));
     }
 
     readonly List<string> __log = new List<string>();
@@ -111,9 +91,9 @@ public class ScoringTests
     }
 
     /// <summary>The rider's rank in the division.</summary>
-    int Rank(string _name)
+    int Rank(string _user)
     {
-        return __app.getEventMgr().getParticipants(DIV).First(p => p.getName() == _name).getRank();
+        return __app.getEventMgr().getParticipants(DIV).First(p => p.getIdUser() == _user).getRank();
     }
 
     static float Total(BSEventMgtHeat _heat, int _rider)
@@ -126,13 +106,13 @@ public class ScoringTests
     [Fact]
     public void FeedEventScoresTheHeatGoesToTheDivisionStreamAndTheBackupAndIsReplayedOnLoad()
     {
-        BSEventMgtHeat heat = LoadRound(JUDGING);
-        Assert.Equal("Ana,Ben,Cid,Dan", string.Join(",", heat.getParticipants(false).Select(p => p.getName(false, false))));
+        BSEventMgtHeat heat = LoadRound(EventFixture.JUDGING);
+        Assert.Equal("u1,u2,u3,u4", string.Join(",", heat.getParticipants(false).Select(p => p.getUserId())));
 
         Start();
         Judge(heat, 1, 0, 5, 6, 7);
         Assert.True(heat.isActive());
-        Assert.Equal("Ben,Ana,Cid,Dan", Order(heat));
+        Assert.Equal("u2,u1,u3,u4", Order(heat));
         Assert.Equal(6f, Total(heat, 1));
 
         // stream bs_eventfeed_<division>: the five events, numbered in order
@@ -149,11 +129,11 @@ public class ScoringTests
                              BSEventMgtFeedEvent.TYPE_SCORE_JUDGE, BSEventMgtFeedEvent.TYPE_SCORE_FINAL }, backup.Select(e => e.getType()));
 
         // replay: another app loads the division from the backup and gets the same heat
-        Restart(true);
+        Restart();
         BSEventMgtHeat replayed = Heat();
         Assert.NotSame(heat, replayed);
         Assert.True(replayed.isActive());
-        Assert.Equal("Ben,Ana,Cid,Dan", Order(replayed));
+        Assert.Equal("u2,u1,u3,u4", Order(replayed));
         Assert.Equal(6f, Total(replayed, 1));
         Assert.Equal(5, __app.getEventMgr().getLastFeedIndex(DIV));
     }
@@ -170,13 +150,13 @@ public class ScoringTests
         Judge(heat, 0, 2, 8, 8, 9, 9, 9);      // (8+9+9)/3
         Judge(heat, 1, 0, 9, 9, 9, 9, 9);
 
-        BSEventMgtHeatParticipant_judging ana = heat.getParticipant(0).getJudging();
-        Assert.Equal(7f, ana.getRunAt(0, false).getScore());
-        Assert.Equal(8.67f, ana.getRunAt(2, false).getScore());
+        BSEventMgtHeatParticipant_judging u1 = heat.getParticipant(0).getJudging();
+        Assert.Equal(7f, u1.getRunAt(0, false).getScore());
+        Assert.Equal(8.67f, u1.getRunAt(2, false).getScore());
         Assert.Equal(15.67f, Total(heat, 0));   // best two of three
-        Assert.Equal("Ana,Ben", Order(heat));
+        Assert.Equal("u1,u2", Order(heat));
         // needs: the leader's lead, and what the second needs with one run to replace
-        Assert.Equal(6.67f, ana.getNeed1(), 2);
+        Assert.Equal(6.67f, u1.getNeed1(), 2);
         Assert.Equal(6.68f, heat.getParticipant(1).getJudging().getNeed1(), 2);
     }
 
@@ -218,7 +198,7 @@ public class ScoringTests
     [Fact]
     public void TimingHeatRanksByLapsThenTotalTimeThroughTheRaceModelWithDnfAndDisqualifiedLast()
     {
-        BSEventMgtHeat heat = LoadRound("\"scoring_type\":\"timing\",\"scoring_timing_laps\":2,\"scoring_timing_dnf\":1,\"scoring_timing_type\":\"total\"");
+        BSEventMgtHeat heat = LoadRound("\"scoring_type\":\"timing\",\"scoring_timing_laps\":2,\"scoring_timing_dnf\":1,\"scoring_timing_type\":\"total\"", 4, 4, "mtb");
         Assert.True(heat.isTiming());
         Start();
         Feed(BSEventMgtFeedEvent.CreateRaceLap(heat, 0, 1, 30, 30f));
@@ -227,17 +207,17 @@ public class ScoringTests
         Feed(BSEventMgtFeedEvent.CreateRaceLap(heat, 0, 2, 61, 31f));
         Feed(BSEventMgtFeedEvent.CreateRaceLap(heat, 1, 2, 59, 30f));
         Feed(BSEventMgtFeedEvent.CreateRaceLap(heat, 1, 3, 90, 30f));   // past the laps of the race: not counted
-        Assert.Equal("Ben,Ana,Cid,Dan", Order(heat));
+        Assert.Equal("u2,u1,u3,u4", Order(heat));
         Assert.Equal(59f, heat.getParticipant(1).getTiming().getTime(), 2);
         Assert.Equal(2, heat.getParticipant(1).getTiming().getNbLaps());
 
-        // Ana disqualified; Dan did no lap: under the DNF threshold once the race is over
+        // u1 disqualified; u4 did no lap: under the DNF threshold once the race is over
         Feed(BSEventMgtFeedEvent.CreateRaceForceStatus(heat, 0, BSRaceParticipant.RANK_STATUS_DIS, 62));
         Feed(BSEventMgtFeedEvent.CreateHeatOver(heat));
         Feed(BSEventMgtFeedEvent.CreateHeatFinished(DIV, R1, 0, ""));
         Assert.True(heat.isFinished());
         Assert.Equal(BSRaceParticipant.RANK_STATUS_DNF, heat.getParticipant(3).getTiming().getStatus());
-        Assert.Equal("Ben,Cid,Dan,Ana", Order(heat));
+        Assert.Equal("u2,u3,u4,u1", Order(heat));
         Assert.Equal(new[] { 4, 1, 2, 3 }, heat.getRanks());
     }
 
@@ -245,7 +225,7 @@ public class ScoringTests
     public void WorkoutForTimeRanksByRepsThenTimeWithPenaltiesAndEliminations()
     {
         const string stages = "[{\\\"t\\\":0,\\\"n\\\":\\\"Run\\\",\\\"r\\\":10},{\\\"t\\\":0,\\\"n\\\":\\\"Row\\\",\\\"r\\\":20}]";
-        BSEventMgtHeat heat = LoadRound("\"scoring_type\":\"workout\",\"scoring_workout_nb_rounds_max\":1,\"scoring_workout_penalty_time\":10,\"scoring_workout_stages\":\"" + stages + "\"");
+        BSEventMgtHeat heat = LoadRound("\"scoring_type\":\"workout\",\"scoring_workout_nb_rounds_max\":1,\"scoring_workout_penalty_time\":10,\"scoring_workout_stages\":\"" + stages + "\"", 4, 4, "crossfit");
         Assert.Equal(BSEventMgtScoringRules_workout.WORKOUT_TYPE_FOR_TIME, heat.getWorkout().getRules().getWorkoutType());
         Assert.Equal(2, heat.getWorkout().getRules().getNbStages());
         Start();
@@ -254,11 +234,11 @@ public class ScoringTests
         Feed(BSEventMgtFeedEvent.CreateWorkoutNext(DIV, R1, 0, 1, 0, 25, 10, 25f));
         Feed(BSEventMgtFeedEvent.CreateWorkoutNext(DIV, R1, 0, 1, 1, 65, 20, 65f));
         Feed(BSEventMgtFeedEvent.CreateWorkoutNext(DIV, R1, 0, 2, 0, 20, 10, 20f));
-        Assert.Equal("Ben,Ana,Cid,Dan", Order(heat));
+        Assert.Equal("u2,u1,u3,u4", Order(heat));
 
         Feed(BSEventMgtFeedEvent.CreateWorkoutAddPenaltyTime(DIV, R1, 0, 1, 66, 10));    // 65 + 10 s
         Assert.Equal(75f, heat.getParticipant(1).getWorkout().getTime());
-        Assert.Equal("Ana,Ben,Cid,Dan", Order(heat));
+        Assert.Equal("u1,u2,u3,u4", Order(heat));
         Assert.Equal(new[] { 1, 2, 3, 4 }, heat.getRanks());
 
         // the heat is done once every rider finished or is out
@@ -273,33 +253,33 @@ public class ScoringTests
     [Fact]
     public void BvaldadorGameCountsPointsPossessionAndPlaysOfThePeriod()
     {
-        BSEventMgtHeat heat = LoadRound("\"scoring_type\":\"bvaldador\"", 2, 2);
+        BSEventMgtHeat heat = LoadRound("\"scoring_type\":\"bvaldador\"", 2, 2, "basketball");
         Assert.True(heat.isBvaldador());
         Start();
         Feed(BSEventMgtFeedEvent.CreateBvaldaDorAddPts(DIV, R1, 0, 1, 10, 3));
         Feed(BSEventMgtFeedEvent.CreateBvaldaDorAddPts(DIV, R1, 0, 0, 20, 2));
         Feed(BSEventMgtFeedEvent.CreateBvaldaDorAddPts(DIV, R1, 0, 0, 30, 2));
-        BSEventMgtHeatParticipant_bvaldador ana = heat.getParticipant(0).getBvaldaDor(), ben = heat.getParticipant(1).getBvaldaDor();
-        Assert.Equal(4, ana.getScore());
-        Assert.Equal(3, ana.getScoreOpponent());
-        Assert.Equal("Ana,Ben", Order(heat));
+        BSEventMgtHeatParticipant_bvaldador u1 = heat.getParticipant(0).getBvaldaDor(), u2 = heat.getParticipant(1).getBvaldaDor();
+        Assert.Equal(4, u1.getScore());
+        Assert.Equal(3, u1.getScoreOpponent());
+        Assert.Equal("u1,u2", Order(heat));
         Feed(BSEventMgtFeedEvent.CreateBvaldaDorAddPts(DIV, R1, 0, 1, 40, -5));          // taken back, never below 0
-        Assert.Equal(0, ben.getScore());
+        Assert.Equal(0, u2.getScore());
 
         Feed(BSEventMgtFeedEvent.CreateBvaldaDorSetPossession(DIV, R1, 0, 1, 41));
-        Assert.True(ben.hasPossession());
+        Assert.True(u2.hasPossession());
         Feed(BSEventMgtFeedEvent.CreateBvaldaDorSetPossession(DIV, R1, 0, 0, 42));
-        Assert.True(ana.hasPossession());
-        Assert.False(ben.hasPossession());
+        Assert.True(u1.hasPossession());
+        Assert.False(u2.hasPossession());
         Feed(BSEventMgtFeedEvent.CreateBvaldaDorResetPossession(DIV, R1, 0, 43));
-        Assert.False(ana.hasPossession());
+        Assert.False(u1.hasPossession());
 
         // a play carries the period and the seconds into it at the time of the action
         int period = -1, periodTime = -1;
         heat.getBvaldador().getPeriod(ref period, ref periodTime, DateTime.UtcNow.AddSeconds(90));
         Assert.Equal(0, period);
         Assert.InRange(periodTime, 89, 91);
-        string parameters = BSEventMgtHeatPlay.ChangePeriod(BSEventMgtHeatPlay.BuildParams("u0", "", "", "", "", "", 0, 0, "", ""), period, periodTime);
+        string parameters = BSEventMgtHeatPlay.ChangePeriod(BSEventMgtHeatPlay.BuildParams("u1", "", "", "", "", "", 0, 0, "", ""), period, periodTime);
         BSEventMgtFeedEvent play = BSEventMgtFeedEvent.CreateBvaldaDorAddPlay(DIV, R1, 0, 0, 50, "shot", parameters, "4|0");
         Feed(play);
         Assert.Equal(periodTime, Assert.Single(heat.getBvaldador().getAllPlays()).getPeriodTime());
@@ -342,7 +322,7 @@ public class ScoringTests
     [Fact]
     public void RestartFromBackupSendsTheOfflineFeedToTheServerOrStaysOfflineWhenTheSyncFails()
     {
-        BSEventMgtHeat heat = LoadRound(JUDGING);
+        BSEventMgtHeat heat = LoadRound(EventFixture.JUDGING);
         string stream = BSEventsRepository.GetEventStreamId(DIV);
         ISAWSKinesisQueueMgr.BE_OFFLINE = true;        // scored offline: the feed stays local
         Start();
@@ -357,7 +337,7 @@ public class ScoringTests
         Assert.Equal(new[] { 1, 2, 3, 4, 5 }, AmazonKinesisClient.ReadAll(stream).Select(b => ISAWS.GetValueFromJSONToInt(new JSONObject(System.Text.Encoding.UTF8.GetString(b)), "event_index")).OrderBy(i => i));
         Close("settings_home_popup_sync_ok_title");
         Assert.True(TestSetup.StepUntil(() => !ISAWSKinesisQueueMgr.BE_OFFLINE));
-        Assert.Equal("Cid,Ana,Ben,Dan", Order(Heat()));
+        Assert.Equal("u3,u1,u2,u4", Order(Heat()));
         Assert.Equal(EV, __app.getLastEventOpened().getId());
         Assert.True(TestSetup.StepUntil(() => ISAWSKinesisQueueMgr.GetQueueSize() == 0, 100));
 
@@ -370,7 +350,7 @@ public class ScoringTests
             Close("settings_home_popup_sync_title");
             Close("settings_home_popup_sync_error_title");
             Assert.True(TestSetup.StepUntil(() => ISAWSKinesisQueueMgr.BE_OFFLINE));
-            Assert.Equal("Cid,Ana,Ben,Dan", Order(Heat()));
+            Assert.Equal("u3,u1,u2,u4", Order(Heat()));
         }
         finally
         {
@@ -384,7 +364,7 @@ public class ScoringTests
     [Fact]
     public void HeatStatusEventsMoveTheHeatOnlyAlongAllowedSteps()
     {
-        BSEventMgtHeat heat = LoadRound(JUDGING);
+        BSEventMgtHeat heat = LoadRound(EventFixture.JUDGING);
         Assert.Equal(BSEventMgtHeat.STATUS_READY, heat.getStatus());
         Feed(BSEventMgtFeedEvent.CreateHeatPause(DIV, R1, 0, 100));             // not running: refused
         Feed(BSEventMgtFeedEvent.CreateHeatFinished(DIV, R1, 0, ""));           // not started: refused
@@ -409,7 +389,7 @@ public class ScoringTests
     [Fact]
     public void FeedEventForAnUnknownHeatIsKeptInTheFeedButChangesNothing()
     {
-        BSEventMgtHeat heat = LoadRound(JUDGING);
+        BSEventMgtHeat heat = LoadRound(EventFixture.JUDGING);
         TestSetup.TakeLog();
         Feed(BSEventMgtFeedEvent.CreateHeatStart(DIV, "r9", 0, 900));
         Feed(BSEventMgtFeedEvent.CreateScoreJudge(DIV, R1, 7, 0, 0, 0, 0, 5f));
@@ -425,22 +405,9 @@ public class ScoringTests
     }
 
     [Fact]
-    public void ForcedRanksFinishTheHeatAndGiveTheRidersTheirRanks()
-    {
-        BSEventMgtHeat heat = LoadRound(JUDGING);
-        Feed(BSEventMgtFeedEvent.CreateHeatSetResults(DIV, R1, 0, new[] { 2, 1, 4, 3 }, new[] { "9", "10", "5", "6" }));
-        Assert.True(heat.isFinished());
-        Assert.True(heat.isForcedRanks());
-        Assert.Equal("Ben,Ana,Dan,Cid", Order(heat));
-        Assert.Equal(new[] { 2, 1, 4, 3 }, Names.Select(Rank));
-        Assert.Equal("Ben", __app.getEventMgr().getWinner(DIV).getName());
-        Assert.True(__app.getEventMgr().isEventFinished(DIV));
-    }
-
-    [Fact]
     public void JudgingTiesGoToTheBestRunThenTheHeatOrderEmptyLaneLastAndNoRunIsNoShow()
     {
-        BSEventMgtHeat heat = LoadRound(JUDGING, 3, 4);
+        BSEventMgtHeat heat = LoadRound(EventFixture.JUDGING, 3, 4);
         Assert.True(heat.getParticipant(3).isUserEmpty());
         Start();
         Judge(heat, 1, 0, 8, 8, 8);
@@ -448,25 +415,25 @@ public class ScoringTests
         Judge(heat, 2, 0, 7, 7, 7);
         Judge(heat, 2, 1, 7, 7, 7);
         Assert.Equal(Total(heat, 1), Total(heat, 2));
-        Assert.Equal("Ben,Cid,Ana,-", Order(heat));          // 14 each: Ben's 8 beats Cid's 7; Ana has nothing
+        Assert.Equal("u2,u3,u1,-", Order(heat));          // 14 each: u2's 8 beats u3's 7; u1 has nothing
 
         Feed(BSEventMgtFeedEvent.CreateHeatOver(DIV, R1, 0));
         Feed(BSEventMgtFeedEvent.CreateHeatFinished(DIV, R1, 0, ""));
         Assert.True(heat.getParticipant(0).getIsNoShow());
         Assert.False(heat.getParticipant(1).getIsNoShow());
-        Assert.Equal(new[] { 3, 1, 2 }, Names.Take(3).Select(Rank));
+        Assert.Equal(new[] { 3, 1, 2 }, new[] { "u1", "u2", "u3" }.Select(Rank));
     }
 
     [Fact]
     public void WorkoutKindComesFromTheRulesAndAmrapRanksByRepsThenTieBreakerWithEmptyLaneLast()
     {
-        BSEventMgtHeat heat = LoadRound("\"scoring_type\":\"workout\",\"round_heat_duration\":600,\"scoring_workout_nb_rounds_max\":0", 3, 4);
+        BSEventMgtHeat heat = LoadRound("\"scoring_type\":\"workout\",\"round_heat_duration\":600,\"scoring_workout_nb_rounds_max\":0", 3, 4, "crossfit");
         Assert.Equal(BSEventMgtScoringRules_workout.WORKOUT_TYPE_AMRAP, heat.getWorkout().getRules().getWorkoutType());
         Start();
         Feed(BSEventMgtFeedEvent.CreateWorkoutFinish(DIV, R1, 0, 0, 600, 50, 600f, 120f));
         Feed(BSEventMgtFeedEvent.CreateWorkoutFinish(DIV, R1, 0, 1, 600, 50, 600f, 100f));
         Feed(BSEventMgtFeedEvent.CreateWorkoutFinish(DIV, R1, 0, 2, 600, 60, 600f, 0f));
-        Assert.Equal("Cid,Ben,Ana,-", Order(heat));
+        Assert.Equal("u3,u2,u1,-", Order(heat));
         Assert.Equal(new[] { 3, 2, 1, 4 }, heat.getRanks());
 
         BSEventMgtScoringRules_workout emom = (BSEventMgtScoringRules_workout)BSEventMgtScoringRules.CreateFromJSON(

@@ -7,7 +7,6 @@ using Xunit;
 
 public class StatsTests
 {
-    const string JUDGING = "\"scoring_type\":\"judging\",\"scoring_judging_nb_judges\":3,\"scoring_judging_run_tocount\":2";
     const string TIMING = "\"scoring_type\":\"timing\",\"scoring_timing_laps\":2";
     const string BALL = "\"scoring_type\":\"bvaldador\"";
 
@@ -21,7 +20,7 @@ public class StatsTests
 
     static BSOrganizerApp JudgedHeat()
     {
-        BSOrganizerApp app = EventFixture.Load("surf", JUDGING, 4);
+        BSOrganizerApp app = EventFixture.Load("surf", EventFixture.JUDGING, 4);
         EventFixture.Feed(app, BSEventMgtFeedEvent.CreateHeatStart("d1", "r1", 0, 900, 3));
         EventFixture.ScoreRun(app, 0, 0, 6);
         EventFixture.ScoreRun(app, 0, 1, 8);
@@ -172,33 +171,44 @@ public class StatsTests
 }
 
 /// <summary>
-/// Starts the Organizer app and loads event "ev1" from its local backup, as the app reloads an event: one division
-/// "d1" (sport and scoring rules given) whose round "r1" has one heat of riders p1.. (users u1.., race numbers 101..).
-/// Shared by StatsTests, GfxFeedTests and PrintTests.
+/// Event "ev1" as the app reloads an event from its local backup: one division "d1" (sport and scoring rules given)
+/// whose round "r1" has one heat of the given number of places, filled from the first by riders p1.. (users u1..,
+/// "Rider 1".., race numbers 101..). Shared by the scoring, judging network, stats, graphics feed and print tests.
 /// </summary>
 static class EventFixture
 {
-    public static BSOrganizerApp Load(string _sport, string _rules, int _riders, string _eventFields = "")
+    public const string JUDGING = "\"scoring_type\":\"judging\",\"scoring_judging_nb_judges\":3,\"scoring_judging_run_tocount\":2";
+
+    /// <summary>Starts the Organizer app on empty backend data and loads the event into it.</summary>
+    public static BSOrganizerApp Load(string _sport, string _rules, int _places, string _eventFields = "", int _riders = -1)
     {
         Amazon.LocalData.Reset();
         BSOrganizerApp app = TestSetup.StartApp<BSOrganizerAppUI>().getApp();
+        Backup(app, _sport, _rules, _places, _eventFields, _riders);
+        return app;
+    }
+
+    /// <summary>Backs the event up with the app's event manager, then loads it from the backup; answers its heat.</summary>
+    public static BSEventMgtHeat Backup(BSAdminApp _app, string _sport, string _rules, int _places, string _eventFields = "", int _riders = -1)
+    {
         BSEvent ev = new BSEvent(new JSONObject("{\"id\":\"ev1\",\"name\":\"Cup\"" + _eventFields +
             ",\"divisions\":[{\"id\":\"d1\",\"id_event\":\"ev1\",\"name\":\"Open\",\"id_sport\":\"" + _sport + "\"}]}"));
-        JSONObject draw = new JSONObject("{\"actions\":[{\"id\":\"seed\",\"type\":\"EventMgtActionSeeding\",\"id_event\":\"d1\",\"result_output\":\"" + _riders + "|r1\",\"creation_order\":1}," +
-            "{\"id\":\"r1\",\"type\":\"EventMgtActionRound\",\"id_event\":\"d1\",\"name\":\"Final\",\"creation_order\":2,\"round_nb_heats\":1,\"round_nb_riders_per_heat\":" + _riders +
-            ",\"result_output\":\"" + string.Join(",", Enumerable.Repeat("ranking", _riders)) + "\"," + _rules + "}]}");
+        JSONObject draw = new JSONObject("{\"actions\":[{\"id\":\"seed\",\"type\":\"EventMgtActionSeeding\",\"id_event\":\"d1\",\"result_output\":\"" + _places + "|r1\",\"creation_order\":1}," +
+            "{\"id\":\"r1\",\"type\":\"EventMgtActionRound\",\"id_event\":\"d1\",\"name\":\"Final\",\"creation_order\":2,\"round_nb_heats\":1,\"round_nb_riders_per_heat\":" + _places +
+            ",\"result_output\":\"" + string.Join(",", Enumerable.Repeat("ranking", _places)) + "\"," + _rules + "}]}");
         var participants = new List<BSOrganizationEventParticipant>();
-        for (int i = 1; i <= _riders; i++)
+        for (int i = 1; i <= (_riders < 0 ? _places : _riders); i++)
             participants.Add(new BSOrganizationEventParticipant(new JSONObject("{\"id\":\"p" + i + "\",\"id_event\":\"d1\",\"id_user\":\"u" + i +
                 "\",\"id_3rd_party\":\"" + (100 + i) + "\",\"seed\":" + i + ",\"user\":{\"id\":\"u" + i + "\",\"name\":\"Rider " + i + "\",\"country_code\":\"fr\"}}")));
-        BSEventMgr mgr = app.getEventMgr();
+        BSEventMgr mgr = _app.getEventMgr();
         mgr.initForEvent(ev);
         mgr.backupEvent(ev);
         mgr.backupDivision("ev1", "d1", new BSHeatDrawData(draw), participants, new List<BSEventMgtFeedEvent>());
         int error = 99;
-        app.loadAllDivisionsDataFromBackUp("ev1", _error => error = _error);
-        TestSetup.StepUntil(() => error != 99);
-        return app;
+        _app.loadAllDivisionsDataFromBackUp("ev1", _error => error = _error);
+        Assert.True(TestSetup.StepUntil(() => error != 99));
+        Assert.Equal(0, error);
+        return Heat(_app);
     }
 
     public static BSEventMgtHeat Heat(BSAdminApp _app) { return _app.getEventMgr().findHeat("d1", "r1", 0); }

@@ -1,5 +1,4 @@
-// Stand-in for the Firebase SDK for Unity, app, remote config and task helpers (Firebase, Firebase.RemoteConfig,
-// Firebase.Extensions). Plain stand-in: dependencies are always available; remote config holds no values beyond
+// Stand-in for the Firebase SDK for Unity, app and remote config (Firebase, Firebase.RemoteConfig). Plain stand-in: dependencies are always available; remote config holds no values beyond
 // defaults (the code sets none), so fetching succeeds and the app's own version and maintenance settings stay in force.
 using System;
 using System.Collections.Generic;
@@ -14,18 +13,6 @@ namespace Firebase
 		public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
 		{
 			return Task.FromResult(DependencyStatus.Available);
-		}
-	}
-}
-
-namespace Firebase.Extensions
-{
-	public static class TaskExtension
-	{
-		// Runs the continuation as soon as the task ends, on the thread that ends it.
-		public static Task ContinueWithOnMainThread<T>(this Task<T> _task, Action<Task<T>> _continuation)
-		{
-			return _task.ContinueWith(_continuation, TaskContinuationOptions.ExecuteSynchronously);
 		}
 	}
 }

@@ -38,7 +38,7 @@ namespace Mirror
         }
 
         // calls the handlers of everything received since the last call
-        public static void Process()
+        static void Process()
         {
             while (queue.TryDequeue(out var e))
             {
