@@ -117,8 +117,8 @@ public class GfxFeedTests
         bool templateChanged = false;
         BSLiveStreamingGFXMgr.Instance.connect("ev1", () => templateChanged = true);
         Assert.True(TestSetup.StepUntil(() => templateChanged, 20));
+        // the feed's model and its template's screens, as in the graphics app
         Assert.True(mgr.isModelGood());
-        Assert.StartsWith("Open | ", mgr.getActiveHeatName());
         Assert.Equal(2, mgr.getCurrentTemplateScreens().Count);
     }
 

@@ -7,6 +7,21 @@ using Xunit;
 // the head judge through discovery and connect on the managers' port.
 public class JudgingNetworkTests : System.IDisposable
 {
+    // Frames a network wait may take (threads on both sides): ample, as a wait ends once its condition holds.
+    const int NET = 3000;
+    // The head judge's port, as the scene sets it on the managers: a free one, not the default 4444 that a head
+    // judge running elsewhere on this machine may hold.
+    static readonly int Port = FreePort();
+
+    static int FreePort()
+    {
+        var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
     readonly List<GameObject> __objects = new List<GameObject>();
 
     // Stops what the test started and removes its objects from the engine's world.
@@ -34,6 +49,7 @@ public class JudgingNetworkTests : System.IDisposable
         __objects.Add(go);
         BSJudgingNetworkMgr mgr = go.AddComponent<BSJudgingNetworkMgr>();
         mgr.m_discovery = go.AddComponent<BSJudgingNetworkDiscovery>();
+        mgr.m_port = Port;
         return mgr;
     }
 
@@ -50,7 +66,7 @@ public class JudgingNetworkTests : System.IDisposable
     {
         BSJudgingNetworkMgr mgr = CreateMgr(_name + " network");
         mgr.discoverHeadJudge(_name, _type, _judgeIndex);
-        Assert.True(TestSetup.StepUntil(() => mgr.getStatusAsJudge() == BSJudgingNetworkClient.STATUS_JUDGE));
+        Assert.True(TestSetup.StepUntil(() => mgr.getStatusAsJudge() == BSJudgingNetworkClient.STATUS_JUDGE, NET));
         return mgr;
     }
 
@@ -66,7 +82,7 @@ public class JudgingNetworkTests : System.IDisposable
         BSOrganizerAppUI ui = go.AddComponent<BSOrganizerAppUI>();
         ui.m_networkMgr = headMgr;
         go.SetActive(true);
-        Assert.True(TestSetup.StepUntil(() => ui.getCurrentScreenName() != ""));
+        Assert.True(TestSetup.StepUntil(() => ui.getCurrentScreenName() != "", NET));
         BSOrganizerApp app = ui.getApp();
         // Event ev1, division d1: one heat of two riders scored by one judge.
         BSEventMgtHeat heat = EventFixture.Backup(app, "surf", "\"scoring_type\":\"judging\",\"scoring_judging_nb_judges\":1", 2);
@@ -81,7 +97,7 @@ public class JudgingNetworkTests : System.IDisposable
         ui.findHeadJudgeCtrl().setView(prefab);
         ui.showPage_scoring(false);
         List<string> log = new List<string>();
-        Assert.True(TestSetup.StepUntil(() => { log.AddRange(TestSetup.TakeLog()); return log.Contains("Error: [ISUIController] Can't create prefab: ui/scoring_items/" + BSAdminAppScoringWidget_judgeOperator.PREFAB_NAME); }));
+        Assert.True(TestSetup.StepUntil(() => { log.AddRange(TestSetup.TakeLog()); return log.Contains("Error: [ISUIController] Can't create prefab: ui/scoring_items/" + BSAdminAppScoringWidget_judgeOperator.PREFAB_NAME); }, NET));
         BSJudgingNetworkServer server = app.network_getServer();
         Assert.True(server.isActive());
 
@@ -105,7 +121,7 @@ public class JudgingNetworkTests : System.IDisposable
         judge.addCallback(BSJudgingNetworkClient.EVENT_SERVER_HEAT_SET, (Dictionary<string, object> _p) => heatSets.Add(_p));
         judge.addCallback(BSJudgingNetworkClient.EVENT_SERVER_NEW_EVENT, (Dictionary<string, object> _p) => events.Add(_p["event"] as BSEventMgtFeedEvent));
         judgeMgr.discoverHeadJudge("Ann", BSJudgingNetworkClient.TYPE_JUDGE, 0);
-        Assert.True(TestSetup.StepUntil(() => heatSets.Count > 0));
+        Assert.True(TestSetup.StepUntil(() => heatSets.Count > 0, NET));
         Assert.Equal(BSJudgingNetworkClient.STATUS_RUNNING, judgeMgr.getStatusAsJudge());
         Assert.True(judgeMgr.getJudgeVersionOk());
         Assert.Equal(0, (int)heatSets[0]["judge_index"]);
@@ -117,9 +133,9 @@ public class JudgingNetworkTests : System.IDisposable
         widget.getScoring().startHeat();
         Assert.Equal(BSEventMgtHeat.STATUS_RUNNING, heat.getStatus());
         judge.sendMessage_scoreSet(sent.getId(), 1, 0, 0, 7.5f);
-        Assert.True(TestSetup.StepUntil(() => heat.getResult()[0].getIndexInHeat() == 1));
+        Assert.True(TestSetup.StepUntil(() => heat.getResult()[0].getIndexInHeat() == 1, NET));
         Assert.Equal(7.5f, heat.getParticipant(1).getJudging().getTotalPoints());
-        Assert.True(TestSetup.StepUntil(() => events.Exists(e => e.getType() == BSEventMgtFeedEvent.TYPE_SCORE_JUDGE && e.getRiderIndex() == 1)));
+        Assert.True(TestSetup.StepUntil(() => events.Exists(e => e.getType() == BSEventMgtFeedEvent.TYPE_SCORE_JUDGE && e.getRiderIndex() == 1), NET));
     }
 
     [Fact]
@@ -142,28 +158,28 @@ public class JudgingNetworkTests : System.IDisposable
             judge.reIdentify("Ann", BSJudgingNetworkClient.TYPE_JUDGE, 0);
         }
         finally { BSAppConfig.APP_VERSION = version; }
-        Assert.True(TestSetup.StepUntil(() => !judgeMgr.getJudgeVersionOk()));
+        Assert.True(TestSetup.StepUntil(() => !judgeMgr.getJudgeVersionOk(), NET));
         Assert.Equal(BSJudgingNetworkClient.STATUS_JUDGE, judgeMgr.getStatusAsJudge());
         judge.reIdentify("Ann", BSJudgingNetworkClient.TYPE_JUDGE, 0);
-        Assert.True(TestSetup.StepUntil(() => judgeMgr.getJudgeVersionOk()));
+        Assert.True(TestSetup.StepUntil(() => judgeMgr.getJudgeVersionOk(), NET));
 
         // Taking a seat the head judge did not give loses the judge role: listed as a device, its scores dropped.
         judge.reIdentify("Ann", BSJudgingNetworkClient.TYPE_JUDGE, 1);
-        Assert.True(TestSetup.StepUntil(() => judgeMgr.getStatusAsJudge() == BSJudgingNetworkClient.STATUS_ONLINE));
+        Assert.True(TestSetup.StepUntil(() => judgeMgr.getStatusAsJudge() == BSJudgingNetworkClient.STATUS_ONLINE, NET));
         Assert.Empty(server.getJudges());
         BSJudgingNetworkConnection device = Assert.Single(server.getClients());
         Assert.Equal("2. Ann", device.getName());
         changes = 0;
         judge.sendMessage_scoreSet("h1", 0, 0, 1, 6f);
         judge.reIdentify("Ann", BSJudgingNetworkClient.TYPE_JUDGE, 1); // handled after the score: marks that it was read
-        Assert.True(TestSetup.StepUntil(() => changes == 1));
+        Assert.True(TestSetup.StepUntil(() => changes == 1, NET));
         Assert.Empty(scores);
 
         // Once the head judge makes it a judge on the devices page, its scores count.
         Assert.True(server.setClientAsJudge(device));
-        Assert.True(TestSetup.StepUntil(() => judgeMgr.getStatusAsJudge() == BSJudgingNetworkClient.STATUS_JUDGE));
+        Assert.True(TestSetup.StepUntil(() => judgeMgr.getStatusAsJudge() == BSJudgingNetworkClient.STATUS_JUDGE, NET));
         judge.sendMessage_scoreSet("h1", 0, 0, 1, 6f);
-        Assert.True(TestSetup.StepUntil(() => scores.Count == 1));
+        Assert.True(TestSetup.StepUntil(() => scores.Count == 1, NET));
         Assert.Equal(1, (int)scores[0]["judge_index"]);
         Assert.Equal(6f, (float)scores[0]["score"]);
     }
@@ -183,23 +199,23 @@ public class JudgingNetworkTests : System.IDisposable
         // The judge device drops, then retries as its retry button does: nothing is sent to it meanwhile, and it gets
         // its seat back.
         judgeMgr.resetAndRestartClient(() => judgeMgr.discoverHeadJudge("Ann", BSJudgingNetworkClient.TYPE_JUDGE, 0));
-        Assert.True(TestSetup.StepUntil(() => drops == 1));
+        Assert.True(TestSetup.StepUntil(() => drops == 1, NET));
         Assert.False(seat.isActive());
         TestSetup.TakeLog();
         server.sendMessage_newEvent(BSEventMgtFeedEvent.CreateHeatStart("d1", "r1", 0, 900, 1));
         Assert.Contains(TestSetup.TakeLog(), l => l.StartsWith("Error: Can't send message to client"));
-        Assert.True(TestSetup.StepUntil(() => judgeMgr.getStatusAsJudge() == BSJudgingNetworkClient.STATUS_JUDGE));
+        Assert.True(TestSetup.StepUntil(() => judgeMgr.getStatusAsJudge() == BSJudgingNetworkClient.STATUS_JUDGE, NET));
         Assert.Same(seat, Assert.Single(server.getJudges()));
         Assert.True(seat.isActive());
 
         // The head judge restarts: the judge finds it again by itself and is made a judge again.
         headMgr.resetAndRestartHeadJudge(() => { });
-        Assert.True(TestSetup.StepUntil(() => judgeMgr.getStatusAsJudge() != BSJudgingNetworkClient.STATUS_JUDGE));
-        Assert.True(TestSetup.StepUntil(() => judgeMgr.getStatusAsJudge() == BSJudgingNetworkClient.STATUS_JUDGE));
+        Assert.True(TestSetup.StepUntil(() => judgeMgr.getStatusAsJudge() != BSJudgingNetworkClient.STATUS_JUDGE, NET));
+        Assert.True(TestSetup.StepUntil(() => judgeMgr.getStatusAsJudge() == BSJudgingNetworkClient.STATUS_JUDGE, NET));
 
         // The head judge stops judging: the judge is told why and goes offline without looking for it again.
         headMgr.stopHeadJudge(2, 1, "over");
-        Assert.True(TestSetup.StepUntil(() => stop != null));
+        Assert.True(TestSetup.StepUntil(() => stop != null, NET));
         Assert.Equal("over", stop["content"]);
         Assert.Equal(BSJudgingNetworkClient.STATUS_OFFLINE, judgeMgr.getStatusAsJudge());
         Assert.False(judgeMgr.m_discovery.running);
@@ -218,7 +234,7 @@ public class JudgingNetworkTests : System.IDisposable
         // What the head judge's page does when a replay operator asks for a recording.
         server.sendMessage_recordingStart(2);
         server.sendMessage_recordingStop(2, "h1", 1);
-        Assert.True(TestSetup.StepUntil(() => stop != null));
+        Assert.True(TestSetup.StepUntil(() => stop != null, NET));
         Assert.Equal(2, (int)start["camera"]);
         Assert.Equal("h1", stop["heat_id"]);
         Assert.Equal(1, (int)stop["rider_index"]);

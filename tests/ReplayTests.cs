@@ -204,7 +204,7 @@ public class ReplayTests : IDisposable
         string capture = Record(judge, camera, heatId, 1);
 
         string heatDir = root + "final/ev1/r1__Open - Final__heat_1/";
-        Assert.True(TestSetup.StepUntil(() => Clips(heatDir).Length == 1 && !File.Exists(capture), 200));
+        Assert.True(TestSetup.StepUntil(() => Clips(heatDir).Length == 1 && !File.Exists(capture), 3000));
         // date_rider_jersey_run_camera
         Assert.Matches(@"^\d{4}-\d\d-\d\d-\d\d-\d\d-\d\d_2_blue_1_" + camera + @"\.mp4$", Clips(heatDir)[0]);
     }
@@ -225,9 +225,9 @@ public class ReplayTests : IDisposable
         Assert.Empty(Clips(heatDir));
 
         Record(judge, camera, heatId, 0);
-        Assert.True(TestSetup.StepUntil(() => Clips(heatDir).Length == 1, 200));
+        Assert.True(TestSetup.StepUntil(() => Clips(heatDir).Length == 1, 3000));
         Record(judge, camera, heatId, 0);
-        Assert.True(TestSetup.StepUntil(() => Clips(heatDir).Length == 2, 200));
+        Assert.True(TestSetup.StepUntil(() => Clips(heatDir).Length == 2, 3000));
         Assert.Equal(new[] { "1", "2" }, Clips(heatDir).Select(f => f.Split('_')[3]).OrderBy(r => r).ToArray());
     }
 

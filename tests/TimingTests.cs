@@ -32,20 +32,10 @@ public class TimingTests : IDisposable
         return go;
     }
 
-    static BSAdminApp App()
-    {
-        if (!(BSAdminApp.Instance is BSOrganizerApp))
-        {
-            TestSetup.StartApp<BSOrganizerAppUI>();
-            TestSetup.Step(5);
-        }
-        return BSAdminApp.Instance;
-    }
-
     // The widget as its prefab carries it: timing system choice, address form and path label.
     static BSAdminAppScoringWidget_timingOperator CreateTimingWidget(string _timingSystem)
     {
-        App().cache_setRaceTimingSystem(_timingSystem);
+        Competition.App().cache_setRaceTimingSystem(_timingSystem);
         GameObject go = New("scoringwidget_timing_operator");
         go.SetActive(false);
         var w = go.AddComponent<BSAdminAppScoringWidget_timingOperator>();
@@ -74,8 +64,8 @@ public class TimingTests : IDisposable
     {
         TcpListener server = new TcpListener(IPAddress.Loopback, 0);
         server.Start();
-        App().cache_setRaceServerIP("127.0.0.1");
-        App().cache_setRaceServerPort(((IPEndPoint)server.LocalEndpoint).Port);
+        Competition.App().cache_setRaceServerIP("127.0.0.1");
+        Competition.App().cache_setRaceServerPort(((IPEndPoint)server.LocalEndpoint).Port);
         return server;
     }
 
@@ -201,7 +191,7 @@ public class TimingTests : IDisposable
     {
         string path = Path.Combine(Application.persistentDataPath, "trackside_race.xml");
         WriteFile(path, TracksideXml("S1", Person("12", 1, "1:02.500", "LEE, ANN"), Person("7", 1, "1:01.000", "KIM, BO")));
-        App().cache_setRaceTracksidePath(path);
+        Competition.App().cache_setRaceTracksidePath(path);
         var w = CreateTimingWidget("mylaps_trackside_v12");
         w.onBtnConnect();
         BSRaceModelCtrl_reader ctrl = Reader(w);
@@ -210,14 +200,15 @@ public class TimingTests : IDisposable
         Assert.True(ctrl.getRaceModel().isRunning());
         Assert.Equal("Ann Lee (#12)", Racer(ctrl, "12").getName());
 
-        // the next poll finds lap 2 of racer 12 only; lap 1 is not counted twice
-        WriteFile(path, TracksideXml("S1", Person("12", 2, "1:00.000", "LEE, ANN"), Person("7", 1, "1:01.000", "KIM, BO")));
+        // the next poll finds lap 2 of racer 12 only: racer 7's lap 1, read again, is not counted twice
+        WriteFile(path, TracksideXml("S1", Person("7", 1, "1:01.000", "KIM, BO"), Person("12", 2, "1:00.000", "LEE, ANN")));
         Assert.True(TestSetup.StepUntil(() => Racer(ctrl, "12").getNbLaps(true) == 2, 3000));
-        System.Threading.Thread.Sleep(500);   // a few more polls of the same file
-        TestSetup.Step(5);
-        Assert.Equal(2, Racer(ctrl, "12").getNbLaps(true));
         Assert.Equal(1, Racer(ctrl, "7").getNbLaps(true));
         Assert.Equal(new[] { "12", "7" }, ctrl.getRanking("1").Select(p => p.getId()).ToArray());
+        // and the poll that finds racer 7's lap 2 reads racer 12's again
+        WriteFile(path, TracksideXml("S1", Person("12", 2, "1:00.000", "LEE, ANN"), Person("7", 2, "1:03.000", "KIM, BO")));
+        Assert.True(TestSetup.StepUntil(() => Racer(ctrl, "7").getNbLaps(true) == 2, 3000));
+        Assert.Equal(2, Racer(ctrl, "12").getNbLaps(true));
 
         // another session in the file ends the race
         WriteFile(path, TracksideXml("S2", Person("12", 1, "1:05.000", "LEE, ANN")));
@@ -324,7 +315,7 @@ public class TimingTests : IDisposable
 
         // a missing Trackside file: the reader keeps trying; a broken one is reported and skipped
         string path = Path.Combine(Application.persistentDataPath, "trackside_late.xml");
-        App().cache_setRaceTracksidePath(path);
+        Competition.App().cache_setRaceTracksidePath(path);
         w.onBtnConnect();
         ctrl = Reader(w);
         TestSetup.Step(30);

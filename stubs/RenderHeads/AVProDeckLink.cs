@@ -6,7 +6,7 @@ namespace RenderHeads.Media.AVProDeckLink
 {
     public class Device
     {
-        public string Name { get; private set; }
+        public string Name { get; }
     }
 
     public static class DeckLink
@@ -19,7 +19,7 @@ namespace RenderHeads.Media.AVProDeckLink
     {
         public int DeviceIndex { get; set; } = -1;
 
-        public bool Begin(bool search) { return DeckLink.GetDevice(DeviceIndex) != null; }
+        public void Begin(bool search) { }
         public void StopInput() { }
     }
 

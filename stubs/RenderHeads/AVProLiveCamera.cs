@@ -6,7 +6,7 @@ namespace RenderHeads.Media.AVProLiveCamera
 {
     public class AVProLiveCameraDevice
     {
-        public string Name { get; private set; }
+        public string Name { get; }
     }
 
     public class AVProLiveCameraManager : MonoBehaviour

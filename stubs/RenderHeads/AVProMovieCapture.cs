@@ -51,12 +51,12 @@ namespace RenderHeads.Media.AVProMovieCapture
     {
         public enum OutputType { VideoFile, NamedPipe }
 
-        protected OutputType _outputType = OutputType.VideoFile;
+        protected OutputType _outputType;
         protected string _filePath;
         protected int _handle = -1;
         protected bool _capturing;
 
-        protected NativePlugin.PixelFormat _pixelFormat = NativePlugin.PixelFormat.RGBA32;
+        protected NativePlugin.PixelFormat _pixelFormat;
         protected int _targetWidth, _targetHeight;
         protected float _frameRate = 30f;
         protected RenderTexture _renderTexture;
@@ -64,20 +64,20 @@ namespace RenderHeads.Media.AVProMovieCapture
         protected bool _isRealTime = true;
 
         protected int _forceVideoCodecIndex = -1;
-        protected int _codecIndex = -1;
-        protected string _codecName = "";
+        protected int _codecIndex;
+        protected string _codecName;
         protected bool _useMediaFoundationH264;
 
         protected bool _noAudio = true;
         protected int _audioDeviceIndex = -1, _audioCodecIndex = -1;
-        protected string _audioDeviceName = "", _audioCodecName = "";
+        protected string _audioDeviceName, _audioCodecName;
         protected UnityAudioCapture _audioCapture;
-        protected int _unityAudioSampleRate = -1, _unityAudioChannelCount = -1;
+        protected int _unityAudioSampleRate, _unityAudioChannelCount;
 
         protected MouseCursor _mouseCursor;
         protected bool _captureMouseCursor;
 
-        protected int _minimumDiskSpaceMB = -1;
+        protected int _minimumDiskSpaceMB;
         protected long _freeDiskSpaceMB;
 
         protected int _numDroppedFrames, _numDroppedEncoderFrames, _numEncodedFrames, _totalEncodedSeconds;
@@ -101,7 +101,7 @@ namespace RenderHeads.Media.AVProMovieCapture
 
         protected bool IsEnoughDiskSpace()
         {
-            return _minimumDiskSpaceMB <= 0 || _freeDiskSpaceMB >= _minimumDiskSpaceMB;
+            return _freeDiskSpaceMB >= _minimumDiskSpaceMB;
         }
 
         protected bool IsUsingUnityAudio()
@@ -112,7 +112,7 @@ namespace RenderHeads.Media.AVProMovieCapture
         // the project's recorder brings its own preparation
         public virtual bool PrepareCapture() { return false; }
 
-        public virtual bool StartCapture()
+        public bool StartCapture()
         {
             if (_capturing) return false;
             if (_handle < 0 && !PrepareCapture()) return false;
@@ -120,7 +120,7 @@ namespace RenderHeads.Media.AVProMovieCapture
             return true;
         }
 
-        public virtual void StopCapture(bool skipPendingFrames = false)
+        public void StopCapture(bool skipPendingFrames)
         {
             _capturing = false;
             _handle = -1;

@@ -1,6 +1,6 @@
 // Stand-in for the RenderHeads AVPro Video plug-in (RenderHeads.Media.AVProVideo): a media player device.
-// Plain stand-in, no decoding: opening a file that exists raises MetaDataReady, ReadyToPlay, Started (with
-// autoplay) and FirstFrameReady at the player's next Update, and FinishedPlaying at the Update after (length 0);
+// Plain stand-in, no decoding: opening a file that exists raises ReadyToPlay, Started (with autoplay) and
+// FirstFrameReady at the player's next Update, and FinishedPlaying at the Update after (length 0);
 // a missing file raises Error.
 using System;
 using System.Collections.Generic;
@@ -9,37 +9,19 @@ using UnityEngine;
 
 namespace RenderHeads.Media.AVProVideo
 {
-    public enum ErrorCode { None, LoadFailed }
-
-    public interface IMediaControl
-    {
-        void Play();
-        void Pause();
-        void Rewind();
-        void Seek(float timeMs);
-        float GetCurrentTimeMs();
-        bool IsPlaying();
-    }
-
-    public interface IMediaInfo
-    {
-        float GetDurationMs();
-    }
+    // no error codes are read
+    public enum ErrorCode { }
 
     public class MediaPlayerEvent
     {
-        public enum EventType { MetaDataReady, ReadyToPlay, Started, FirstFrameReady, FinishedPlaying, Error }
+        public enum EventType { ReadyToPlay, Started, FirstFrameReady, FinishedPlaying, Error }
 
-        readonly List<Action<MediaPlayer, EventType, ErrorCode>> listeners = new List<Action<MediaPlayer, EventType, ErrorCode>>();
-        public void AddListener(Action<MediaPlayer, EventType, ErrorCode> call) { listeners.Add(call); }
-        public void RemoveListener(Action<MediaPlayer, EventType, ErrorCode> call) { listeners.Remove(call); }
-        public void Invoke(MediaPlayer mp, EventType et, ErrorCode error)
-        {
-            foreach (var a in listeners.ToArray()) a(mp, et, error);
-        }
+        Action<MediaPlayer, EventType, ErrorCode> listeners;
+        public void AddListener(Action<MediaPlayer, EventType, ErrorCode> call) { listeners += call; }
+        public void Invoke(MediaPlayer mp, EventType et) { listeners?.Invoke(mp, et, default); }
     }
 
-    public class MediaPlayer : MonoBehaviour, IMediaControl, IMediaInfo
+    public class MediaPlayer : MonoBehaviour
     {
         public enum FileLocation { AbsolutePathOrURL }
 
@@ -49,15 +31,16 @@ namespace RenderHeads.Media.AVProVideo
         float timeMs;
 
         public MediaPlayerEvent Events { get { return events; } }
-        public IMediaControl Control { get { return this; } }
-        public IMediaInfo Info { get { return this; } }
+        // the player is its own control and info
+        public MediaPlayer Control { get { return this; } }
+        public MediaPlayer Info { get { return this; } }
 
-        public bool OpenVideoFromFile(FileLocation location, string path, bool autoPlay = true)
+        public bool OpenVideoFromFile(FileLocation location, string path, bool autoPlay)
         {
             return Open(File.Exists(path), autoPlay);
         }
 
-        public bool OpenVideoFromBuffer(byte[] buffer, bool autoPlay = true)
+        public bool OpenVideoFromBuffer(byte[] buffer, bool autoPlay)
         {
             return Open(buffer != null, autoPlay);
         }
@@ -72,7 +55,6 @@ namespace RenderHeads.Media.AVProVideo
                 pending.Enqueue(MediaPlayerEvent.EventType.Error);
                 return false;
             }
-            pending.Enqueue(MediaPlayerEvent.EventType.MetaDataReady);
             pending.Enqueue(MediaPlayerEvent.EventType.ReadyToPlay);
             if (autoPlay) Play();
             pending.Enqueue(MediaPlayerEvent.EventType.FirstFrameReady);
@@ -94,19 +76,13 @@ namespace RenderHeads.Media.AVProVideo
 
         void Update()
         {
-            if (pending.Count > 0)
+            if (pending.Count == 0)
             {
-                while (pending.Count > 0)
-                {
-                    MediaPlayerEvent.EventType et = pending.Dequeue();
-                    events.Invoke(this, et, et == MediaPlayerEvent.EventType.Error ? ErrorCode.LoadFailed : ErrorCode.None);
-                }
-            }
-            else if (playing)
-            {
+                if (!playing) return;
                 playing = false;
-                events.Invoke(this, MediaPlayerEvent.EventType.FinishedPlaying, ErrorCode.None);
+                pending.Enqueue(MediaPlayerEvent.EventType.FinishedPlaying);
             }
+            while (pending.Count > 0) events.Invoke(this, pending.Dequeue());
         }
     }
 
