@@ -51,8 +51,8 @@ public class AppStartTests : System.IDisposable
     }
 
     // The launcher starts on its page, and its job: the crew role chosen there is cached and its scene asked for;
-    // the judging scene then starts on the judge client for that role. The test plays the engine's part of giving the page its
-    // prefab: a launcher view with an empty form, on which the role is chosen.
+    // the judging scene then starts on the judge client for that role. The test plays the engine's part of giving
+    // the page its prefab: a launcher view with an empty form, on which the role is chosen.
     [Fact]
     public void LauncherStartsAndItsRoleChoiceStartsTheJudgingAppOnTheJudgeClient()
     {

@@ -6,7 +6,6 @@ using Xunit;
 
 public class GfxFeedTests
 {
-
     static string S3Feed(string _eventId) { return Amazon.S3.AmazonS3Client.PathOf(BSAppConfig.GetAWSS3BucketURL(), "event_data/" + _eventId + ".xml"); }
 
     // The Organizer scores a heat of event ev1 and its exporter (a scene object, there before the app) publishes the feed.

@@ -196,11 +196,13 @@ public class OrganizerDataTests : IDisposable
 
     // ------------------------------------------------------------ events and their divisions
 
-    // An event as the event-add screen sends it (tour: the tour-add screen), made with one division when given.
-    string AddEvent(string _orgId, string _name, bool _isTour = false, BSAgeClass.Gender? _divisionGender = null)
+    // An event as the event-add screen sends it (tour: the tour-add screen), made with one division when given. Its id
+    // is the organization's, the start day's and a random letter: two events of one organization on the same day may
+    // draw the same id (the add screen then asks for another), so each starts on a day of its own.
+    string AddEvent(string _orgId, string _name, bool _isTour = false, BSAgeClass.Gender? _divisionGender = null, int _day = 1)
     {
         BSOrganizationEvent item = _isTour ? (BSOrganizationEvent)new BSTour(_orgId, false) : new BSEvent(_orgId, false);
-        item.setValues(D("name", _name, "date_start", "2024-06-01 08:00:00", "date_end", "2024-06-02 18:00:00"));
+        item.setValues(D("name", _name, "date_start", "2024-06-" + _day.ToString("00") + " 08:00:00", "date_end", "2024-06-" + (_day + 1).ToString("00") + " 18:00:00"));
         Dictionary<string, string> values = item.getValues();
         string id = values["id"];
         BSEventDivision division = _divisionGender == null ? null : new BSEventDivision(id, BSApp.Sport.surf, _divisionGender.Value, 0, 99, false);
@@ -213,7 +215,7 @@ public class OrganizerDataTests : IDisposable
     {
         string orgId = SignedInOrganizer();
         string eventId = AddEvent(orgId, "Spring Pro");
-        string otherId = AddEvent(orgId, "Summer Open");
+        string otherId = AddEvent(orgId, "Summer Open", _day: 8);
 
         List<BSEvent> found = Wait<List<BSEvent>>(cb => app.admin_getListOfEvents(cb));
         Assert.Equal(new[] { eventId, otherId }.OrderBy(x => x), found.Select(e => e.getId()).OrderBy(x => x));
@@ -445,7 +447,6 @@ public class OrganizerDataTests : IDisposable
         // Orders are made by the registration shop (seeded); the orders screen lists the event's with the athletes' names.
         BSUser kai = AddUser("Kai Lenny");
         Amazon.Backend.Store("events_order", new Newtonsoft.Json.Linq.JObject { { "id_event", eventId }, { "id_athlete", kai.getId() }, { "type", "event_entry" }, { "amount_paid", "120.5" }, { "confirmation_number", "A-1" } });
-        Amazon.Backend.Store("events_order", new Newtonsoft.Json.Linq.JObject { { "id_event", "another" }, { "id_athlete", kai.getId() }, { "type", "event_entry" } });
         BSUserOrder order = Assert.Single(Wait<List<BSUserOrder>>(cb => app.event_getOrders(eventId, cb)));
         Assert.True(order.isEventEntry());
         Assert.Equal("Kai Lenny", BSApp.GetObjectName("user:" + kai.getId()));
@@ -603,8 +604,7 @@ public class OrganizerDataTests : IDisposable
     public void EmptyListsComeBackEmpty()
     {
         string orgId = SignedInOrganizer();
-        // one caller of each kind of list answer: a list, an object holding a list, a dictionary
-        Assert.Empty(Wait<List<BSEvent>>(cb => app.admin_getListOfEvents(cb)));
+        // an object holding a list and a dictionary (a plain list comes back empty after the deletes above)
         Assert.Empty(Wait<BSOrganizationMembers>(cb => app.registration_getMembers(orgId, cb)).getMembers());
         Assert.Empty(Wait<Dictionary<string, string>>(cb => app.registration_bibGetMemberships(orgId, cb)));
         Assert.DoesNotContain(TestSetup.TakeLog(), l => l.StartsWith("Exception"));

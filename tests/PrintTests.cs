@@ -7,7 +7,6 @@ using Xunit;
 
 public class PrintTests
 {
-
     /// <summary>The organizer scene's screenshot manager with the sheets among its children, hidden, 800x1100 each.</summary>
     static Dictionary<string, BSScreenshotScreen> ScreenshotScene(params Type[] _sheets)
     {

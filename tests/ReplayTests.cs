@@ -101,46 +101,10 @@ public class ReplayTests : IDisposable
     // A judging heat of two riders (red, blue) as the head judge sends it in a heat set.
     static BSServerMsgHeatSet HeatSet(string _eventId, string _heatId)
     {
-        JSONObject heat = new JSONObject();
-        heat.AddField("id", _heatId);
-        heat.AddField("round_id", "r1");
-        heat.AddField("index_in_round", 0);
-        heat.AddField("scoring_type", "judging");
-        JSONObject info = new JSONObject();
-        info.AddField("id_division", "d1");
-        info.AddField("round_id", "r1");
-        heat.AddField("round_info", info);
-        heat.AddField("nb_participants", 2);
-        JSONObject riders = new JSONObject(JSONObject.Type.ARRAY);
-        string[] colors = { "jersey_red", "jersey_blue" };
-        for (int i = 0; i < 2; i++)
-        {
-            JSONObject p = new JSONObject();
-            p.AddField("id", _heatId + "_" + i);
-            p.AddField("heat_id", _heatId);
-            p.AddField("index", i);
-            p.AddField("scoring_type", "judging");
-            p.AddField("jersey_color", colors[i]);
-            foreach (string node in new[] { "runs", "interferences", "deductions" }) p.AddField(node, new JSONObject(JSONObject.Type.ARRAY));
-            JSONObject user = new JSONObject();
-            user.AddField("id", "part" + i);
-            user.AddField("id_user", "user" + i);
-            p.AddField("participant", user);
-            riders.Add(p);
-        }
-        heat.AddField("participants", riders);
-
-        JSONObject scoring = new JSONObject();
-        scoring.AddField("event_id", _eventId);
-        scoring.AddField("division_id", "d1");
-        scoring.AddField("division_name", "Open");
-        scoring.AddField("round_id", "r1");
-        scoring.AddField("round_name", "Final");
-        scoring.AddField("heat", heat);
-        JSONObject list = new JSONObject(JSONObject.Type.ARRAY);
-        list.Add(scoring);
-        JSONObject msg = new JSONObject();
-        msg.AddField("scoring", list);
+        JSONObject msg = new JSONObject("{\"scoring\":[{\"event_id\":\"" + _eventId + "\",\"division_id\":\"d1\",\"division_name\":\"Open\",\"round_id\":\"r1\",\"round_name\":\"Final\"}]}");
+        msg.GetField("scoring").list[0].AddField("heat", EventFixture.HeatJSON(_heatId, "judging", "",
+            "\"jersey_color\":\"jersey_red\",\"runs\":[],\"interferences\":[],\"deductions\":[]",
+            "\"jersey_color\":\"jersey_blue\",\"runs\":[],\"interferences\":[],\"deductions\":[]"));
         BSServerMsgHeatSet heatSet = new BSServerMsgHeatSet();
         heatSet.initFromJSON(msg);
         return heatSet;

@@ -116,12 +116,8 @@ public class RoundsTests
     [Fact]
     public void FinishedRoundFillsTheNextRoundBySeeding()
     {
-        string div = Competition.AddEvent(out string ev);
-        var final = Competition.AddRound(div, "Final", 1, 4, "ranking,ranking,ranking,ranking");
-        var semis = Competition.AddRound(div, "Semis", 2, 4, final.getId() + "," + final.getId() + ",ranking,ranking");
-        Competition.SaveDraw(div, "8|" + semis.getId());
-        Competition.AddParticipants(div, 8);
-        BSEventMgr mgr = Competition.Load(ev);
+        string div = SemisAndFinal(8, out var semis, out var final);
+        BSEventMgr mgr = Competition.App().getEventMgr();
 
         // top_last over 2 heats of 4: seeds 1,4,5,8 and 2,3,6,7; the final waits.
         Assert.Equal(new[] { "u1", "u4", "u5", "u8" }, Competition.Slots(div, semis.getId(), 0));

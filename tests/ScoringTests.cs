@@ -255,6 +255,7 @@ public class ScoringTests
     {
         BSEventMgtHeat heat = LoadRound("\"scoring_type\":\"bvaldador\"", 2, 2, "basketball");
         Assert.True(heat.isBvaldador());
+        DateTime started = DateTime.UtcNow;
         Start();
         Feed(BSEventMgtFeedEvent.CreateBvaldaDorAddPts(DIV, R1, 0, 1, 10, 3));
         Feed(BSEventMgtFeedEvent.CreateBvaldaDorAddPts(DIV, R1, 0, 0, 20, 2));
@@ -274,11 +275,11 @@ public class ScoringTests
         Feed(BSEventMgtFeedEvent.CreateBvaldaDorResetPossession(DIV, R1, 0, 43));
         Assert.False(u1.hasPossession());
 
-        // a play carries the period and the seconds into it at the time of the action
+        // a play carries the period and the seconds into it at the time of the action (the start is kept to the second)
         int period = -1, periodTime = -1;
-        heat.getBvaldador().getPeriod(ref period, ref periodTime, DateTime.UtcNow.AddSeconds(90));
+        heat.getBvaldador().getPeriod(ref period, ref periodTime, started.AddSeconds(90));
         Assert.Equal(0, period);
-        Assert.InRange(periodTime, 89, 91);
+        Assert.InRange(periodTime, 89, 90);
         string parameters = BSEventMgtHeatPlay.ChangePeriod(BSEventMgtHeatPlay.BuildParams("u1", "", "", "", "", "", 0, 0, "", ""), period, periodTime);
         BSEventMgtFeedEvent play = BSEventMgtFeedEvent.CreateBvaldaDorAddPlay(DIV, R1, 0, 0, 50, "shot", parameters, "4|0");
         Feed(play);

@@ -173,7 +173,8 @@ public class StatsTests
 /// <summary>
 /// Event "ev1" as the app reloads an event from its local backup: one division "d1" (sport and scoring rules given)
 /// whose round "r1" has one heat of the given number of places, filled from the first by riders p1.. (users u1..,
-/// "Rider 1".., race numbers 101..). Shared by the scoring, judging network, stats, graphics feed and print tests.
+/// "Rider 1".., race numbers 101..). Shared by the scoring, judging network, stats, graphics feed and print tests;
+/// HeatJSON (a heat on its own) by the replay and timing tests.
 /// </summary>
 static class EventFixture
 {
@@ -212,6 +213,18 @@ static class EventFixture
     }
 
     public static BSEventMgtHeat Heat(BSAdminApp _app) { return _app.getEventMgr().findHeat("d1", "r1", 0); }
+
+    /// <summary>
+    /// A heat of round r1 (division d1) as it is stored and sent to the judges, on its own: one rider per entry of
+    /// _riders (that rider's own fields, JSON), participants part0.. of users user0..; _heatFields the heat's own.
+    /// </summary>
+    public static JSONObject HeatJSON(string _heatId, string _scoringType, string _heatFields, params string[] _riders)
+    {
+        string riders = string.Join(",", _riders.Select((_fields, _i) => "{\"id\":\"" + _heatId + "_" + _i + "\",\"heat_id\":\"" + _heatId + "\",\"index\":" + _i +
+            ",\"scoring_type\":\"" + _scoringType + "\",\"participant\":{\"id\":\"part" + _i + "\",\"id_user\":\"user" + _i + "\"}" + (_fields == "" ? "" : "," + _fields) + "}"));
+        return new JSONObject("{\"id\":\"" + _heatId + "\",\"round_id\":\"r1\",\"index_in_round\":0,\"scoring_type\":\"" + _scoringType + "\"," + (_heatFields == "" ? "" : _heatFields + ",") +
+            "\"round_info\":{\"id_division\":\"d1\",\"round_id\":\"r1\"},\"nb_participants\":" + _riders.Length + ",\"participants\":[" + riders + "]}");
+    }
 
     public static void Feed(BSAdminApp _app, BSEventMgtFeedEvent _event) { _app.processNewFeedEvent("d1", _event); }
 

@@ -219,39 +219,8 @@ public class TimingTests : IDisposable
     // A timing heat of two racers whose timing-system ids are 12 and 7, as the heat is stored.
     static BSEventMgtHeat TimingHeat()
     {
-        string heatId = BSEventMgtHeat.CreateId("r1", 0);
-        JSONObject heat = new JSONObject();
-        heat.AddField("id", heatId);
-        heat.AddField("round_id", "r1");
-        heat.AddField("index_in_round", 0);
-        heat.AddField("scoring_type", "timing");
-        heat.AddField("race_type", "total");
-        heat.AddField("nb_laps", 2);
-        heat.AddField("race_model", new JSONObject());
-        JSONObject info = new JSONObject();
-        info.AddField("id_division", "d1");
-        info.AddField("round_id", "r1");
-        heat.AddField("round_info", info);
-        heat.AddField("nb_participants", 2);
-        JSONObject riders = new JSONObject(JSONObject.Type.ARRAY);
-        string[] ids = { "12", "7" };
-        for (int i = 0; i < ids.Length; i++)
-        {
-            JSONObject p = new JSONObject();
-            p.AddField("id", heatId + "_" + i);
-            p.AddField("heat_id", heatId);
-            p.AddField("index", i);
-            p.AddField("participant_id", "part" + i);
-            p.AddField("participant_3rd_id", ids[i]);
-            p.AddField("scoring_type", "timing");
-            JSONObject user = new JSONObject();
-            user.AddField("id", "part" + i);
-            user.AddField("id_user", "user" + i);
-            p.AddField("participant", user);
-            riders.Add(p);
-        }
-        heat.AddField("participants", riders);
-        return new BSEventMgtHeat(heat);
+        return new BSEventMgtHeat(EventFixture.HeatJSON(BSEventMgtHeat.CreateId("r1", 0), "timing", "\"race_type\":\"total\",\"nb_laps\":2,\"race_model\":{}",
+            "\"participant_id\":\"part0\",\"participant_3rd_id\":\"12\"", "\"participant_id\":\"part1\",\"participant_3rd_id\":\"7\""));
     }
 
     [Fact]
