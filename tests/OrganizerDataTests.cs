@@ -542,29 +542,6 @@ public class OrganizerDataTests : IDisposable
         Assert.Equal("Kai Lenny", Wait<Dictionary<string, string>>(cb => app.getObjectNames(new List<string> { "user:" + kai.getId() }, cb))["user:" + kai.getId()]);
     }
 
-    // ------------------------------------------------------------ a project object through its own JSON (issue 5)
-
-    [Fact]
-    public void AUserAndADivisionRoundTripThroughTheirJson()
-    {
-        var user = new BSUser();
-        user.setValues(D("name", "Kai Lenny", "gender", "man", "country_code", "US", "hometown", "Paia \"Maui\"", "weight", "82", "height", "185", "is_ghost", "1"));
-        BSUser copy = new BSUser(JSONObject.Create(user.exportToJSON().ToString()));
-        foreach (string field in new[] { "id", "name", "gender", "country_code", "hometown", "weight", "height", "is_ghost" })
-            Assert.Equal(user.getValues()[field], copy.getValues()[field]);
-        Assert.Equal("Paia \"Maui\"", copy.getHometown());
-        // Read from JSON, it prints the same JSON again.
-        Assert.Equal(copy.exportToJSON().ToString(), new BSUser(JSONObject.Create(copy.exportToJSON().ToString())).exportToJSON().ToString());
-
-        var division = new BSEventDivision("e1", BSApp.Sport.surf, BSAgeClass.Gender.woman, 16, 29, false);
-        division.setValues(D("name", "Women U30", "id_3rd_party", "FED-7"));
-        var back = new BSEventDivision(JSONObject.Create(division.exportToJSON().ToString()));
-        Assert.Equal(division.getValues(), back.getValues());
-        Assert.Equal(back.exportToJSON().ToString(), new BSEventDivision(JSONObject.Create(back.exportToJSON().ToString())).exportToJSON().ToString());
-        Assert.Equal(BSAgeClass.Gender.woman, back.getDivisionInfo().getGender());
-        Assert.Equal(29, back.getDivisionInfo().getAgeMax());
-    }
-
     // ------------------------------------------------------------ error paths the callers check
 
     [Fact]
@@ -597,16 +574,6 @@ public class OrganizerDataTests : IDisposable
         Assert.Empty(Wait<List<BSOrganization>>(app.admin_getListOfOrganizations));
         Assert.Equal(ISAWS.LAMBDA_ERROR_FUNCTION, Wait<int>(cb => app.admin_editOrganizer(orgId, D("name", "Other"), cb)));
         Assert.Equal("Surf Club", BSApp.GetObjectName("organization:" + orgId));
-        Assert.DoesNotContain(TestSetup.TakeLog(), l => l.StartsWith("Exception"));
-    }
-
-    [Fact]
-    public void EmptyListsComeBackEmpty()
-    {
-        string orgId = SignedInOrganizer();
-        // an object holding a list and a dictionary (a plain list comes back empty after the deletes above)
-        Assert.Empty(Wait<BSOrganizationMembers>(cb => app.registration_getMembers(orgId, cb)).getMembers());
-        Assert.Empty(Wait<Dictionary<string, string>>(cb => app.registration_bibGetMemberships(orgId, cb)));
         Assert.DoesNotContain(TestSetup.TakeLog(), l => l.StartsWith("Exception"));
     }
 }

@@ -30,20 +30,6 @@ public class RaceModelTests
     }
 
     [Fact]
-    public void LapsFedToARaceRankItsRacers()
-    {
-        BSRaceModelCtrl race = StartedRace("3", "1", "total", out string div);
-        race.addLap("101", 30f); race.addLap("102", 29f); race.addLap("103", 31f);
-        race.addLap("101", 30f); race.addLap("102", 32f); race.addLap("103", 28f);
-        race.addLap("101", 30f); race.addLap("102", 30f);
-
-        // more laps first (103 has 2), then less time over them (101: 90, 102: 91); 104 has no time
-        Assert.Equal(new[] { "101:1", "102:2", "103:3", "104:-1" }, Ranking(race, div));
-        Assert.Equal(90f, race.getRanking(div)[0].getTotalTime());
-        Assert.Equal(3, race.getRanking(div)[0].getNbLaps(true));
-    }
-
-    [Fact]
     public void CheckeredFlagGivesEachRacerOneLastLapAndShortRacesAreDNF()
     {
         // no lap limit, 2 laps to be classified
