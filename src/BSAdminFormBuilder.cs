@@ -423,7 +423,7 @@ public class BSAdminFormBuilder
 
         // Fee type
         Dictionary<string, string> p_options = new Dictionary<string, string>();
-        // Only the promocode type is offered; its label key is the shared prefix plus the enum's
+        // Only the early-bird type is offered; its label key is the shared prefix plus the type's
         // integer.
         p_options.Add( BSEventRegDiscount.TYPE_EARLY_BIRD.ToString( ), "common_registration_discount_type_" + BSEventRegDiscount.TYPE_EARLY_BIRD.ToString( ) );
         p_fields.Add( BSDataFieldDescriptor.CreateDropdown(

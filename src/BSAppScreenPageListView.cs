@@ -190,7 +190,7 @@ public abstract class BSAppScreenPageListView : BSAppScreenPageContentView {
     // GETTERS AND SETTERS FOR MANIPULATING ITEMS //
 
     public void removeItem(BSObject _object) {
-        m_layout.removeItem(m_layout.findItem(_object.getId(), _object.getObjectType())?.getTransform());
+        m_layout.removeItem(_object.getId());
     }
 
     /// <summary>

@@ -47,7 +47,7 @@ public class BSEventOverallRanking : BSObject {
 		JSONObject ret = base.exportToJSON();
 		ret.AddField("name", __name);
 		ret.AddField("group_by", __groupBy.ToString());
-		ret.AddField("divisions", ISString.Serialize(__divisions, ","));
+		ret.AddField("divisions", ISString.Serialize(__divisions));
 		ret.AddField("pts", ISString.SerializeListOfListInt(__ptsEarnedByDivision));
 		return(ret);
 	}

@@ -300,7 +300,7 @@ public class BSEventScheduleView : BSAppScreenPageListView
             // Setting the value in code raises the change callback. The flag keeps that from being
             // sent back as a user edit.
             __changeDiscard = true;
-            m_formStartTimeList.setValue(updateStart.ToString());
+            m_formStartTimeList.setValue(updateStart);
             __changeDiscard = false;
         }
         if (needDurationForm)

@@ -93,8 +93,8 @@ public class BSEventStory : BSObject
         json.AddField("sport_id", __sportId);
         json.AddField("event_id", __eventId);
         json.AddField("eventdivision_id", __eventDivisionId);
-        json.AddField("user_ids_main", ISString.Serialize(__userIdsMain, ","));
-        json.AddField("user_ids_others", ISString.Serialize(__userIdsOther, ","));
+        json.AddField("user_ids_main", ISString.Serialize(__userIdsMain));
+        json.AddField("user_ids_others", ISString.Serialize(__userIdsOther));
         JSONObject content = new JSONObject();
         // Only one content form is written, the one chosen by category, which mirrors
         // initFromJSON.

@@ -280,7 +280,7 @@ public class BSPopupEditTeamLineUp : ISPopupModule
 		{
 			// The callback is queued, not called directly, and receives the line-up dictionary
 			// held by this popup, not a copy.
-			ISEventProcessor.QueueEvent<bool, Dictionary<string, string>>(__callback, _ok, __lineup);
+			ISEventProcessor.QueueEvent<Dictionary<string, string>>(__callback, _ok, __lineup);
 		}
     }
 

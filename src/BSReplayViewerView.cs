@@ -45,9 +45,7 @@ public class BSReplayViewerView : BSAppReplayViewerPageView
 
     public void refreshEvents(List<string> _events, string _selection)
     {
-        Dictionary<string, string> options = new Dictionary<string, string>();
-        foreach (string e in _events) options[e] = e;
-        m_events.initOptions(options, false);
+        m_events.initOptions(_events, false);
         // Flag set while the value is changed in code so onEventClicked does not treat it as a
         // user choice.
         __manualSelection = true;

@@ -674,7 +674,7 @@ public class BSRoundTemplate {
     }
 
     protected static BSRoundTemplate CreateTemplate_judge_feature_onejudge() {
-        // Single-judge feature preset: one judge, one counted ride, summary judging type and no
+        // Single-judge feature preset: one judge, one counted ride, overall judging type and no
         // heat clock.
         string __id = "judge_feature_onejudge";
         int __type = (int)BSEventMgtScoringRules.ScoringType.judging;
@@ -716,7 +716,6 @@ public class BSRoundTemplate {
         __values.Add("scoring_judging_run_max"          , "1");
         __values.Add("scoring_judging_run_tocount"      , "1");
         __values.Add("scoring_judging_total_calculation", (BSEventMgtScoringRules_judging.TOTAL_CALCULATION_SUM).ToString());
-        // Only this preset uses the summary judging type; all the others use overall.
         __values.Add("scoring_judging_type"             , (BSEventMgtScoringRules_judging.TYPE_OVERALL).ToString());
         // With one judge, the judge total equals that judge's score. For example, a score of
         // 8.5 gives a total of 8.5.

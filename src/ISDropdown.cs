@@ -38,6 +38,16 @@ public class ISDropdown : MonoBehaviour
     }
 
     /// <summary>
+    /// Options whose value is also their label.
+    /// </summary>
+    public void initOptions(List<string> _values, bool _translate)
+    {
+        Dictionary<string, string> options = new Dictionary<string, string>();
+        foreach (string value in _values) options[value] = value;
+        initOptions(options, _translate);
+    }
+
+    /// <summary>
     /// Options _min to _max (included), valued by the number; a label pattern puts the number in
     /// place of %v, e.g. "%v copies".
     /// </summary>
@@ -131,6 +141,11 @@ public class ISDropdown : MonoBehaviour
         {
             onValueChanged(index);
         }
+    }
+
+    public void setValue(int _value)
+    {
+        setValue(_value.ToString());
     }
 
     /// <summary>

@@ -36,6 +36,11 @@ public class ISEventProcessor : MonoBehaviour
         if (_callback != null) QueueEvent(() => _callback(_p1));
     }
 
+    public static void QueueEvent<T>(Action<bool, T> _callback, bool _p1, T _p2)
+    {
+        QueueEvent<bool, T>(_callback, _p1, _p2);
+    }
+
     public static void QueueEvent<T1, T2>(Action<T1, T2> _callback, T1 _p1, T2 _p2)
     {
         if (_callback != null) QueueEvent(() => _callback(_p1, _p2));

@@ -164,6 +164,18 @@ public class ISUIVerticalLayout : MonoBehaviour
     }
 
     /// <summary>
+    /// Removes the first row with this id (see findItem), as removeItem(RectTransform) does.
+    /// </summary>
+    public void removeItem(string _id)
+    {
+        ISUIListItem item = findItem(_id);
+        if (item != null)
+        {
+            removeItem(item.getTransform());
+        }
+    }
+
+    /// <summary>
     /// Removes and destroys every row whose id is not in the list.
     /// </summary>
     public void removeItemsNotInList(List<string> _ids)
