@@ -132,11 +132,21 @@ public class OrganizerDataTests : IDisposable
         List<BSOrganization> orgs = Wait<List<BSOrganization>>(app.admin_getListOfOrganizations);
         Assert.Equal(orgId, Assert.Single(orgs).getId());
 
-        Assert.Equal(0, Wait<int>(cb => app.admin_editOrganizer(orgId, D("description", "Waves all year", "use_tours", "1"), cb)));
+        // An edit that sends a validation and a payment account stores the rest only: validation is the platform's to
+        // give, and until its record says so, the active organization's gate (participants, public events) stays shut.
+        Assert.Equal(0, Wait<int>(cb => app.admin_editOrganizer(orgId, D("description", "Waves all year", "use_tours", "1", "is_validated", "1", "stripe_user_id", "acct_1"), cb)));
         BSOrganization org = Wait<BSOrganization>(cb => app.organization_getInfo(orgId, true, cb));
         Assert.Equal("Waves all year", org.getDescription());
         Assert.Equal("surf", org.getSports());
         Assert.True(org.useTours());
+        Assert.False(org.isValidated() || org.isConnectedToStripe());
+        Wait<bool>(cb => app.reloadCurrentOrganization(orgId, () => cb(true)));
+        Assert.False(app.currentOrganizationIsValidated());
+        var record = Amazon.Backend.Load("organization", orgId);
+        record["is_validated"] = 1;
+        Amazon.Backend.Store("organization", record);
+        Wait<bool>(cb => app.reloadCurrentOrganization(orgId, () => cb(true)));
+        Assert.True(app.currentOrganizationIsValidated());
     }
 
     [Fact]
@@ -178,9 +188,16 @@ public class OrganizerDataTests : IDisposable
         Assert.Equal("16 riders, 4 rounds", stored.getDescription());
         Assert.True(stored.isPublic());
         Assert.Equal(0, Wait<int>(cb => app.org_editTplHeatDraw(stored.getId(), D("name", "Sixteen B"), cb)));
-        Assert.Equal("Sixteen B", Assert.Single(Wait<List<BSOrganizationTplHeatDraw>>(cb => app.org_findTplHeatDraw(orgId, true, "judging", cb))).getName());
+        var timing = new BSOrganizationTplHeatDraw(orgId);
+        timing.setValues(D("name", "Time trial", "scoring_type", "timing", "is_public", "0"));
+        Assert.Equal(0, Wait<int>(cb => app.org_addTplHeatDraw(timing.getValues(), cb)));
+        // The draw editor's search, as its popup sends it: the public templates (no organization named) or the
+        // organization's own, of the round's scoring type.
+        Assert.Equal("Sixteen B", Assert.Single(Wait<List<BSOrganizationTplHeatDraw>>(cb => app.org_findTplHeatDraw("", true, "judging", cb))).getName());
+        Assert.Empty(Wait<List<BSOrganizationTplHeatDraw>>(cb => app.org_findTplHeatDraw("", true, "timing", cb)));
+        Assert.Equal("Time trial", Assert.Single(Wait<List<BSOrganizationTplHeatDraw>>(cb => app.org_findTplHeatDraw(orgId, false, "timing", cb))).getName());
         Assert.Equal(0, Wait<int>(cb => app.org_deleteTplHeatDraw(stored.getId(), cb)));
-        Assert.Empty(Wait<List<BSOrganizationTplHeatDraw>>(cb => app.org_getListTplHeatDraw(orgId, cb)));
+        Assert.Equal("Time trial", Assert.Single(Wait<List<BSOrganizationTplHeatDraw>>(cb => app.org_getListTplHeatDraw(orgId, cb))).getName());
 
         var reward = new BSOrganizationReward(orgId);
         reward.setValues(D("name", "Pro points", "type", "0"));

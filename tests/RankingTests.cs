@@ -27,6 +27,16 @@ public class RankingTests
         return division.getId();
     }
 
+    /// <summary>A reward of the organization as the reward screens add it; answers its id.</summary>
+    static string AddReward(int _type, params int[] _amounts)
+    {
+        var reward = new BSOrganizationReward("org_rewards");
+        reward.setValues(new Dictionary<string, string> { { "name", "Reward " + _type }, { "type", _type.ToString() } });
+        foreach (int amount in _amounts) reward.addReward(amount);
+        Assert.Equal(0, Competition.Wait<int>(cb => Competition.App().org_addReward(reward.getValues(), cb)));
+        return Competition.Wait<List<BSOrganizationReward>>(cb => Competition.App().org_getListReward("org_rewards", cb)).Last(r => r.getType() == _type).getId();
+    }
+
     [Fact]
     public void OverallRankingAddsThePointsOfEachDivision()
     {
@@ -56,9 +66,12 @@ public class RankingTests
         var tourDivision = new BSEventDivision("", BSApp.Sport.surf, BSAgeClass.Gender.man, 0, 99, false);
         Assert.Equal(0, Competition.Wait<int>(cb => app.admin_addEvent(new Dictionary<string, string> { { "name", "Tour" } }, cb, true, tourDivision)));
         string div = Competition.AddEvent(out string ev);
-        Assert.Equal(0, Competition.Wait<int>(cb => app.admin_editEventDivision(div, new Dictionary<string, string> { { "prize_money_values", "500,300,100" } }, cb)));
+        // the organization's purse and points rewards, named by the division form and the tour stop form
+        string purse = AddReward(BSOrganizationReward.TYPE_PRIZE_MONEY, 500, 300, 100);
+        string points = AddReward(BSOrganizationReward.TYPE_POINTS, 100, 60, 40);
+        Assert.Equal(0, Competition.Wait<int>(cb => app.admin_editEventDivision(div, new Dictionary<string, string> { { "has_prize_money", "1" }, { "id_reward_prizemoney", purse } }, cb)));
         Assert.Equal(0, Competition.Wait<int>(cb => app.tour_addStop(new Dictionary<string, string> { { "id_tourdivision", tourDivision.getId() },
-            { "id_event", ev }, { "id_eventdivision", div }, { "points_values", "100,60,40" }, { "stop_index", "1" } }, cb)));
+            { "id_event", ev }, { "id_eventdivision", div }, { "id_reward_points", points }, { "stop_index", "1" } }, cb)));
         var final = FinalOfThree(div);
         BSEventMgr mgr = Competition.Load(ev);
 

@@ -10,7 +10,10 @@
 // Every answer is {"error":0,"content":...}; a failure is {"error":N}, N != 0 (unknown function: 501, no such
 // document: 404, id taken: -2, the add screens' "id exists"). The functions whose callers read a particular shape
 // are written out in Special().
-// Nothing here grants anything: a document holds only what a call stored.
+// A division or tour stop naming an org_reward (id_reward_prizemoney, id_reward_points) is answered with that reward's
+// "rewards" as its prize_money_values / points_values, amounts by rank as the server fills them.
+// Nothing here grants anything: a document holds only what a call stored, and an organization's validation
+// (is_validated, stripe_user_id) is the platform's to give: no call stores it, only a test's own write to the store.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -155,6 +158,7 @@ namespace Amazon
 				doc["divisions"] = new JArray(All("events_division").Where(d => Refers(d, id)).Select(d => Expand("events_division", d)));
 			else if (_family == "events_division")
 			{
+				WithReward(doc, "id_reward_prizemoney", "prize_money_values");
 				// An event division's stops read "tour_stops", a tour division's "events" and "nb_stops".
 				doc["tour_stops"] = new JArray(All("tour_stop").Where(d => Refers(d, id)).Select(StopWithEvent));
 				doc["events"] = doc["tour_stops"].DeepClone();
@@ -170,7 +174,15 @@ namespace Amazon
 		{
 			JObject ev = Load("events", Str(Load("events_division", Str(_stop["id_eventdivision"]))?["id_event"]));
 			if (ev != null) foreach (string f in new[] { "id", "name", "date_start", "date_end" }) _stop[f == "id" ? "id_event" : f == "name" ? "event_name" : f] = ev[f];
-			return _stop;
+			return WithReward(_stop, "id_reward_points", "points_values");
+		}
+
+		// The amounts by rank of the org_reward the document names in _reward, answered as its _values.
+		static JObject WithReward(JObject _doc, string _reward, string _values)
+		{
+			JObject reward = Load("org_reward", Str(_doc[_reward]));
+			if (reward != null) _doc[_values] = reward["rewards"];
+			return _doc;
 		}
 
 		// The document an edit or delete names: by "id", else the one whose reference fields all agree with the
@@ -231,6 +243,7 @@ namespace Amazon
 				_p.Merge(c);
 			}
 			string id = Str(_p["id"]);
+			if (family == "organization") { _p.Remove("is_validated"); _p.Remove("stripe_user_id"); }
 
 			switch (verb)
 			{
@@ -300,6 +313,13 @@ namespace Amazon
 					return names;
 				}
 				case "events_find": return FindEvents(_p);
+				case "org_findTplHeatDraw":
+				{
+					// The organization's heat-draw templates of the scoring type; is_public "1", or no organization, keeps the public ones.
+					bool onlyPublic = Str(_p["is_public"]) == "1" || id == "";
+					return Query("org_tplheatdraw", new JObject { { "id", id } },
+						d => Str(d["scoring_type"]) == Str(_p["scoring_type"]) && (!onlyPublic || Str(d["is_public"]) == "1"));
+				}
 				case "stats_get":
 					// The stats the backend keeps for a user under a filter key (documents of the family "stats").
 					return All("stats").FirstOrDefault(d => Str(d["user_id"]) == Str(_p["user_id"]) && Str(d["filter_key"]) == Str(_p["filter_key"]))
