@@ -74,6 +74,7 @@ public class GfxFeedTests
         Assert.Equal("7.5", ((XmlElement)ranks[0]).GetAttribute("best_score_1"));
         Assert.Equal("6", ((XmlElement)ranks[1]).GetAttribute("score"));
         Assert.Equal(3, root.SelectNodes("athletes/athlete").Count);
+        Assert.Equal("Rider 1", root.SelectSingleNode("athletes/athlete[@id='p1']/name").InnerText);
         Assert.Equal("FR", root.SelectSingleNode("athletes/athlete[@id='p1']/nationality").InnerText);
     }
 

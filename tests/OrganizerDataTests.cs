@@ -332,6 +332,13 @@ public class OrganizerDataTests : IDisposable
         list = Participants(eventId, divisionId);
         Assert.Equal(new[] { john.getId(), kai.getId() }, list.Select(p => p.getIdUser()));
         Assert.Equal("4711", list[1].getTransponder());
+        // The edit screen opened on a row of the list (its form is an engine asset) saves the changed fields of the row's user.
+        var edit = new BSParticipantEditController(app, ui);
+        typeof(BSParticipantEditController).GetMethod("updateParams", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(edit, new object[] { list[1] });
+        Dictionary<string, string> form = edit.getValuesForObject(list[1]);
+        form["hometown"] = "Maui";
+        Assert.Equal(0, Wait<int>(cb => typeof(BSParticipantEditController).GetMethod("saveUser", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(edit, new object[] { form, cb })));
+        Assert.Equal("Maui", Wait<BSUser>(cb => app.user_getInfo(kai.getId(), true, cb)).getHometown());
 
         // A registration waiting for its payment is confirmed from the list.
         var waiting = new BSOrganizationEventParticipant(AddUser("Carissa Moore").getId(), divisionId, null, true, 3);

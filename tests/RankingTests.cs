@@ -9,11 +9,17 @@ using Xunit;
 /// </summary>
 public class RankingTests
 {
-    /// <summary>A division with one final of 3 (p1..p3) in the event; answers its final.</summary>
+    /// <summary>A division with one final of 3 (users p1..p3, "Rider 1"..) in the event; answers its final.</summary>
     static BSEventMgtAction_round FinalOfThree(string _divisionId)
     {
         var final = Competition.AddRound(_divisionId, "Final", 1, 3, "ranking,ranking,ranking");
         Competition.SaveDraw(_divisionId, "3|" + final.getId());
+        for (int i = 1; i <= 3; i++)
+        {
+            // added as the user screen adds them, unless an earlier competition on this backend has them already
+            var rider = new Dictionary<string, string> { { "id", "p" + i }, { "name", "Rider " + i } };
+            Assert.Contains(Competition.Wait<int>(cb => Competition.App().admin_addUser(rider, (_error, _user) => cb(_error))), new[] { 0, Amazon.Backend.ERROR_EXISTS });
+        }
         Competition.AddParticipants(_divisionId, 3, "p");
         return final;
     }
@@ -54,6 +60,7 @@ public class RankingTests
 
         // p2 6+12, then p1 10+1 and p3 3+8 tie on 11: the best single result (p1's 10) goes first
         Assert.Equal(new[] { "p2", "p1", "p3" }, results.Select(r => r.getId()));
+        Assert.Equal(new[] { "Rider 2", "Rider 1", "Rider 3" }, results.Select(r => r.getName()));
         Assert.Equal(new[] { 18, 11, 11 }, results.Select(r => r.getTotalScore()));
         Assert.Equal(new[] { 1, 2, 3 }, results.Select(r => r.getRank()));
     }
@@ -91,6 +98,10 @@ public class RankingTests
         var stored = Competition.Wait<List<BSOrganizationEventParticipant>>(cb => app.participant_getListForEvent(ev, div, false, false, cb));
         Assert.Equal(new[] { "p2", "p1", "p3" }, stored.OrderBy(p => p.getRank()).Select(p => p.getIdUser()));
         Assert.Equal(500, stored.First(p => p.getIdUser() == "p2").getPrizeMoney());
+        // the participant list shows the winner's row by name (its race number first)
+        var row = (BSListItem_participant)EventFixture.Prefab(typeof(BSListItem_participant), new UnityEngine.GameObject("participant_list").transform);
+        row.setItem(stored.First(p => p.getRank() == 1));
+        Assert.Equal("#102 Rider 2", row.m_name.text);
         var tour = Competition.Wait<List<BSTourDivisionParticipant>>(cb => app.tour_getRanking(tourDivision.getId(), true, cb));
         Assert.Equal(new[] { "p2", "p1", "p3" }, tour.Select(t => t.getIdUser()));
         Assert.Equal(new[] { 100, 60, 40 }, tour.Select(t => t.getPoints()));

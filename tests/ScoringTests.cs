@@ -9,8 +9,8 @@ using Xunit;
 /// <summary>
 /// Scoring through the Organizer app as its UI controller creates it: feed events go through
 /// BSAdminApp.processNewFeedEvent to the division's heat, to the division's Kinesis stream and to the
-/// local backup; a division is loaded the way a restart loads it (the event, heat draw and participants
-/// backed up by the app's event manager, then loadAllDivisionsDataFromBackUp).
+/// local backup; a division is loaded from the backend (loadAllDivisionsData, which backs up the event, heat draw
+/// and participants) and a restart loads it from that backup (loadAllDivisionsDataFromBackUp).
 /// </summary>
 public class ScoringTests
 {
@@ -22,7 +22,7 @@ public class ScoringTests
     // ------------------------------------------------------------------ fixture
 
     /// <summary>
-    /// Starts the app and loads event ev1 from its backup (EventFixture): one round of one heat of the given places,
+    /// Starts the app and loads event ev1 from the backend (EventFixture): one round of one heat of the given places,
     /// with the given rules, filled by the riders u1.. (its riders sent to the ranking).
     /// </summary>
     BSEventMgtHeat LoadRound(string _rules, int _nbRiders = 4, int _perHeat = 4, string _sport = "surf")

@@ -171,7 +171,7 @@ public class StatsTests
 }
 
 /// <summary>
-/// Event "ev1" as the app reloads an event from its local backup: one division "d1" (sport and scoring rules given)
+/// Event "ev1" as the app loads it from the backend (and backs it up): one division "d1" (sport and scoring rules given)
 /// whose round "r1" has one heat of the given number of places, filled from the first by riders p1.. (users u1..,
 /// "Rider 1".., race numbers 101..). Shared by the scoring, judging network, stats, graphics feed and print tests;
 /// HeatJSON (a heat on its own) by the replay and timing tests.
@@ -189,26 +189,28 @@ static class EventFixture
         return app;
     }
 
-    /// <summary>Backs the event up with the app's event manager, then loads it from the backup; answers its heat.</summary>
+    /// <summary>
+    /// Puts the event into the backend through the app's calls (users, the event with its division, the draw the heat
+    /// draw editor saves, the participants), then loads it as the app does, backing it up; answers its heat.
+    /// </summary>
     public static BSEventMgtHeat Backup(BSAdminApp _app, string _sport, string _rules, int _places, string _eventFields = "", int _riders = -1)
     {
-        BSEvent ev = new BSEvent(new JSONObject("{\"id\":\"ev1\",\"name\":\"Cup\"" + _eventFields +
-            ",\"divisions\":[{\"id\":\"d1\",\"id_event\":\"ev1\",\"name\":\"Open\",\"id_sport\":\"" + _sport + "\"}]}"));
         JSONObject draw = new JSONObject("{\"actions\":[{\"id\":\"seed\",\"type\":\"EventMgtActionSeeding\",\"id_event\":\"d1\",\"result_output\":\"" + _places + "|r1\",\"creation_order\":1}," +
             "{\"id\":\"r1\",\"type\":\"EventMgtActionRound\",\"id_event\":\"d1\",\"name\":\"Final\",\"creation_order\":2,\"round_nb_heats\":1,\"round_nb_riders_per_heat\":" + _places +
             ",\"result_output\":\"" + string.Join(",", Enumerable.Repeat("ranking", _places)) + "\"," + _rules + "}]}");
-        var participants = new List<BSOrganizationEventParticipant>();
+        var division = new BSEventDivision(new JSONObject("{\"id\":\"d1\",\"name\":\"Open\",\"id_sport\":\"" + _sport + "\"}"));
+        Assert.Equal(0, Competition.Wait<int>(cb => _app.admin_addEvent(new JSONObject("{\"id\":\"ev1\",\"name\":\"Cup\"" + _eventFields + "}").ToDictionary(), cb, false, division)));
+        _app.getHeatDrawMgr().setEventData("d1", new BSHeatDrawData(draw));
+        Assert.Equal(0, Competition.Wait<int>(cb => _app.heatMgr_save("d1", cb)));
         for (int i = 1; i <= (_riders < 0 ? _places : _riders); i++)
-            participants.Add(new BSOrganizationEventParticipant(new JSONObject("{\"id\":\"p" + i + "\",\"id_event\":\"d1\",\"id_user\":\"u" + i +
-                "\",\"id_3rd_party\":\"" + (100 + i) + "\",\"seed\":" + i + ",\"user\":{\"id\":\"u" + i + "\",\"name\":\"Rider " + i + "\",\"country_code\":\"fr\"}}")));
-        BSEventMgr mgr = _app.getEventMgr();
-        mgr.initForEvent(ev);
-        mgr.backupEvent(ev);
-        mgr.backupDivision("ev1", "d1", new BSHeatDrawData(draw), participants, new List<BSEventMgtFeedEvent>());
-        int error = 99;
-        _app.loadAllDivisionsDataFromBackUp("ev1", _error => error = _error);
-        Assert.True(TestSetup.StepUntil(() => error != 99));
-        Assert.Equal(0, error);
+        {
+            var user = new Dictionary<string, string> { { "id", "u" + i }, { "name", "Rider " + i }, { "country_code", "fr" } };
+            Assert.Equal(0, Competition.Wait<int>(cb => _app.admin_addUser(user, (_error, _user) => cb(_error))));
+            var participant = new BSOrganizationEventParticipant(new JSONObject("{\"id\":\"p" + i + "\",\"id_event\":\"d1\",\"id_user\":\"u" + i +
+                "\",\"id_3rd_party\":\"" + (100 + i) + "\",\"seed\":" + i + "}"));
+            Assert.Equal(0, Competition.Wait<int>(cb => _app.admin_addEventParticipant(participant.getValues(), cb)));
+        }
+        Assert.Equal(0, Competition.Wait<int>(cb => _app.loadAllDivisionsData("ev1", true, false, cb, true)));
         return Heat(_app);
     }
 

@@ -7,6 +7,8 @@
 //   find/search/getList/get<Plural>/get…Multi  answer the family's documents that match the reference parameters;
 //   edit/update/set  merge the parameters into the document named by "id" (else by its reference fields; a save of
 //                {"id","content"} creates it); delete removes that document.
+// A document is answered with what its callers read beside it: an event with its divisions, a division with its
+// tour stops, a participant (events_participant) with its "user", the user document its id_user names.
 // Every answer is {"error":0,"content":...}; a failure is {"error":N}, N != 0 (unknown function: 501, no such
 // document: 404, id taken: -2, the add screens' "id exists"). The functions whose callers read a particular shape
 // are written out in Special().
@@ -149,7 +151,7 @@ namespace Amazon
 			return true;
 		}
 
-		// A document as answered: an event with its divisions, a division with its tour stops.
+		// A document as answered: an event with its divisions, a division with its tour stops, a participant with its user.
 		static JObject Expand(string _family, JObject _doc)
 		{
 			JObject doc = (JObject)_doc.DeepClone();
@@ -166,6 +168,8 @@ namespace Amazon
 			}
 			else if (_family == "registration_membership")
 				doc["divisions"] = new JArray(All("registration_membershiptype").Where(d => Refers(d, id)));
+			else if (_family == "events_participant" && Load("user", Str(doc["id_user"])) is JObject user)
+				doc["user"] = user;
 			return doc;
 		}
 
@@ -383,7 +387,7 @@ namespace Amazon
 					// The participant goes to the destination division and is answered.
 					JObject participant = Need("events_participant", id);
 					participant["id_event"] = _p["id_destination"];
-					return Store("events_participant", participant);
+					return Expand("events_participant", Store("events_participant", participant));
 				}
 				case "events_exportData":
 				{
