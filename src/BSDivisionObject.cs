@@ -280,6 +280,7 @@ public abstract class BSDivisionObject : BSObject
 	public override void setValues (Dictionary<string, string> _values)
 	{
 		base.setValues (_values);
+		string _divisionId = __divisionId;
 		if (_values.ContainsKey ("name")) {
 			__name = _values ["name"];
 		}
@@ -307,6 +308,11 @@ public abstract class BSDivisionObject : BSObject
 			}
 			string _id = BSAgeClass.CreateCode (BSAgeClass.StringToGender(_values ["ageclass_gender"]), _ageMin, _ageMax);
 			setDivision (_id);
+		}
+		// An age class chosen by its code (the new event division form's "id_division") wins over
+		// the age class fields, which then hold the division as it was.
+		if (_values.ContainsKey ("id_division") && _values ["id_division"] != _divisionId) {
+			setDivision (_values ["id_division"]);
 		}
 	}
 

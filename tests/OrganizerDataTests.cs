@@ -285,6 +285,25 @@ public class OrganizerDataTests : IDisposable
 
         Assert.Equal(0, Wait<int>(cb => app.admin_deleteEventDivision(one.getId(), cb)));
         Assert.DoesNotContain(Wait<List<BSEventDivision>>(cb => app.event_getDivisions(eventId, true, true, cb)), d => d.getId() == one.getId());
+
+        // One division through the add page, its age class chosen on the form ("mas"); the page's view and its form
+        // (without field widgets) are the engine's part. Leaving the page for the event menu destroys the view.
+        var page = (BSDivisionAddController)typeof(ISUIController).GetMethod("findScreen", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(ui, new object[] { BSAdminAppUI.SCREEN_NAME_PAGE_DIVISION_ADD });
+        var prefab = new UnityEngine.GameObject(BSAdminAppUI.SCREEN_NAME_PAGE_DIVISION_ADD);
+        prefab.SetActive(false);
+        BSDivisionAddView view = prefab.AddComponent<BSDivisionAddView>();
+        view.m_form = prefab.AddComponent<BSForm>();
+        view.m_form.m_fields = new BSFormField[0];
+        view.m_stepByStep = false;
+        prefab.SetActive(true);
+        page.setView(prefab);
+        ui.showPage_division_add(eventId);
+        Assert.True(TestSetup.StepUntil(() => ui.getCurrentScreenName() == BSAdminAppUI.SCREEN_NAME_PAGE_DIVISION_ADD, 10));
+        view.setFormValues(D("id_sport", "surf", "id_division", "mas"));
+        view.onFormSubmit();
+        Assert.True(TestSetup.StepUntil(() => ui.getCurrentScreenName() == BSAdminAppUI.SCREEN_NAME_PAGE_ADMIN_EVENT_MENU, 3000));
+        BSAgeClass masters = Wait<List<BSEventDivision>>(cb => app.event_getDivisions(eventId, true, true, cb)).Single(d => d.getId() == eventId + "_surf_mas").getDivisionInfo();
+        Assert.Equal((BSAgeClass.Gender.man, 30, 39), (masters.getGender(), masters.getAgeMin(), masters.getAgeMax()));
     }
 
     // ------------------------------------------------------------ participants, users and rosters
