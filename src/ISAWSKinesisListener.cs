@@ -142,6 +142,8 @@ public class ISAWSKinesisListener : MonoBehaviour
             return;
         }
         news.Sort((a, b) => a.getIndex().CompareTo(b.getIndex()));
+        // A record read twice in one read is delivered once: the first of each index is kept.
+        news = news.FindAll(e => news.Find(o => o.getIndex() == e.getIndex()) == e);
         __nextIndex = news[news.Count - 1].getIndex() + 1;
         __callback(__divisionId, news);
     }

@@ -286,6 +286,18 @@ public class ScoringTests
         Assert.Equal(periodTime, Assert.Single(heat.getBvaldador().getAllPlays()).getPeriodTime());
         Feed(BSEventMgtFeedEvent.CreateBvaldaDorDelPlay(DIV, R1, 0, 0, play.getId()));
         Assert.Empty(heat.getBvaldador().getAllPlays());
+
+        // the game followed live from the division's stream: another device's +3, written twice before one read, counts once
+        __app.event_startListeningToEvents(DIV);
+        TestSetup.Step(5);                          // the catch-up from the stored feed is done; the stream is read from here
+        BSEventMgtFeedEvent points = BSEventMgtFeedEvent.CreateBvaldaDorAddPts(DIV, R1, 0, 1, 60, 3);
+        points.setIndex(play.getIndex() + 2);       // the index after the play and its removal
+        byte[] record = System.Text.Encoding.UTF8.GetBytes(points.exportToJSON().ToString());
+        AmazonKinesisClient.Append(BSEventsRepository.GetEventStreamId(DIV), record, DIV);
+        AmazonKinesisClient.Append(BSEventsRepository.GetEventStreamId(DIV), record, DIV);
+        Assert.True(TestSetup.StepUntil(() => u2.getScore() > 0, 100));
+        Assert.Equal(3, u2.getScore());
+        __app.event_stopListeningToEvents();
     }
 
     // ------------------------------------------------------------------ job 3: restart from the local backup
