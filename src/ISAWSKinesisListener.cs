@@ -142,8 +142,8 @@ public class ISAWSKinesisListener : MonoBehaviour
             return;
         }
         news.Sort((a, b) => a.getIndex().CompareTo(b.getIndex()));
-        // A record read twice in one read is delivered once: the first of each index is kept.
-        news = news.FindAll(e => news.Find(o => o.getIndex() == e.getIndex()) == e);
+        // A record read twice in one read is delivered once: sorted, its repeats follow it.
+        for (int i = news.Count - 1; i > 0; i--) if (news[i].getIndex() == news[i - 1].getIndex()) news.RemoveAt(i);
         __nextIndex = news[news.Count - 1].getIndex() + 1;
         __callback(__divisionId, news);
     }
