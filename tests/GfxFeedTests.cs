@@ -126,7 +126,7 @@ public class GfxFeedTests
     public void MissingOrBrokenFeedsAndMissingTemplates()
     {
         // With no event open, the exporter publishes nothing.
-        Amazon.LocalData.Reset();
+        TestSetup.ResetData();
         BSOrganizerEventExporter exporter = new GameObject("exporter").AddComponent<BSOrganizerEventExporter>();
         TestSetup.StartApp<BSOrganizerAppUI>();
         exporter.askForRefresh(null);

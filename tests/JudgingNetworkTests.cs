@@ -73,7 +73,8 @@ public class JudgingNetworkTests : System.IDisposable
     [Fact]
     public void JudgeScoreReachesHeadJudgeHeat()
     {
-        Amazon.LocalData.Reset();
+        TestSetup.ResetData();
+        TestSetup.UnloadApps();
         // The Organizer app as its scene starts it: the network manager assigned to the UI controller before Awake.
         BSJudgingNetworkMgr headMgr = CreateMgr("head judge network");
         GameObject go = new GameObject("BSOrganizerAppUI");

@@ -14,7 +14,7 @@ public class OrganizerDataTests : IDisposable
 
     public OrganizerDataTests()
     {
-        Amazon.LocalData.Reset();
+        TestSetup.ResetData();
         ui = TestSetup.StartApp<BSOrganizerAppUI>();
         app = ui.getApp();
         // The scene hands its network manager to the app (m_networkMgr); here it is made and handed over as createApplication does.
@@ -29,7 +29,7 @@ public class OrganizerDataTests : IDisposable
         UnityEngine.Object.Destroy(ui.m_networkMgr.gameObject);
         UnityEngine.Object.Destroy(ui.gameObject);
         TestSetup.Step();
-        Amazon.LocalData.Reset();
+        TestSetup.ResetData();
     }
 
     // ------------------------------------------------------------ helpers: wait for a callback through engine frames

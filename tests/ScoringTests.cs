@@ -27,9 +27,6 @@ public class ScoringTests
     /// </summary>
     BSEventMgtHeat LoadRound(string _rules, int _nbRiders = 4, int _perHeat = 4, string _sport = "surf")
     {
-        // what an earlier test left in the Kinesis queue goes out before the stores are cleared
-        ISAWSKinesisQueueMgr.BE_OFFLINE = false;
-        TestSetup.StepUntil(() => ISAWSKinesisQueueMgr.GetQueueSize() == 0, 100);
         __app = EventFixture.Load(_sport, _rules, _perHeat, "", _nbRiders);
         return Heat();
     }

@@ -183,7 +183,7 @@ static class EventFixture
     /// <summary>Starts the Organizer app on empty backend data and loads the event into it.</summary>
     public static BSOrganizerApp Load(string _sport, string _rules, int _places, string _eventFields = "", int _riders = -1)
     {
-        Amazon.LocalData.Reset();
+        TestSetup.ResetData();
         BSOrganizerApp app = TestSetup.StartApp<BSOrganizerAppUI>().getApp();
         Backup(app, _sport, _rules, _places, _eventFields, _riders);
         return app;

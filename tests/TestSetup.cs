@@ -25,21 +25,50 @@ static class TestSetup
         Application.logMessageReceived += (text, stack, type) => { lock (Log) Log.Add(type + ": " + text); };
     }
 
-    /// <summary>Creates the UI controller on a new GameObject (Awake), as the host does.</summary>
+    /// <summary>
+    /// Creates the UI controller on a new GameObject (Awake), as the host does, once the apps that earlier tests
+    /// started are gone, as the engine unloads a scene before it loads the next.
+    /// </summary>
     public static T StartApp<T>() where T : MonoBehaviour
     {
+        UnloadApps();
         return new GameObject(typeof(T).Name).AddComponent<T>();
     }
 
-    /// <summary>Steps frames until the condition holds or the frame count runs out; answers the condition.</summary>
+    /// <summary>
+    /// Steps frames until the condition holds or both the frame count and a few seconds (for the stand-ins' threads
+    /// on a busy machine) have run out; answers the condition.
+    /// </summary>
     public static bool StepUntil(Func<bool> _condition, int _frames = 300)
     {
-        for (int i = 0; i < _frames && !_condition(); i++)
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 0; (i < _frames || clock.Elapsed.TotalSeconds < 5) && !_condition(); i++)
         {
             Engine.Step();
             System.Threading.Thread.Sleep(1);
         }
         return _condition();
+    }
+
+    /// <summary>Destroys the apps left running, each once its start has shown a page: a start under way would show it on the next app.</summary>
+    public static void UnloadApps()
+    {
+        for (ISUIController app; (app = UnityEngine.Object.FindObjectOfType<ISUIController>()) != null; Engine.Step())
+        {
+            StepUntil(() => app.getCurrentScreenName() != "");
+            UnityEngine.Object.Destroy(app.gameObject);
+        }
+    }
+
+    /// <summary>
+    /// Empties the backend stand-in's data, once the feed records that an earlier test queued are written: else they
+    /// would reach the next test's streams.
+    /// </summary>
+    public static void ResetData()
+    {
+        ISAWSKinesisQueueMgr.BE_OFFLINE = false;
+        StepUntil(() => ISAWSKinesisQueueMgr.GetQueueSize() == 0);
+        Amazon.LocalData.Reset();
     }
 
     public static void Step(int _frames = 1)
