@@ -74,7 +74,6 @@ public class JudgingNetworkTests : System.IDisposable
     public void JudgeScoreReachesHeadJudgeHeat()
     {
         TestSetup.ResetData();
-        TestSetup.UnloadApps();
         // The Organizer app as its scene starts it: the network manager assigned to the UI controller before Awake.
         BSJudgingNetworkMgr headMgr = CreateMgr("head judge network");
         GameObject go = new GameObject("BSOrganizerAppUI");

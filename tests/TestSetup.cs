@@ -61,11 +61,12 @@ static class TestSetup
     }
 
     /// <summary>
-    /// Empties the backend stand-in's data, once the feed records that an earlier test queued are written: else they
-    /// would reach the next test's streams.
+    /// Empties the backend stand-in's data, once the apps of earlier tests are unloaded and the feed records they
+    /// queued are written: else these would reach the next test's streams.
     /// </summary>
     public static void ResetData()
     {
+        UnloadApps();
         ISAWSKinesisQueueMgr.BE_OFFLINE = false;
         StepUntil(() => ISAWSKinesisQueueMgr.GetQueueSize() == 0);
         Amazon.LocalData.Reset();
