@@ -340,12 +340,15 @@ public class BSAdminAppScoringCtrl
         bool wMode = false;
         if (__heat != null)
         {
-            // Unlike isJudging, this assumes a heat that is set has judging data.
+            // A heat without judging data is not a heat with tricks.
             BSEventMgtHeatMgrScoring_judging wHeatJudging = __heat.getJudging();
-            int wJudgingType = wHeatJudging.getJudgingType();
-            // Judging types 2 to 4 are the trick-based ones; inputJudgeScore uses the same range
-            // to route input.
-            wMode = (wJudgingType >= 2) && (wJudgingType <= 4);
+            if (wHeatJudging != null)
+            {
+                int wJudgingType = wHeatJudging.getJudgingType();
+                // Judging types 2 to 4 are the trick-based ones; inputJudgeScore uses the same range
+                // to route input.
+                wMode = (wJudgingType >= 2) && (wJudgingType <= 4);
+            }
         }
         return wMode;
     }
@@ -500,12 +503,12 @@ public class BSAdminAppScoringCtrl
     {
         if (getApp().network_getClient() != null)
         {
-            // _judgeIndex is not sent; getJudgeIndex is passed in its place.
+            // The judge index passed by the caller is sent.
             getApp().network_getClient().sendMessage_interferenceSet(
                 getIdHeat(),
                 _riderIndex,
                 _waveIndex,
-                getJudgeIndex(),
+                _judgeIndex,
                 _slot,
                 _confirm
             );
