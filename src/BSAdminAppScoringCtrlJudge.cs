@@ -88,11 +88,12 @@ public class BSAdminAppScoringCtrlJudge : BSAdminAppScoringCtrl
             return;
 
         BSEventMgtHeatRun wRun = wParticipant_judging.getRunAt(_runIndex, false);
+        int wJudgeIndex = __judgeIndex;
         // When there is no run at that index, the first run with a score to enter is used instead,
-        // and this can rewrite both _runIndex and __judgeIndex by ref. The changed judge index
-        // stays on the controller for later calls.
+        // and this can rewrite both _runIndex and wJudgeIndex by ref. The changed judge index
+        // applies to this click only.
         if (wRun == null)
-            wRun = wParticipant_judging.getFirstRunWithScoreToEnter(ref _runIndex, ref __judgeIndex);
+            wRun = wParticipant_judging.getFirstRunWithScoreToEnter(ref _runIndex, ref wJudgeIndex);
         // A null run still goes on, so time or criteria input can start a run that does not exist
         // yet.
         if (wRun != null && !wRun.isWaiting())
@@ -101,7 +102,7 @@ public class BSAdminAppScoringCtrlJudge : BSAdminAppScoringCtrl
             return;
         }
 
-        inputJudgeScore(_riderIndex, _runIndex, __judgeIndex, wRun);
+        inputJudgeScore(_riderIndex, _runIndex, wJudgeIndex, wRun);
     }
 
     public void
