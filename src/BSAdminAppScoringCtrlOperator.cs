@@ -402,6 +402,13 @@ public class BSAdminAppScoringCtrlOperator : BSAdminAppScoringCtrlJudge
 					heatToSwapWith = _participantList[i].getLastHeat(BSEventMgt.STATUS_HEAT_FULLY_SCORED);
 				}
 
+				// with no heat to swap with, make the simple replacement, no swap
+				if (heatToSwapWith == null)
+				{
+					isSwap = false;
+					break;
+				}
+
 				// get the rider index
 				swapRound = heatToSwapWith.getRoundId();
 				swapHeatIndex = heatToSwapWith.getIndexInRound();
