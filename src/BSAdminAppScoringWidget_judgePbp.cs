@@ -475,6 +475,7 @@ public class BSAdminAppScoringWidget_judgePbp : BSAdminAppScoringWidget_heat
 	//-------------------------------------------------
 	protected override void resetHeader()
 	{
+		m_ridersHeaderParent.emptyLayout();
 		__riders.Clear();
 	}
 	public int getNbTricks()
