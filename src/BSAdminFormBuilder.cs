@@ -1100,10 +1100,10 @@ public class BSAdminFormBuilder
                 p_options,
                 BSFormField.Type.ListCountry ) );
 
-            // The social and body data section is shown for every saved user whatever _page says.
-            // The address, emergency and more pages are reached only through the else-if chain, so
-            // they show only for new users.
-            if ( _isNew == false )
+            // The social and body data section is shown for saved users on any page other than
+            // address, emergency and more. Those pages are reached through the else-if chain for
+            // new and saved users alike.
+            if ( _isNew == false && _page != FORM_PAGE_USER_ADDRESS && _page != FORM_PAGE_USER_EMERGENCY && _page != FORM_PAGE_USER_MORE )
             {            
                 p_fields.Add( BSDataFieldDescriptor.CreateSeparator(
                     "common_form_user_social_sep" ) );
