@@ -86,12 +86,12 @@ public class BSAgeClass
     public bool isYoung()
     {
         // Young means the division can hold someone under 18: under17 is young, above16 is young,
-        // and 18t29 is not.
+        // and 18t29 is not. The open class (men, women, oc) is not young.
         if (isUnder()) return (__ageMax < 18);
         if (isAbove()) return (__ageMin < 18);
         if (__ageMin > 17) return false;
         if (__ageMax < 18) return true;
-        return false;
+        return isRange();
     }
 
     public int getAgeMin()
@@ -229,9 +229,8 @@ public class BSAgeClass
             else if (_chars[0] == SEP_COED) _gender = Gender.coed;
             if (_chars[1] == SEP_UNDER)
             {
-                // Under codes are stored with max reduced by one: "bu18" gives 0..17. CreateCode
-                // does not subtract, so "bu17" read back gives 0..16.
-                _ageMax = ISString.ParseInt(_code.Substring(2)) - 1;
+                // Under codes store the max age as is, matching CreateCode: "gu25" gives 0..25.
+                _ageMax = ISString.ParseInt(_code.Substring(2));
             }
             else if (_chars[1] == SEP_ABOVE)
             {
@@ -292,9 +291,8 @@ public class BSAgeClass
             }
             else if (isUnder())
             {
-                // Under is exclusive of __ageMax here, while range is inclusive; under17 (0..17)
-                // rejects 17.
-                if (_age >= __ageMax) return false; // bad under
+                // Under is inclusive of __ageMax, like range; under17 (0..17) accepts 17.
+                if (_age > __ageMax) return false; // bad under
             }
             else if (isAbove())
             {

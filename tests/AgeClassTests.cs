@@ -17,5 +17,10 @@ public class AgeClassTests
         BSAgeClass range = BSAgeClass.CreateFromCode(BSAgeClass.CreateCode(BSAgeClass.Gender.coed, 12, 35));
         Assert.Equal(BSAgeClass.TYPE_RANGE, range.getRangeType());
         Assert.Equal(BSAgeClass.Gender.coed, range.getGender());
+
+        // An under class keeps its top age: "gu25" is 0..25, as CreateCode wrote it.
+        BSAgeClass under = BSAgeClass.CreateFromCode(BSAgeClass.CreateCode(BSAgeClass.Gender.woman, 0, 25));
+        Assert.Equal(BSAgeClass.TYPE_UNDER, under.getRangeType());
+        Assert.Equal(25, under.getAgeMax());
     }
 }
