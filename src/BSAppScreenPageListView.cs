@@ -191,6 +191,7 @@ public abstract class BSAppScreenPageListView : BSAppScreenPageContentView {
 
     public void removeItem(BSObject _object) {
         m_layout.removeItem(_object.getId());
+        __items.RemoveAll(x => x.getId() == _object.getId());
     }
 
     /// <summary>
