@@ -1621,11 +1621,14 @@ public abstract class BSAppUI : ISUIController
         {
             // Any successful download other than an 8x8 texture counts as existing. An 8x8 image
             // is treated as the placeholder, so a real 8x8 image would be reported as missing.
-            if (www.texture.width != 8 || www.texture.height != 8)
+            Texture2D texture = www.texture;
+            if (texture.width != 8 || texture.height != 8)
             {
                 exist = true;        // so it is not the blank file
             }
+            Destroy(texture);
         }
+        www.Dispose();
         // The result is queued, not called directly, and it is queued on both success and failure.
         ISEventProcessor.QueueEvent(_callback, exist);
     }
@@ -1664,12 +1667,14 @@ public abstract class BSAppUI : ISUIController
 
         bool error = true;
         Sprite sprite = null;
+        Texture2D texture = null;
 
         if (string.IsNullOrEmpty(www.error))
         {
             // The same 8x8 placeholder rule as checkRemoteFileExists. A missing image gives a null
             // sprite.
-            if (www.texture.width != 8 || www.texture.height != 8)
+            texture = www.texture;
+            if (texture.width != 8 || texture.height != 8)
             {
                 error = false;        // so it is not the blank file
             }
@@ -1678,8 +1683,13 @@ public abstract class BSAppUI : ISUIController
         if (!error)
         {
             // The sprite covers the whole texture, with its pivot at the centre.
-            sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
+        else if (texture != null)
+        {
+            Destroy(texture);
+        }
+        www.Dispose();
 
         ISEventProcessor.QueueEvent(_callback, sprite);
     }

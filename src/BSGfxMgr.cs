@@ -134,10 +134,12 @@ public class BSGfxMgr : MonoBehaviour {
 		if (string.IsNullOrEmpty(www.error)) {
 			// An 8x8 texture is treated as a failed download and not saved, so the caller writes
 			// the default image instead.
-			if ((www.texture.width != 8) || (www.texture.height != 8)) {
-				Byte[] bytes = www.texture.EncodeToPNG();
+			Texture2D texture = www.texture;
+			if ((texture.width != 8) || (texture.height != 8)) {
+				Byte[] bytes = texture.EncodeToPNG();
 				ok = ISUtils.ByteArrayToFile(_outPath, bytes, true);
 			}
+			Destroy(texture);
 		}
 		
 		www.Dispose();
