@@ -91,10 +91,12 @@ public class BSBvaldaDorParticipantInfo : MonoBehaviour{
 			if(__previousParticipantId != _participant.getId()){
 				__previousParticipantId = _participant.getId();
 				if(m_logo != null){
+					m_logo.gameObject.SetActive(true);
 					m_logo.loadFromS3(_participant.getUserId(), BSImg.S3Image.profile, BSImg.S3Entity.user);
 				}
 
 				if(m_name != null){
+					m_name.gameObject.SetActive(true);
 					m_name.setText(_participant.getName());
 				}
 			}
@@ -103,6 +105,7 @@ public class BSBvaldaDorParticipantInfo : MonoBehaviour{
 			if(m_score != null){
 
 				// display score
+				m_score.gameObject.SetActive(true);
 				m_score.setText(_participant.getScoreStr());
 			}
 
