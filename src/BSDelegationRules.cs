@@ -203,7 +203,7 @@ public class BSDelegationRules
         else
         {
             string[] last = __jerseyColors[__jerseyColors.Count-1];
-            for (int i = 0; i < last.Length; i++) colors[i] = last[i];
+            for (int i = 0; i < last.Length && i < colors.Length; i++) colors[i] = last[i];
             string[] all = "red,white,yellow,blue,black,green,pink,orange,teal,gold,grey".Split(',');
             for (int i = last.Length; i < colors.Length; i++)
             {
