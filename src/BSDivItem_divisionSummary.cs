@@ -147,7 +147,7 @@ public class BSDivItem_divisionSummary : BSDivItem
             }
             // For judging heats these heat values stay 0, so this only changes the result for
             // timing heats.
-            if (heatBestScore > bestScore)
+            if (heatBestScore > 0 && (bestScore == 0 || heatBestScore < bestScore))
             {
                 bestScore = heatBestScore;
                 bestScoreName = heatBestScoreName;
