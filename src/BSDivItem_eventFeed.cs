@@ -43,6 +43,7 @@ public class BSDivItem_eventFeed : BSDivItem
 
     public void OnDisable()
     {
+        CancelInvoke("refresh");
         reset();
     }
 

@@ -28,8 +28,9 @@ public class BSDivItem_heatPlays : BSDivItem
 	}
 	public void OnDisable()
 	{
-		// Disabling stops any pending Invoke in Unity, so the list is emptied here and rebuilt on
-		// the next enable.
+		// The pending Invoke is cancelled and the list emptied here; both start again on the next
+		// enable.
+		CancelInvoke("refresh");
 		reset();
 	}
 	
