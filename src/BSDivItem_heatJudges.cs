@@ -44,10 +44,12 @@ public class BSDivItem_heatJudges : BSDivItem_heatWidgetUpdate
 
         initHeader();
 
-        // Needs judging data; with no judging heat this call fails while the block above skipped
-        // it.
-        int nbJudges = getHeatJudging().getNbJudges();
-        initScores(nbJudges);
+        // Needs judging data; with no judging heat it is skipped like the block above.
+        if (getHeatJudging() != null)
+        {
+            int nbJudges = getHeatJudging().getNbJudges();
+            initScores(nbJudges);
+        }
     }
 
     public void onLayoutSizeChanged(float _newHeight)
