@@ -193,7 +193,10 @@ public class BSDivisionAddMultiController : BSAdminAppScreenPageListCtrl
 		{
 			if (__templates[i].getDivisionSportCode() == _idAgeClass)
 			{
-				createDivisionFromTemplate(__templates[i]);
+				if (!__selection.Contains(__templates[i].getId()))
+				{
+					__selection.Add(__templates[i].getId());
+				}
 				break;
 			}
 		}
