@@ -55,7 +55,7 @@ public class BSEventActionEditSeedingView : BSAppScreenPageListView
 	
 	public void setSaveActive(bool _active)
 	{
-		m_save.setEnabled(true);
+		m_save.setEnabled(_active);
 	}
 	
 	public void initSettings(string _type, string _order, bool _swap, bool _orderActivated = true, bool _swapActivated = true)
