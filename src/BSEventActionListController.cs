@@ -125,7 +125,7 @@ public class BSEventActionListController : BSAdminAppScreenEventPageController
         {
             // The division's preferred scoring type and judge count replace the opening values and
             // are pushed to the screen history.
-            updateParams(__id, division.getPreferredScoringType(), division.getNbJudges());
+            updateParams(__id, division.getPreferredScoringType(), division.getNbJudges(), __isTemplate);
         }
 
         // With one or no actions, canAdd is false and the add flow opens by itself after every
@@ -365,9 +365,9 @@ public class BSEventActionListController : BSAdminAppScreenEventPageController
         {
             if (_ok)
             {
-                // Closing goes on after the save finishes, whatever its error code.
-                doSave(() => {
-                    ISEventProcessor.QueueEvent(_callback, true);
+                // Closing goes on after the save finishes, only when it succeeded.
+                saveRaw((int _error) => {
+                    ISEventProcessor.QueueEvent(_callback, _error == 0);
                 });
             }
             else

@@ -589,8 +589,8 @@ public class BSParticipantListController : BSAdminAppScreenEventPageController
 	
 	
 	/// <summary>
-	/// Closing always proceeds. Unsaved seeds are offered for saving first, and the close goes
-	/// ahead whatever the save error.
+	/// Unsaved seeds are offered for saving first; the close goes ahead only when that save
+	/// succeeds or is declined.
 	/// </summary>
 	public override void canClose(Action<bool> _callback)
 	{
@@ -600,7 +600,7 @@ public class BSParticipantListController : BSAdminAppScreenEventPageController
 				if(_ok) {
 					saveSeedingRaw((int _error) => { 
 						setSelectedParticipant(null);
-						ISEventProcessor.QueueEvent(_callback, true);
+						ISEventProcessor.QueueEvent(_callback, _error == 0);
 					});
 				} else { 
 					ISEventProcessor.QueueEvent(_callback, true);
