@@ -1603,6 +1603,8 @@ public class BSEventMgtAction_round : BSEventMgtAction
 		if(_values.ContainsKey("output"))
 		{
 			__resultOutput = _values["output"];
+			__rankToAdvance = -2;
+			__rankToBestRound = -2;
 		}
 
 		__tourPoints = null;

@@ -206,6 +206,20 @@ public class RoundsTests
     }
 
     [Fact]
+    public void EditedOutputChangesWhoAdvancesFromTheRound()
+    {
+        string div = SemisAndFinal(8, out var semis, out var final);
+        // the loaded draw's semis, whose heats have read who advances
+        var loaded = Competition.Draw(div).findRound(semis.getId());
+        Assert.Equal(1, loaded.getRankToAdvance());
+
+        // the round form then sends only the winners to the final
+        loaded.setValues(new Dictionary<string, string> { { "output", final.getId() + ",ranking,ranking,ranking" } });
+        Competition.App().heatMgr_refreshLinks(div);
+        Assert.Equal(0, loaded.getRankToAdvance());
+    }
+
+    [Fact]
     public void CorrectedResultsRefillTheNextRoundUntilItStarts()
     {
         string div = SemisAndFinal(8, out var semis, out var final);
