@@ -100,13 +100,16 @@ public class BSEventMgtAthleteSource : BSObject
 	// e.g, AM #3 has 6 riders, winners are going to AM#4, and losers are keeping to AM 3, only 1 and 3 ranks
 	public int[]				clipSeeding(int[] _seeding)
 	{
-		// The array is sized by the limit, so slots with no matching entry stay 0.
-		int[] seeding = new int[__srcLimit];
-
 		int srcIdx = __srcStartIndex - 1;
+		// An uncapped link (-1) takes every rider from the start position on.
+		int count = (__srcLimit == -1 ? Math.Max (0, _seeding.Length - srcIdx) : __srcLimit);
+
+		// The array is sized by the limit, so slots with no matching entry stay 0.
+		int[] seeding = new int[count];
+
 		// Example: start 3, limit 2 keeps 0-based positions 2 and 3; with dest start 1 they become
 		// 0 and 1.
-		int srcLimit = srcIdx + __srcLimit;
+		int srcLimit = srcIdx + count;
 		int dstIdx = __destStartIndex - 1;
 
 		int j = 0;
@@ -363,8 +366,8 @@ public class BSEventMgtAthleteSource : BSObject
 			return 0;
 		}
 
-		// The limit is compared with the other link's 0-based source start.
-		return __srcLimit.CompareTo (_bItem.getStartIndex (false));
+		// The 0-based source start is compared with the other link's 0-based source start.
+		return getStartIndex (false).CompareTo (_bItem.getStartIndex (false));
 	}
 
 	public List<BSEventMgtActionSeed>		getSeeds()
