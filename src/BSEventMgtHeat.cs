@@ -921,7 +921,9 @@ public class BSEventMgtHeat : BSObject {
         // order by round schedule order
         int _sortRound = 0; 
         // Heats with no round sort after those that have one.
-        if (_aRound == null) { 
+        if (_aRound == null && _bRound == null) {
+            _sortRound = string.CompareOrdinal(getRoundId(), _bItem.getRoundId());
+        } else if (_aRound == null) { 
             _sortRound = 1;
         } else if (_bRound == null) {
             _sortRound = -1;
