@@ -183,9 +183,8 @@ public class BSEventMgtHeatMgrScoring_bvaldador : BSEventMgtHeatMgrScoring
     public override List<BSEventMgtHeatParticipant> getResult(int _rankToAdvance, int _rankToBestRound)
     {
         List<BSEventMgtHeatParticipant> results = getParticipantsCopy();
-        // Sorted best first by comparing b with a. The lambda returns -1 when b is null, but it
-        // never checks for a null a.
-        results.Sort((a, b) => (b != null ? b.CompareTo_bvaldador(a) : -1));
+        // Sorted best first by comparing b with a; null entries go last.
+        results.Sort((a, b) => (b != null ? (a != null ? b.CompareTo_bvaldador(a) : 1) : (a != null ? -1 : 0)));
 
         int rank = 1;
         // Empty users are ranked from the bottom upward, so with 4 places and one empty user, that

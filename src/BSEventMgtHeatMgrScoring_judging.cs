@@ -859,9 +859,8 @@ public class BSEventMgtHeatMgrScoring_judging : BSEventMgtHeatMgrScoring
     {
         List<BSEventMgtHeatParticipant>             result      = this.getParticipantsCopy();
 
-        // The comparison is reversed to get descending order. A null b returns -1, which orders
-        // every non-null entry before a null one.
-        result.Sort((BSEventMgtHeatParticipant a, BSEventMgtHeatParticipant b) => { return (b != null ? b.CompareTo_scoring(a) : -1); });
+        // The comparison is reversed to get descending order. Null entries go last.
+        result.Sort((BSEventMgtHeatParticipant a, BSEventMgtHeatParticipant b) => { return (b != null ? (a != null ? b.CompareTo_scoring(a) : 1) : (a != null ? -1 : 0)); });
 
         int                                         adv         = _rankToAdvance;
         // When there is no advancing rank, the best-round rank is used, otherwise 0, which turns
