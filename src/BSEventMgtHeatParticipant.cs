@@ -327,9 +327,8 @@ public class BSEventMgtHeatParticipant : BSObject {
         if (_bItem == null) {
             return 1;
         }
-        // Comparing an item to itself returns 1, not 0, in this comparer and the next two.
         if (this == _bItem) {
-            return 1;
+            return 0;
         }
 
         // Only this item's forced rank is checked; a lower positive forced rank wins, so the
@@ -362,7 +361,7 @@ public class BSEventMgtHeatParticipant : BSObject {
             return 1;
         }
         if (this == _bItem) {
-            return 1;
+            return 0;
         }
 
         if (__forcedRank > 0) {
@@ -392,7 +391,7 @@ public class BSEventMgtHeatParticipant : BSObject {
             return 1;
         }
         if (this == _bItem) {
-            return 1;
+            return 0;
         }
 
         if (__forcedRank > 0) {

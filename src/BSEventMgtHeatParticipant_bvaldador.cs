@@ -237,11 +237,9 @@ public class BSEventMgtHeatParticipant_bvaldador : BSEventMgtHeatParticipantScor
 			return 1;
 		}
 		
-		// Comparing with itself returns 1, not 0, so a sort comparer built on this is not
-		// consistent for equal references.
 		if(this == _bItem)
 		{
-			return 1;
+			return 0;
 		}
 
 		// Get score

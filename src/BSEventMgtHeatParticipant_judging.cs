@@ -1495,7 +1495,7 @@ public class BSEventMgtHeatParticipant_judging : BSEventMgtHeatParticipantScorin
 		
 		if (this == _bItem)
 		{
-			return 1;
+			return 0;
 		}
 		
 		float diff = getPointsDifference(_bItem);

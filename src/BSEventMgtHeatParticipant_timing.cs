@@ -75,7 +75,7 @@ public class BSEventMgtHeatParticipant_timing : BSEventMgtHeatParticipantScoring
 			return 1;
 		}
 		if ( System.Object.ReferenceEquals( this, _bItem)) {
-			return 1;
+			return 0;
 		}
 
 		int myStatus = getStatus();

@@ -649,10 +649,9 @@ public class BSEventMgtSessionParticipantResult : BSObject
             return 1;
         }
         
-        // Comparing an object with itself returns 1, not 0.
         if (this == _bItem)
         {
-            return 1;
+            return 0;
         }
 
 

@@ -119,7 +119,7 @@ public class BSEventOverallRankingParticipant : BSObject {
 		}
 
 		if(this == _bItem) {
-			return 1;
+			return 0;
 		}
 
 		// Ties are broken by comparing the best N, then the best N-1 values, and so on down to 1;
