@@ -256,8 +256,8 @@ public class BSEventMgtHeatParticipant_workout : BSEventMgtHeatParticipantScorin
 			return 1;
 		}
 		if ( System.Object.ReferenceEquals( this, _bItem)) {
-			// Comparing a participant with itself returns 1 rather than 0.
-			return 1;
+			// Comparing a participant with itself returns 0.
+			return 0;
 		}
 
 		int myReps = getNbReps();
