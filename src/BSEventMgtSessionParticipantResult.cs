@@ -401,9 +401,9 @@ public class BSEventMgtSessionParticipantResult : BSObject
                 int indexRun = (__nbRunsToCount - 1);
                 for (int i = 0; i < __nbInterPriority; i++)
                 {
-                    // A negative index is not checked here, so more interferences than counted
-                    // runs end in an out-of-range write.
-                    if (indexRun < resultsModified.Count)
+                    // Interferences beyond the first run are ignored, as are runs past the end
+                    // of the list.
+                    if (indexRun >= 0 && indexRun < resultsModified.Count)
                     {
                         resultsModified[indexRun] = 0f;
                         indexRun--;
@@ -411,7 +411,7 @@ public class BSEventMgtSessionParticipantResult : BSObject
                 }
                 for (int i = 0; i < __nbInterNormal; i++)
                 {
-                    if (indexRun < resultsModified.Count)
+                    if (indexRun >= 0 && indexRun < resultsModified.Count)
                     {
                         resultsModified[indexRun] = (resultsModified[indexRun] / 2f);
                         indexRun--;
