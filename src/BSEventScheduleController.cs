@@ -631,6 +631,11 @@ public class BSEventScheduleController : BSAdminAppScreenPageListCtrl
                             // Save
                             saveRaw((int _error) =>
                             {
+                                if (_error != 0)
+                                {
+                                    ISEventProcessor.QueueEvent(_callback, false);
+                                    return;
+                                }
                                 __selectedRound = null;
                                 __selectedScheduleItem = null;
                                 ISEventProcessor.QueueEvent(_callback, true);
