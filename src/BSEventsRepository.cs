@@ -2987,9 +2987,9 @@ public class BSEventsRepository : BSRepository
 		parameters.Add("rider", _riderIndex.ToString());
 		parameters.Add("run", _runIndex.ToString());
 		parameters.Add("key", _key);
-		// The float is formatted with the current culture, so the decimal separator can differ
-		// from device to device.
-		parameters.Add("score", _score.ToString());
+		// The float is formatted with the invariant culture, so the decimal separator is the same
+		// on every device.
+		parameters.Add("score", _score.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
 		// Only an error code comes back.
 		callLambdaToError(LAMBDA_FUNCTION_CROWD_SETSCORE, parameters, _callback);
