@@ -2,6 +2,7 @@ using System;
 using System.IO;
 
 using System.Diagnostics;
+using System.Threading.Tasks;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 
@@ -33,6 +34,8 @@ public class BSFFMpegPipe : IDisposable {
 
     protected Process __subprocess;
 
+    private Task<string> __stderrTask;
+
 
     public BSFFMpegPipe(string _arguments) {
 
@@ -49,6 +52,7 @@ public class BSFFMpegPipe : IDisposable {
             RedirectStandardOutput = true, // required redirect or else reading will throw exceptions
             RedirectStandardError = true
         });
+        __stderrTask = __subprocess.StandardError.ReadToEndAsync();
     }
 
 
@@ -58,14 +62,14 @@ public class BSFFMpegPipe : IDisposable {
         __terminate = true;
 
 
-        // Closing stdin lets the encoder finish its output before the kill; WaitForExit makes
-        // stderr complete before it is read.
+        // Closing stdin lets the encoder finish its output; one still running after the wait (a
+        // looped image input never ends) is killed. WaitForExit makes stderr complete before it is read.
         if (!__subprocess.HasExited) {
             // attempt to terminate the FFmpeg process "nicely", causing it to save the video file, etc
 
             __subprocess.StandardInput.Close();
 
-            __subprocess.Kill();
+            if (!__subprocess.WaitForExit(5000)) __subprocess.Kill();
             __subprocess.WaitForExit();
         }
 
@@ -75,7 +79,7 @@ public class BSFFMpegPipe : IDisposable {
 
         // Read only after the process has ended, so this returns the encoder's full log instead of
         // blocking on a live stream.
-        string output = reader.ReadToEnd();
+        string output = __stderrTask.Result;
 
 
         // cleanup
