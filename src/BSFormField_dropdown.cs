@@ -102,8 +102,9 @@ public class BSFormField_dropdown : BSFormField
 	{
 		base.initStyle();
 		m_dropdown.interactable = m_isEditable;
-		// m_value is used here with no null check, although it is marked optional.
-		m_value.setStyle("form_content");
+		// m_value is optional, so it is styled only when assigned.
+		if (m_value != null)
+			m_value.setStyle("form_content");
 		if (m_multiValue != null)
 			m_multiValue.setStyle("form_content");
 	}
