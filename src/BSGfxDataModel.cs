@@ -622,7 +622,7 @@ public class BSGfxDataModel
 			for (int i = 0; i < participants.Count; i++)
 			{
 				BSGfxDataUser user = participants[i].getUser();
-				if (user != null)
+				if (user != null && ! dic.ContainsKey(user.getId()))
 				{
 					dic.Add(user.getId(), "ACTIVE B | "+user.getName());
 				}
