@@ -199,8 +199,8 @@ public class BSGfxScreen_riderResult : BSGfxScreen
             }
         }
 
-        // Value and label fields past the shown count are hidden, while line objects are left
-        // active.
+        // Value and label fields past the shown count are hidden, along with the line objects
+        // next to them.
         for (int i = nb; i < m_scoresValue.Length; i++)
         {
             m_scoresValue[i].gameObject.SetActive(false);
@@ -212,7 +212,7 @@ public class BSGfxScreen_riderResult : BSGfxScreen
 
             if (i > 0 && i-1 < m_scoresLines.Length)
             {
-                m_scoresLines[i-1].gameObject.SetActive(true);
+                m_scoresLines[i-1].gameObject.SetActive(false);
             }
         }
     }
