@@ -455,7 +455,9 @@ public class BSHeatDrawData
 
         List<BSEventMgtAction> l_destActions = new List<BSEventMgtAction>();
         // Assumes every source has a linked source action object; a null here fails in the sort.
-        for (int i = 0; i < l_filtered.Count; i++) l_destActions.Add(l_filtered[i].getSourceActionObject());
+        for (int i = 0; i < l_filtered.Count; i++) {
+            if (!l_destActions.Contains(l_filtered[i].getSourceActionObject())) l_destActions.Add(l_filtered[i].getSourceActionObject());
+        }
 
         if (_inverse) {
             l_destActions.Sort((BSEventMgtAction a, BSEventMgtAction b) => b.CompareTo(a));

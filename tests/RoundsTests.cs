@@ -189,6 +189,22 @@ public class RoundsTests
     }
 
     [Fact]
+    public void RanksApartSentToOneRoundFillItsPlacesOnce()
+    {
+        // the semis send their firsts and their thirds to the final: two links of one round into it
+        string div = Competition.AddEvent(out string ev);
+        var final = Competition.AddRound(div, "Final", 1, 4, "ranking,ranking,ranking,ranking");
+        var semis = Competition.AddRound(div, "Semis", 2, 4, final.getId() + ",ranking," + final.getId() + ",ranking");
+        Competition.SaveDraw(div, "8|" + semis.getId());
+        Competition.AddParticipants(div, 8);
+        Competition.Load(ev);
+
+        Competition.SetRanks(div, semis.getId(), 0, 4, 3, 2, 1);
+        Competition.SetRanks(div, semis.getId(), 1, 1, 2, 3, 4);
+        Assert.Equal(new[] { "u8", "u2", "u4", "u6" }, Competition.Slots(div, final.getId(), 0));
+    }
+
+    [Fact]
     public void ReseedAndPreviousOrderSetTheStartOrderOfTheNextRound()
     {
         // Out of the semis (heats u1,u4,u5,u8 and u2,u3,u6,u7): u8, u2, u3, u5.
@@ -257,6 +273,34 @@ public class RoundsTests
         Assert.Equal(new[] { "u4", "u3", "u2", "u1", "u5", "u6", "u7" },
             mgr.getParticipants(div, true).OrderBy(p => p.getRank()).Select(p => p.getIdUser()));
         Assert.Equal(Enumerable.Range(1, 7), mgr.getParticipants(div, true).Select(p => p.getRank()).OrderBy(r => r));
+    }
+
+    [Fact]
+    public void SessionsRankedOnTheBestScoreTakeAPriorityInterferenceInEach()
+    {
+        string div = Competition.AddEvent(out string ev);
+        // two sessions of one heat of 2, ranked on the best score of all the sessions
+        var main = Competition.AddRound(div, "Main", 1, 2, "ranking,ranking", new Dictionary<string, string> {
+            { "session_active", "1" }, { "session_nb", "2" }, { "session_calc", BSEventMgtAction_round.CALC_TYPE_SCORE.ToString() }, { "session_param", "1" } });
+        var sessions = Competition.Draw(div).getActions().Where(a => a.isSession()).Cast<BSEventMgtAction_round>().OrderBy(a => a.getSessionIndex()).ToArray();
+        Competition.SaveDraw(div, "2|" + main.getId());
+        Competition.AddParticipants(div, 2);
+        BSEventMgr mgr = Competition.Load(ev);
+
+        // u1 is called for a priority interference in each session
+        foreach (var session in sessions)
+        {
+            string id = session.getId();
+            Competition.App().processNewFeedEvent(div, BSEventMgtFeedEvent.CreateHeatStart(div, id, 0, 900, 3));
+            Competition.App().processNewFeedEvent(div, BSEventMgtFeedEvent.CreateScoreFinal(div, id, 0, 0, 0, 0, 8f, "8|8|8"));
+            Competition.App().processNewFeedEvent(div, BSEventMgtFeedEvent.CreateScoreFinal(div, id, 0, 1, 0, 0, 5f, "5|5|5"));
+            Competition.App().processNewFeedEvent(div, BSEventMgtFeedEvent.CreateInterferenceAdd(div, id, 0, 0, 0, 0, 0, true));
+            Competition.App().processNewFeedEvent(div, BSEventMgtFeedEvent.CreateInterferenceFinal(div, id, 0, 0, 0, 0, 0, 1, "1|1|1"));
+        }
+
+        var ranking = mgr.getRoundWithSessionsRanking(div, main.getId());
+        Assert.Equal(new[] { "u2", "u1" }, ranking.Select(r => r.getParticipant().getIdUser()));
+        Assert.Equal(0f, ranking[1].getTotalPoints());
     }
 
     [Fact]
