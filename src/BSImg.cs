@@ -89,12 +89,13 @@ public class BSImg : Image
 		{
 			string	url = __onEnableUrl;
 			Sprite	def = __onEnableDefault;
+			bool	useResources = __onEnableUseCache;
 			
 			// The wait state is cleared before loading, because loadFromWWW would otherwise defer
 			// again.
 			clearWait();
 
-			loadFromWWW(url, def, __callback, __onEnableUseCache);
+			loadFromWWW(url, def, __callback, true, useResources);
 		}
 	}
 
@@ -195,10 +196,10 @@ public class BSImg : Image
 	protected string	createS3ThumbURL(string _path)
 	{
 		string	url = BSAppConfig.GetAWSS3URL()+_path+"/thumb/";
-		string	postFix = "full-00001";
+		string	postFix = "full";
 		int		imgSize = Mathf.RoundToInt(GetComponent<RectTransform>().rect.width);
 		
-		// Picks a thumbnail variant by rendered width; widths above 1024 keep "full-00001".
+		// Picks a thumbnail variant by rendered width; widths above 1024 keep "full".
 		if (imgSize <= 400)
 			postFix = "400k";
 		else if (imgSize <= 480)
@@ -229,7 +230,7 @@ public class BSImg : Image
 		if (!isVisibleAndActive() && !_forceIfNotActive)
 		{
 			// The useResources flag is stored in the cache slot of the deferred request, and that
-			// slot is used as the forceIfNotActive argument when the load resumes.
+			// slot is used as the useResources argument when the load resumes.
 			waitToBeVisibleAndActive(_url, _default, _useResources);
 			return ;
 		}
@@ -293,11 +294,13 @@ public class BSImg : Image
 		
 		bool	addResource = false;
 		Sprite	sp = null;
+		Texture2D	tex = null;
 
 		if (string.IsNullOrEmpty(www.error))
 		{
+			tex = www.texture;
 			// An 8x8 texture is treated as a failed load and recorded as an error, not cached.
-			if (www.texture.width != 8 || www.texture.height != 8)
+			if (tex.width != 8 || tex.height != 8)
 			{
 				addResource = true;
 			}
@@ -305,14 +308,16 @@ public class BSImg : Image
 		
 		if (addResource)
 		{
-			sp = Sprite.Create(www.texture, new Rect(0.0f, 0.0f, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+			sp = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 			
 			ISResourceMgr.AddSprite(_url, sp);
 		}
 		else
 		{
+			if (tex != null) Destroy(tex);
 			ISResourceMgr.AddError(_url);
 		}
+		www.Dispose();
 		
 		setSpriteAndExit(sp, _url);
 	}
