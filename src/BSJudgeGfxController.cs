@@ -41,7 +41,7 @@ public class BSJudgeGfxController : BSOrganizerAppJudgingActionPageController
         getView().setStatus(BSGfxMgr.AdminState.stopped);
 
         //execute ready event
-        __app.onScreenOpened("nav_page_judge_priority");
+        __app.onScreenOpened(getScreenCode());
     }
 
     /// <summary>
