@@ -57,7 +57,7 @@ public class BSListItem_event : BSListItem {
     protected virtual void setEventType() {
         if (m_eventType != null) {
             if (!__item.isTour()) {
-                // Only non-tour items reach this cast, which assumes such an item is a BSEvent.
+                // Non-tour items are events or event user results, both BSEvent, so this cast holds.
                 int eventType = (__item as BSEvent).getEventType();
                 m_eventType.SetActive(true);
                 // Shows the child of m_eventType named after the numeric event type.
@@ -89,16 +89,17 @@ public class BSListItem_event : BSListItem {
 
         if (hasLocation) {
             if (m_flag != null) {
+                m_flag.gameObject.SetActive(true);
                 m_flag.setCountry(getEvent().getLocationCountryCode());
             }
 
             if (m_txtLocation != null) {
+                m_txtLocation.gameObject.SetActive(true);
                 m_txtLocation.setText(getEvent().getLocationFullName(), false);
             }
         } else {
             if (m_flag != null) {
-                // The hidden path never turns these back on, so a reused row that once lost its
-                // location stays hidden.
+                // The shown path turns these back on for a reused row.
                 m_flag.gameObject.SetActive(false);
             }
 
