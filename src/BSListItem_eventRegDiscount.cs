@@ -44,8 +44,8 @@ public class BSListItem_eventRegDiscount : BSListItem {
         } else {
             date = ISLocalization.Localize("event_reg_discount_list_item_date_all", "");
         }
-        // The date text is passed with the localize flag even though it is already built.
-        m_dates.setText(date, true);
+        // The date text is already built, so it is passed without the localize flag.
+        m_dates.setText(date, false);
     }
 
     // we need to return the objectId for BSList system
