@@ -177,6 +177,10 @@ public class BSListItem_heat : BSListItem
 			if(script != null)
 			{
 				setParticipantItem(_participant, script);
+				if(__clickCallback != null)
+				{
+					script.setCallback(__clickCallback);
+				}
 			}
 
 			RectTransform recTransform =  itemObj.GetComponent<RectTransform>();
