@@ -94,8 +94,8 @@ public class BSListItem_heat_participant_bvaldador : BSListItem_heat_participant
     {
         if (m_score != null)
         {
-            // __item is not null-checked here, so refresh needs an item set.
-            m_score.setText(__item.getScoreStr());
+            // An empty score is shown while the slot has no participant.
+            m_score.setText(__item != null ? __item.getScoreStr() : "");
         }
     }
 
