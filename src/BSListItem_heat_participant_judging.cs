@@ -192,7 +192,7 @@ public class BSListItem_heat_participant_judging : BSListItem_heat_participant
         string needsStr = "";
         // When the rank is forced, the needs text is blanked but the single-run time summary below
         // can still replace it.
-        if (__heat != null && !__item.isUserEmpty() && !__item.isJudgingEmpty() && __heat.isJudging())
+        if (__heat != null && __item != null && !__item.isUserEmpty() && !__item.isJudgingEmpty() && __heat.isJudging())
         {
             needsStr = _rankForced ? "" : BSListItem_heat_participant.GetNeedsStr(__item, __heat.getJudging().getScoreMax(), m_needsLight);
 
@@ -235,7 +235,7 @@ public class BSListItem_heat_participant_judging : BSListItem_heat_participant
     {
         string needsStr = buildNeedStr(_rankForced);
         // Priority is hidden once the heat is finished, but needs still show.
-        string priorityStr = _heatFinished ? "" : getPriorityStr();
+        string priorityStr = (_heatFinished || __item == null) ? "" : getPriorityStr();
 
         // set info
         if (m_info != null)
