@@ -64,9 +64,9 @@ public class BSListItem_heat_participant_workout : BSListItem_heat_participant
         setCountryFlag();
 
         // Init lane
-        if (m_laneNumber != null)
+        if (m_laneNumber != null && __item != null)
         {
-            // Lane is the 0-based index in the heat plus one. __item is not null-checked here.
+            // Lane is the 0-based index in the heat plus one.
             m_laneNumber.setText(__item.getIndexInHeat() + 1);
         }
 
@@ -133,7 +133,7 @@ public class BSListItem_heat_participant_workout : BSListItem_heat_participant
         // Set the rank
         if (m_rank != null)
         {
-            int rank = __item.getRank();
+            int rank = __item != null ? __item.getRank() : 0;
             // Ranks below 1 or an empty slot leave the rank blank.
             if (rank >= 1 && !__item.isUserEmpty())
             {
@@ -150,7 +150,7 @@ public class BSListItem_heat_participant_workout : BSListItem_heat_participant
         string timeValue = "";
         string stageValue = "";
 
-        if (!__item.isUserEmpty())
+        if (__item != null && !__item.isUserEmpty())
         {
             var workout = getParticipantWorkout();
             if (workout != null)
