@@ -27,8 +27,8 @@ public class BSListItem_user:BSListItem
 	{
 		__item = _object as BSUser;
 
-		// The picture is loaded before the null check below, so it assumes an item is set.
-		if(m_pic != null)
+		// The picture is loaded only when an item is set.
+		if(m_pic != null && __item != null)
 		{
 			m_pic.loadFromS3(__item.getId(), BSImg.S3Image.profile, BSImg.S3Entity.user);
 		}
