@@ -28,7 +28,7 @@ public class BSListItem_userFindResult:BSListItem
     {
         __item = _object as BSUserFindResult;
 
-        if(m_pic != null)
+        if(m_pic != null && __item != null)
         {
             m_pic.loadFromS3(__item.getId(), BSImg.S3Image.profile, BSImg.S3Entity.user);
         }
