@@ -134,6 +134,12 @@ public class BSLiveStreamingController : BSOrganizerAppJudgingActionPageControll
         __nbframes = 0;
         __recordingStart = Time.time;
 
+        if (__recordingSession != null)
+        {
+            __recordingSession.close();
+            __recordingSession.Dispose();
+        }
+
         // Target 30 fps; passes !_transparency, which is false here.
         __recordingSession = BSFFMpegSession.CreateStreaming(_destination, _width, _height, 30f, _cacheFile, _transparency == false);
     }
