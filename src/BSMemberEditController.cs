@@ -183,7 +183,7 @@ public class BSMemberEditController : BSAdminAppScreenPageListCtrl {
                         if(_error == 0) {
                             if (_newMember != null) {
                                 // Membrs still exist
-                                __member = _newMember;
+                                updateParams(_newMember);
                                 reloadContent(true);    
                             } else {
                                 // All memberships are gone
