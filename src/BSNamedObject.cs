@@ -59,9 +59,8 @@ public abstract class BSNamedObject : BSObject
 	public override void setValues(Dictionary<string, string> _values)
 	{
 		base.setValues(_values);
-		// Form edits assign the field directly and skip the app name registry that setName
-		// updates.
-		if(_values.ContainsKey("name"))			{ __name = _values["name"]; }
+		// Form edits go through setName so the app name registry sees the new name.
+		if(_values.ContainsKey("name"))			{ setName(_values["name"]); }
 		if(_values.ContainsKey("shortname"))	{ __shortName = _values["shortname"]; }
 		else									{ __shortName = __name; }
 		if(_values.ContainsKey("description"))	{ __description = _values["description"]; }

@@ -407,6 +407,11 @@ public class OrganizerDataTests : IDisposable
         BSUser read = Wait<BSUser>(cb => app.user_getInfo(kai.getId(), true, cb));
         Assert.Equal("Maui", read.getHometown());
         Assert.Equal("Kai Lenny", read.getName());
+        // The user form puts its values into the user it shows (BSAppScreenPageFormCtrl.onSubmit) and sends them; the
+        // names the app shows for the user follow.
+        read.setValues(D("name", "Kai Lenny Jr"));
+        Assert.Equal(0, Wait<int>(cb => app.user_edit(kai.getId(), read.getValues(), cb)));
+        Assert.Equal("Kai Lenny Jr", BSApp.GetObjectName(kai.getId(), BSImg.S3Entity.user));
 
         Assert.Equal(0, Wait<int>(cb => app.roster_add(D("team_id", team.getId(), "id_user", kai.getId(), "number", "7", "position", "guard"), cb)));
         BSUserRoster entry = Assert.Single(Wait<List<BSUserRoster>>(cb => app.roster_get(team.getId(), cb)));
