@@ -138,6 +138,11 @@ public class BSNetworkReader : BSReader
             Debug.LogError("Socket exception: " + e);
             destroy(false);
         }
+        catch (IOException e)
+        {
+            Debug.LogError("IO exception: " + e);
+            destroy(__status == ConnectionStatus.online);
+        }
     }
 
     //---------------------------------------------
