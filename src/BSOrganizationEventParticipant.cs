@@ -643,10 +643,10 @@ public class BSOrganizationEventParticipant : BSObject {
             return 1;
         }
 
-        if (_bItem.isUserEmpty() == true) {
-            return 1;
+        if (isUserEmpty() == true) {
+            return _bItem.isUserEmpty() == true ? 0 : 1;
         }
-        else if (isUserEmpty() == true) {
+        else if (_bItem.isUserEmpty() == true) {
             return -1;
         }
 
@@ -715,8 +715,8 @@ public class BSOrganizationEventParticipant : BSObject {
         Dictionary<string, string> values = base.getValues();
         values.Add("id_event", __idDivision);
         values.Add("id_user", __idUser);
-        // "hh" is a 12-hour clock without an AM/PM marker, so 14:00 and 02:00 give the same text.
-        values.Add("date_creation", __dateCreation.ToString("yyyy-MM-dd hh:mm:ss"));
+        // "HH" is a 24-hour clock, so 14:00 and 02:00 give different text.
+        values.Add("date_creation", __dateCreation.ToString("yyyy-MM-dd HH:mm:ss"));
         values.Add("registration", __registration.ToString());
         values.Add("label", __label.ToString());
         values.Add("seed", __seed.ToString());
