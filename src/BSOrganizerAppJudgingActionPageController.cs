@@ -165,6 +165,10 @@ public abstract class BSOrganizerAppJudgingActionPageController : BSOrganizerApp
     protected Dictionary<string, object> findHeatInParams(string _heatId)
     {
         List<Dictionary<string, object>> opened = getHeatsOpened();
+        if (opened == null)
+        {
+            return null;
+        }
         for (int i = 0; i < opened.Count; ++i)
         {
             if (opened[i].ContainsKey("heat"))

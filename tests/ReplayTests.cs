@@ -110,7 +110,8 @@ public class ReplayTests : IDisposable
         return heatSet;
     }
 
-    // The recorder app with its network manager (a scene object), its page and its recorder widget; the heat is set.
+    // The recorder app with its network manager (a scene object), its page and its recorder widget; the heat is set
+    // unless _heatId is null.
     static (BSJudgingNetworkClient judge, int camera) StartRecorder(string _eventId, string _heatId)
     {
         var ui = Inactive<BSReplayAdminUI>("BSReplayAdminUI");
@@ -134,7 +135,7 @@ public class ReplayTests : IDisposable
         widget.setCamera(ctrl.getCameraIndex());
 
         BSJudgingNetworkClient judge = ui.m_networkMgr.getJudge();
-        judge.onServerHeatSet(null, HeatSet(_eventId, _heatId));
+        if (_heatId != null) judge.onServerHeatSet(null, HeatSet(_eventId, _heatId));
         TestSetup.Step(2);
         TestSetup.TakeLog();
         return (judge, ctrl.getCameraIndex());
@@ -193,6 +194,19 @@ public class ReplayTests : IDisposable
         Record(judge, camera, heatId, 0);
         Assert.True(TestSetup.StepUntil(() => Clips(heatDir).Length == 2, 3000));
         Assert.Equal(new[] { "1", "2" }, Clips(heatDir).Select(f => f.Split('_')[3]).OrderBy(r => r).ToArray());
+    }
+
+    [Fact]
+    public void RecorderTakesARecordingStopBeforeAnyHeatIsSet()
+    {
+        string root = WriteReplayConfig("replay_no_heat");
+        var (judge, camera) = StartRecorder("ev4", null);
+
+        // with no heat nothing is captured, and the head judge's stop is taken without an error
+        Assert.Null(Record(judge, camera, BSEventMgtHeat.CreateId("r1", 0), 0));
+        TestSetup.Step(5);
+        Assert.DoesNotContain(TestSetup.TakeLog(), l => l.StartsWith("Exception"));
+        Assert.False(Directory.Exists(root + "final/ev4"));
     }
 
     static (BSReplayViewerController ctrl, BSReplayViewerView view) StartViewer()
