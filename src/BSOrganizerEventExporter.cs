@@ -123,12 +123,21 @@ public class BSOrganizerEventExporter : MonoBehaviour
         // upload triggers one more refresh afterwards.
         setNeedToRefresh(false);
 
+        try
+        {
+
         refreshData((int _error) => 
         {
             // Runs on both success and failure, including the no-event case, so refreshing always
             // resumes after the delay.
             Invoke("stopRefreshing", TIME_BEFORE_NEXT_REFRESH);
         });
+        }
+        catch(Exception e)
+        {
+            Debug.LogException(e);
+            Invoke("stopRefreshing", TIME_BEFORE_NEXT_REFRESH);
+        }
     }
 
     public void stopRefreshing()
@@ -700,8 +709,8 @@ public class BSOrganizerEventExporter : MonoBehaviour
                 createValue(_doc, athleteElement, "shortname",              allParticipants[iPart].getShortName());
                 createValue(_doc, athleteElement, "color_primary",          allParticipants[iPart].getUser().getTeamColorPrimary());
                 createValue(_doc, athleteElement, "sport",                  allDiv[iDiv].getDivisionName());
-                // ToUpper fails when the user has no country code, i.e. when it is null.
-                createValue(_doc, athleteElement, "nationality",            allParticipants[iPart].getUser().getCountryCode().ToUpper());
+                // A user with no country code, i.e. null, gets an empty nationality.
+                createValue(_doc, athleteElement, "nationality",            (allParticipants[iPart].getUser().getCountryCode() ?? "").ToUpper());
                 createValue(_doc, athleteElement, "age",                    allParticipants[iPart].getUser().getAge().ToString());
                 createValue(_doc, athleteElement, "hometown",               allParticipants[iPart].getUser().getHometown() );
                 createValue(_doc, athleteElement, "social_in",               allParticipants[iPart].getUser().getSocialIn() );
