@@ -170,7 +170,7 @@ public class BSParticipantListController : BSAdminAppScreenEventPageController
         {
             if (__participants[i].getLabel() == BSOrganizationEventParticipant.Label.waitinglist)
             {
-                if (__indexFirstWaitingList == 0)
+                if (__nbWaitingList == 0)
                 {
                     __indexFirstWaitingList = i; 
                     __seedFirstWaitingList = seedWl; 
