@@ -121,9 +121,9 @@ public class BSPopupInputTricks : ISPopupModule
         closePopup();
         if (__callback != null)
         {
-            // Passes the live list rather than a copy; the next init clears it or replaces it with
-            // a new copy.
-            ISEventProcessor.QueueEvent(__callback, _ok, __finalTricks);
+            // Passes a copy rather than the live list, so the next init cannot alter the caller's
+            // result.
+            ISEventProcessor.QueueEvent(__callback, _ok, ISUtils.CopyList(__finalTricks));
         }
     }
 
