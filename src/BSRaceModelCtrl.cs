@@ -293,7 +293,7 @@ public class BSRaceModelCtrl : BSObject
     }
 
     public void setParticipantsReadyForLaps(bool _ready) {
-        __model.setParticipantsReadyForLaps(false);
+        __model.setParticipantsReadyForLaps(_ready);
     }
 
     /// <summary>
