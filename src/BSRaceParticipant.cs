@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 //-----------------------------------------------------------------------
@@ -128,7 +129,7 @@ public class BSRaceParticipant : BSObject
         json.AddField("current_rank", __currentRank);
         json.AddField("is_ready_for_laps", __isReadyForLaps ? 1 : 0);
         json.AddField("best_lap_index", __bestLapIndex);
-        json.AddField(BSRaceParticipant.DATA_TOTAL, __totalTime.ToString());
+        json.AddField(BSRaceParticipant.DATA_TOTAL, __totalTime.ToString(CultureInfo.InvariantCulture));
 
         JSONObject jsonLaps = new JSONObject(JSONObject.Type.ARRAY);
         for (int l = 0; l < __laps.Count; l++)

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class BSRaceParticipantLap
@@ -119,19 +120,19 @@ public class BSRaceParticipantLap
         json.AddField("index", __index);
         json.AddField("split_index", __splitIndex);
 
-        // Floats are written as strings using ToString, whose format follows the current culture.
-        json.AddField("time", __time.ToString());
-        json.AddField("total_time", __totalTime.ToString());
-        json.AddField("speed", __speed.ToString());
+        // Floats are written as strings using ToString with the invariant culture.
+        json.AddField("time", __time.ToString(CultureInfo.InvariantCulture));
+        json.AddField("total_time", __totalTime.ToString(CultureInfo.InvariantCulture));
+        json.AddField("speed", __speed.ToString(CultureInfo.InvariantCulture));
 
         json.AddField("index_best", __indexBest);
         
         json.AddField("rank_at_lap", __rankAtLap);
-        json.AddField("gap", __gap.ToString());
-        json.AddField("difference", __difference.ToString());
+        json.AddField("gap", __gap.ToString(CultureInfo.InvariantCulture));
+        json.AddField("difference", __difference.ToString(CultureInfo.InvariantCulture));
         json.AddField("delta_rank", __deltaRank);
-        json.AddField("delta_gap", __deltaGap.ToString());
-        json.AddField("delta_diff", __deltaDifference.ToString());
+        json.AddField("delta_gap", __deltaGap.ToString(CultureInfo.InvariantCulture));
+        json.AddField("delta_diff", __deltaDifference.ToString(CultureInfo.InvariantCulture));
         return json;
     }
 

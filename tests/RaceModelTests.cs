@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -65,6 +66,31 @@ public class RaceModelTests
         Assert.Equal(new[] { "102:1", "104:2", "103:-1", "101:" + BSRaceParticipant.RANK_STATUS_DIS }, Ranking(race, div));
         race.changeRacerStatus("101", BSRaceParticipant.RANK_STATUS_NOT_AVAILABLE);
         Assert.Equal(new[] { "101:1", "102:2", "104:3", "103:-1" }, Ranking(race, div));
+    }
+
+    [Fact]
+    public void LapTimesReadBackOnAMachineWithADecimalComma()
+    {
+        CultureInfo before = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            BSRaceModelCtrl race = StartedRace("0", "1", "total", out string div);
+            race.addLap("101", 62.5f); race.addLap("101", 30.25f);
+
+            // the race model as the heat stores it, read back
+            BSRaceModelCtrl stored = new BSRaceModelCtrl();
+            stored.initFromJSON(race.exportToJSON());
+            BSRaceParticipant racer = stored.getParticipants().First(p => p.getId() == "101");
+            Assert.Equal(30.25f, racer.getLastLapTime(), 2);
+            Assert.Equal(92.75f, racer.getTotalTime(), 2);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = before;
+        }
     }
 
     [Fact]
