@@ -16,15 +16,15 @@ public class BSStatItem_pie : BSStatItem
     {
         BSStatsChartData chart = __data.getChartDataAt(0);
 
-        // With no chart, both labels read "n/a" and the pie is hidden.
-        if(chart == null)
+        // With no pie chart, both labels read "n/a" and the pie is hidden.
+        if(!(chart is BSStatsChartData_pie))
         {
             m_average.setText("n/a", false);
             m_averageTitle.setText("n/a", false);
             m_pie.gameObject.SetActive(false);
             return;
         }
-        // A non-null entry is taken to be pie data; any other chart type leaves dataPie null.
+        // Only pie data reaches this point.
         BSStatsChartData_pie dataPie = chart as BSStatsChartData_pie;
         m_average.setText(dataPie.getAverageToStr(), false);
         m_averageTitle.setText(dataPie.getAverageTitle(), false);
