@@ -22,29 +22,19 @@ public class BSStatItem_summary : BSStatItem
 
         for(int i=0;i<cs.Count;i++)
         {
-            if(cs[i].getType() == BSStatsChartData.ChartType.pourcentage_circle)
+            // An entry whose widgets are all used is skipped; entries of the other type still
+            // fill theirs.
+            if(cs[i].getType() == BSStatsChartData.ChartType.pourcentage_circle && circleIndex < m_circles.Length)
             {
-                // An empty m_circles or m_values array makes the first entry of that type index
-                // out of range.
                 m_circles[circleIndex].setData(cs[i]);
                 m_circles[circleIndex].gameObject.SetActive(true);
                 circleIndex++;
-                // The loop stops when either array is full, so later entries of the other type are
-                // dropped as well.
-                if(circleIndex >= m_circles.Length)
-                {
-                    break;//No more available
-                }
             }
-            else if (cs[i].getType() == BSStatsChartData.ChartType.value)
+            else if (cs[i].getType() == BSStatsChartData.ChartType.value && valueIndex < m_values.Length)
             {
                 m_values[valueIndex].setData(cs[i]);
                 m_values[valueIndex].gameObject.SetActive(true);
                 valueIndex++;
-                if (valueIndex >= m_values.Length)
-                {
-                    break;//No more available
-                }
             }
         }
 
