@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 using ChartAndGraph;
 
 /// <summary>
@@ -12,6 +13,8 @@ public class BSStatUIChart_line : BSStatUIChart
     public GraphChart m_chart;
 
     protected bool __isInit;
+
+    private List<string> __lastLabels;
 
     //===============================================================================================
     public override string getType()
@@ -28,11 +31,12 @@ public class BSStatUIChart_line : BSStatUIChart
 
         List<string> lbls = data.getLabels();
 
-        // Axis labels and ticks are built only on the first call, so a later change in the number
-        // of labels keeps the old axis.
-        if (!__isInit)
+        // Axis labels and ticks are built on the first call and rebuilt whenever the labels change.
+        if (!__isInit || __lastLabels == null || !__lastLabels.SequenceEqual(lbls))
         {
+            __lastLabels = new List<string>(lbls);
             m_chart.DataSource.Clear();
+            m_chart.HorizontalValueToStringMap.Clear();
 
             //Horizontal axis labels
             for (int i = 0; i < lbls.Count; i++)
@@ -112,6 +116,11 @@ public class BSStatUIChart_line : BSStatUIChart
             {
                 m_chart.DataSource.AddPointToCategory("line " + i, j + 1, (double)values[i][j], -1);
             }
+        }
+
+        for (int i = values.Count; m_chart.DataSource.HasCategory("line " + i); i++)
+        {
+            m_chart.DataSource.RemoveCategory("line " + i);
         }
 
         __isInit = true;

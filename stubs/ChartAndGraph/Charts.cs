@@ -43,6 +43,7 @@ namespace ChartAndGraph
         public void Clear() { __categories.Clear(); }
         public bool HasCategory(string name) { return __categories.Contains(name); }
         public void ClearCategory(string name) { }
+        public void RemoveCategory(string name) { __categories.Remove(name); }
 
         public void AddCategory(string name, Material lineMaterial, double lineThickness, MaterialTiling lineTiling, Material innerFill, bool stretchFill, Material pointMaterial, double pointSize)
         {
