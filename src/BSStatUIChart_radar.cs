@@ -13,6 +13,7 @@ public class BSStatUIChart_radar : BSStatUIChart
 
 
     protected bool __isInit;
+    private List<string> __lastLabels;
 
 	//===============================================================================================
     public override string getType()
@@ -26,10 +27,10 @@ public class BSStatUIChart_radar : BSStatUIChart
         BSStatsChartData_radar data = __data as BSStatsChartData_radar;
 
         List<string> lbls = data.getLabels();
-        // Groups are built only once, so a later call with other labels looks up groups that may
-        // not exist.
-        if (!__isInit)
+        // Groups are rebuilt whenever the labels differ from those used last time.
+        if (!__isInit || !sameLabels(lbls))
         {
+            __lastLabels = new List<string>(lbls);
             m_radar.DataSource.ClearCategories();
             m_radar.DataSource.ClearGroups();
 
@@ -60,6 +61,11 @@ public class BSStatUIChart_radar : BSStatUIChart
             }
         }
 
+        for (int i = values.Count; m_radar.DataSource.HasCategory("line " + i); i++)
+        {
+            m_radar.DataSource.RemoveCategory("line " + i);
+        }
+
         float max = data.getMax();
         // A positive max fixes the scale; zero or less lets the chart scale itself.
         if(max > 0)
@@ -73,5 +79,17 @@ public class BSStatUIChart_radar : BSStatUIChart
         }
 
         __isInit = true;
+    }
+
+    private bool sameLabels(List<string> lbls)
+    {
+        if (__lastLabels == null || __lastLabels.Count != lbls.Count)
+            return false;
+        for (int i = 0; i < lbls.Count; i++)
+        {
+            if (__lastLabels[i] != lbls[i])
+                return false;
+        }
+        return true;
     }
 }

@@ -71,6 +71,7 @@ namespace ChartAndGraph
         public void ClearGroups() { }
         public void AddGroup(string name) { }
         public bool HasCategory(string name) { return __categories.Contains(name); }
+        public void RemoveCategory(string name) { __categories.Remove(name); }
 
         public void AddCategory(string name, PathGenerator linePrefab, Material lineMaterial, double lineThickness, GameObject pointPrefab, Material pointMaterial, double pointSize, Material fillMaterial)
         {
