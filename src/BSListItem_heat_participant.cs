@@ -134,12 +134,13 @@ public abstract class BSListItem_heat_participant : BSListItem
     }
 
     /// <summary>
-    /// Each call adds another listener, so calling setCallback twice makes one click fire the
-    /// callback twice.
+    /// The listener is removed before it is added, so calling setCallback again keeps a single
+    /// listener.
     /// </summary>
     protected virtual void initClickListener()
     {
         setClickable(true);
+        onClick.RemoveListener(manageOnClick);
         onClick.AddListener(manageOnClick);
     }
 

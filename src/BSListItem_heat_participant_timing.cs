@@ -52,6 +52,7 @@ public class BSListItem_heat_participant_timing : BSListItem_heat_participant
     protected override void initClickListener()
     {
         setClickable(true);
+        m_raceParticipant.onClick.RemoveListener(manageOnClick);
         m_raceParticipant.onClick.AddListener(manageOnClick);
     }
 

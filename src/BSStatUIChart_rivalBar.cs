@@ -58,15 +58,13 @@ public class BSStatUIChart_rivalBar : BSStatUIChart
             m_color.setColor(colorName);
         }
 
-        // The listener is added every time initContent runs. If initContent runs twice on the same
-        // object, one click fires the callback twice.
+        // The listener is removed before it is added, so that running initContent again on the
+        // same object keeps a single listener.
         BSButton btn = GetComponent<BSButton>();
         if (btn != null)
         {
-            btn.onClick.AddListener(delegate
-            {
-                onBtnClick();
-            });
+            btn.onClick.RemoveListener(onBtnClick);
+            btn.onClick.AddListener(onBtnClick);
         }
     }
 

@@ -12,6 +12,7 @@ namespace UnityEngine.Events
     {
         protected readonly List<D> listeners = new List<D>();
         public void AddListener(D call) { listeners.Add(call); }
+        public void RemoveListener(D call) { listeners.Remove(call); }
     }
 
     public class UnityEvent : UnityEventBase<UnityAction>
