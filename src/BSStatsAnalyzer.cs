@@ -49,10 +49,10 @@ public class BSStatsAnalyzer
 			GetStats_waves(_heat.getJudging(), _callback);
 
 		if (_type == Stats.Presentation && _heat.isJudging())
-			GetStats_presentation(_heat.getJudging(), _callback);
+			GetStats_presentation(_heat.getJudging(), _callback, _filterTime, _filterLocation);
 
 		if (_type == Stats.Rivalry && _heat.isJudging())
-			GetStats_rivalry(_heat.getJudging(), _callback);
+			GetStats_rivalry(_heat.getJudging(), _callback, _filterTime, _filterLocation);
 
 		if (_type == Stats.TimingGap && _heat.isTiming())
 			GetStats_timingGap(_heat.getTiming(), _callback);

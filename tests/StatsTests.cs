@@ -10,10 +10,10 @@ public class StatsTests
     const string TIMING = "\"scoring_type\":\"timing\",\"scoring_timing_laps\":2";
     const string BALL = "\"scoring_type\":\"bvaldador\"";
 
-    static T Chart<T>(BSEventMgtHeat _heat, BSStatsAnalyzer.Stats _kind) where T : BSStatsChartData
+    static T Chart<T>(BSEventMgtHeat _heat, BSStatsAnalyzer.Stats _kind, string _filterTime = "all") where T : BSStatsChartData
     {
         BSStatsChartData chart = null;
-        BSStatsAnalyzer.GetStats(_heat, _kind, _chart => chart = _chart);
+        BSStatsAnalyzer.GetStats(_heat, _kind, _chart => chart = _chart, _filterTime);
         TestSetup.StepUntil(() => chart != null, 20);
         return (T)chart;
     }
@@ -54,6 +54,9 @@ public class StatsTests
         BSStatsChartData_radar presentation = Chart<BSStatsChartData_radar>(heat, BSStatsAnalyzer.Stats.Presentation);
         Assert.Equal(new List<string> { "u1", "u2", "u3", "u4" }, presentation.getUserIds());
         Assert.All(presentation.getValues(), _row => Assert.Equal(new List<float> { 0, 0, 0, 0 }, _row));
+        // With a year filter, that year's history: u1 rode 5 heats in 2019 and won 2.
+        Amazon.Backend.Store("stats", new Newtonsoft.Json.Linq.JObject { { "user_id", "u1" }, { "filter_key", "surf/heat_result/y_2019/all/all/all" }, { "data_type", "heat_result" }, { "sum", 5 }, { "sum_rank_1", 2 } });
+        Assert.Equal(new List<float> { 5, 2, 0, 0 }, Chart<BSStatsChartData_radar>(heat, BSStatsAnalyzer.Stats.Presentation, "y_2019").getValues()[0]);
 
         List<BSStatsDataHeatRival> rivals = Chart<BSStatsChartData_rivalMulti>(heat, BSStatsAnalyzer.Stats.Rivalry).getRivals();
         Assert.Equal(6, rivals.Count);
@@ -101,6 +104,20 @@ public class StatsTests
     }
 
     [Fact]
+    public void FootballPuntReturnYards()
+    {
+        BSOrganizerApp app = EventFixture.Load("football", BALL, 2);
+        EventFixture.Feed(app, BSEventMgtFeedEvent.CreateHeatStart("d1", "r1", 0, 900, 0));
+        // A punt return of 12 yards on a 40-yard punt (inputs 1 and 2), then a 25-yard punt return touchdown (input 1).
+        EventFixture.Feed(app, BSEventMgtFeedEvent.CreateBvaldaDorAddPlay("d1", "r1", 0, 0, 10, "football_punt_ret", "player:u11|||||0|0|40|12", "0|0"));
+        EventFixture.Feed(app, BSEventMgtFeedEvent.CreateBvaldaDorAddPlay("d1", "r1", 0, 0, 20, "football_punt_ret_td", "player:u11|||||0|0|25", "6|0"));
+        BSEventMgtHeat heat = EventFixture.Heat(app);
+        Dictionary<string, float> team1 = BSStatsGenerator.GenerateStats(heat.getSport(), 0, heat.getParticipants(true));
+        Assert.Equal(2, team1["punt_returns"]);
+        Assert.Equal(37, team1["pr_yards"]);
+    }
+
+    [Fact]
     public void FinishedHeatDataLogsAndTheResultsExportLog()
     {
         BSOrganizerApp app = JudgedHeat();
@@ -144,6 +161,12 @@ public class StatsTests
         pages = BSStatsPageFactory.BuildFromReport(new BSStatsDataLogReport(team));
         Assert.Equal(7, pages.Count);
         Assert.Equal("1", ((BSStatsChartData_value)pages[0].getChartDataAt(1)).getValueToStr());   // average points
+
+        // The shot chart keeps each shot whole: location 1, area 3 at (1, 12), made.
+        row.RemoveField("datalog");
+        row.AddField("datalog", "runs[shot_1_3_1_12_1]");
+        pages = BSStatsPageFactory.BuildFromReport(new BSStatsDataLogReport(team));
+        Assert.Equal(new List<string> { "3_1_12_1" }, ((BSStatsChartData_shortchart)pages[4].getChartDataAt(0)).getShots());
 
         // Other kinds have no pages.
         team.RemoveField("sport_id");
