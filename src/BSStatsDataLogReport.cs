@@ -567,12 +567,12 @@ public class BSStatsDataLogReport
 					int location = ISString.ParseInt( datas[ 0 ] );
 					if( location == 1 )
 					{
-                        // Replace removes every "1_" in the string, not just the leading one.
-                        _location1.Add( runs[ j ].Replace( "1_", "" ) );
+                        // Only the leading location prefix is removed.
+                        _location1.Add( runs[ j ].Substring( runs[ j ].IndexOf( '_' ) + 1 ) );
 					}
 					else if( location == 2 )
 					{
-                        _location2.Add( runs[ j ].Replace( "2_", "" ) );
+                        _location2.Add( runs[ j ].Substring( runs[ j ].IndexOf( '_' ) + 1 ) );
 					}
 				}
             }

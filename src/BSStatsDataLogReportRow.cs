@@ -220,9 +220,7 @@ public class BSStatsDataLogReportRow
             {
                 if( splitted[i].StartsWith( _prefix ) )
                 {
-                    // Replace removes the prefix wherever it occurs in the entry, not just at the
-                    // start.
-                    runs.Add( splitted[i].Replace( _prefix, "" ) );
+                    runs.Add( splitted[i].Substring( _prefix.Length ) );
                 }
             }
         }
