@@ -743,7 +743,7 @@ public class BSStatsFilter
                 sortOrder = "asc";
             }
         }
-        else if (_dataType == BSDataLog.DataType.event_result.ToString())
+        else if (_dataType == BSDataLog.DataType.event_result.ToString() || _dataType == BSDataLog.DataType.tour_result.ToString())
         {
             if (_ranking == "rank_avg")
             {
