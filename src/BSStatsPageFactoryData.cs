@@ -537,15 +537,15 @@ public static class BSStatsPageFactoryData
 			
 			case "football_punt_ret_td":
 				BSStatsGenerator.IncStat(ref _stats, _individual, _play, STATS_FIELD_FOOTBALL_PUNT_RETURNS, "", 0, 1, 1f, 0);
-				// Punt-return yards use weight 1f with 0, unlike the kick-return yards, which use
-				// 0f with 1.
-				BSStatsGenerator.IncStat(ref _stats, _individual, _play, STATS_FIELD_FOOTBALL_PR_YARDS, "", 0, 1, 1f, 0);
+				// Punt-return yards use weight 0f with 1, like the kick-return yards.
+				BSStatsGenerator.IncStat(ref _stats, _individual, _play, STATS_FIELD_FOOTBALL_PR_YARDS, "", 0, 1, 0f, 1);
 				BSStatsGenerator.IncStat(ref _stats, _individual, _play, STATS_FIELD_FOOTBALL_PR_TDS, "", 0, 1, 1f, 0);
 				break;
 			
 			case "football_punt_ret":
 				BSStatsGenerator.IncStat(ref _stats, _individual, _play, STATS_FIELD_FOOTBALL_PUNT_RETURNS, "", 0, 1, 1f, 0);
-				BSStatsGenerator.IncStat(ref _stats, _individual, _play, STATS_FIELD_FOOTBALL_PR_YARDS, "", 0, 1, 1f, 0);
+				// Here input 1 is the punt yards; the return yards are input 2.
+				BSStatsGenerator.IncStat(ref _stats, _individual, _play, STATS_FIELD_FOOTBALL_PR_YARDS, "", 0, 1, 0f, 2);
 				break;
 
 			case "football_punt_blocked_td":
@@ -879,8 +879,8 @@ public static class BSStatsPageFactoryData
 				StatSheetCreateColumn("stats_ind_football_defint",		"single",		STATS_FIELD_FOOTBALL_INTERCEPTIONS,		"", "", ""),
 				StatSheetCreateColumn("stats_ind_football_deftd",		"single",		STATS_FIELD_FOOTBALL_DEF_TDS,			"", "", ""),
 				StatSheetCreateColumn("stats_ind_football_sacks",		"single",		STATS_FIELD_FOOTBALL_SACKS,				"", "", ""),
-				StatSheetCreateColumn("stats_ind_football_ff",			"single",		STATS_FIELD_FOOTBALL_FUMBLES,			"", "", ""),
-				StatSheetCreateColumn("stats_ind_football_fr",			"single",		STATS_FIELD_FOOTBALL_FUMBLES,			"", "", ""),
+				StatSheetCreateColumn("stats_ind_football_ff",			"single",		STATS_FIELD_FOOTBALL_FORCED_FUMBLES,	"", "", ""),
+				StatSheetCreateColumn("stats_ind_football_fr",			"single",		STATS_FIELD_FOOTBALL_FUMBLE_RECOVERIES,	"", "", ""),
 				StatSheetCreateColumn("stats_ind_football_fum",			"single",		STATS_FIELD_FOOTBALL_FUMBLES,			"", "", ""),
 				StatSheetCreateColumn("stats_ind_football_fumlost",		"single",		STATS_FIELD_FOOTBALL_FUMBLES,			"", "", ""),
 				StatSheetCreateColumn("stats_ind_football_fgm",			"single",		STATS_FIELD_FOOTBALL_FG_MADE,			"", "", ""),
@@ -1028,8 +1028,8 @@ public static class BSStatsPageFactoryData
 					STATS_FIELD_HANDBALL_ASSISTS,
 					STATS_FIELD_HANDBALL_STEALS,
 					STATS_FIELD_HANDBALL_TURNOVERS,
-					STATS_FIELD_HANDBALL_TURNOVERS+"_suspension",
-					STATS_FIELD_HANDBALL_TURNOVERS+"_red"
+					STATS_FIELD_HANDBALL_SANCTIONS+"_suspension",
+					STATS_FIELD_HANDBALL_SANCTIONS+"_red"
 				},
 				new string[] {
 					STATS_FIELD_HANDBALL_SHOT_MADE,
@@ -1407,12 +1407,11 @@ public static class BSStatsPageFactoryData
 		} 
 		else if (BSSports.IsSportRugby(_sport)) // Rugby
 		{
-			// Here the rugby denominators are the literal keys "shot_att" and "penalty_att", which
-			// the rugby cases in ProcessPlayForStats never write.
+			// The rugby tries and penalties entries are plain counts with no denominator.
 			return new string[] {
 				STATS_FIELD_PTS,
-				STATS_FIELD_RUGBY_TRIES+"/shot_att",
-				STATS_FIELD_RUGBY_PENALTIES+"/penalty_att"
+				STATS_FIELD_RUGBY_TRIES,
+				STATS_FIELD_RUGBY_PENALTIES
 			};
 		}
 		else if (BSSports.IsSportFootball(_sport)) // Football
