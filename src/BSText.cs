@@ -144,6 +144,7 @@ public class BSText: Text {
                     // Clearing the flag on the copy stops it from spawning its own underline
                     // recursively.
                     __underline.m_isUnderline = false;
+                    __underline.m_trCode = "";
                 } else {
                     Debug.LogError("ERROR");
                 }
