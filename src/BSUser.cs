@@ -765,9 +765,9 @@ public class BSUser : BSEntity
     {
         string firstName    = getFirstName();
 
-        // Every occurrence of the first name is removed, so a first name repeated inside the
-        // surname is stripped from it too.
-        return (getName().Replace(firstName, "").Trim());
+        // Only the leading first name is removed, so a first name repeated inside the surname
+        // is kept.
+        return (getName().Substring(firstName.Length).Trim());
     }
 
     public string getAddressStreet()
