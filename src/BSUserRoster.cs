@@ -127,7 +127,7 @@ public class BSUserRoster : BSObject
         output.AddField("is_on_court", (__isOnCourt ? "1" : "0"));
         if (__user != null)
         {
-            output.AddField("user", __user.exportToJSON());
+            output.AddField((__userIsUser ? "user" : "team"), __user.exportToJSON());
         }
         return output;
     }
@@ -349,7 +349,7 @@ public class BSUserRoster : BSObject
         }
         else if (this == _bItem)
         {
-            return 1;
+            return 0;
         }
         else
         {
