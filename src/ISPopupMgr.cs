@@ -66,6 +66,9 @@ public class ISPopupMgr : MonoBehaviour
     protected ISStack<string> __historyTitles = new ISStack<string>();
 
     protected bool __canClose = true;
+    protected string __icon = "";
+    protected ISStack<bool> __historyCanClose = new ISStack<bool>();
+    protected ISStack<string> __historyIcons = new ISStack<string>();
 
     public void open(string _module, string _title, Dictionary<string, object> _params = null, string _icon = "", bool _canClose = true)
     {
@@ -74,7 +77,9 @@ public class ISPopupMgr : MonoBehaviour
         if (__activeModule != null)
         {
             __history.push(__activeModule.getName());
-            __historyTitles.push(m_title.getLastText());
+            __historyTitles.push(m_title != null ? m_title.getLastText() : "");
+            __historyCanClose.push(__canClose);
+            __historyIcons.push(__icon);
         }
         __activeModule = findModule(_module);
         if (__activeModule != null)
@@ -83,6 +88,7 @@ public class ISPopupMgr : MonoBehaviour
             // Every module is hidden after the target is found, so only the target stays active.
             hideAll();
             __canClose = _canClose;
+            __icon = _icon;
             if (m_title != null)
             {
                 m_title.setText(_title, true);
@@ -112,9 +118,11 @@ public class ISPopupMgr : MonoBehaviour
         {
             string screen = __history.pop();
             string title = __historyTitles.pop();
+            bool canClose = __historyCanClose.pop();
+            string icon = __historyIcons.pop();
             // Reopened without parameters, so the module's init is skipped and it keeps its
             // earlier state.
-            open(screen, title);
+            open(screen, title, null, icon, canClose);
         }
     }
 
