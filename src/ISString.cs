@@ -393,7 +393,7 @@ public class ISString
 			for (int i = 0; i < _list.Count; i++)
 			{
 				if (i > 0) { res += _delimiter; }
-				res += _list[i];
+				res += _list[i].ToString(CultureInfo.InvariantCulture);
 			}
 		}
 		return res;
@@ -503,7 +503,7 @@ public class ISString
 				{
 					res += _delimiterEntry;
 				}
-				res += entry.Key + _delimiterValue + entry.Value;
+				res += entry.Key + _delimiterValue + entry.Value.ToString(CultureInfo.InvariantCulture);
 				first++;
 			}
 			if (first > 0)
@@ -744,7 +744,7 @@ public class ISString
 		try
 		{
 			_str = _str.Replace(",", "");
-			float f = float.Parse(_str);
+			float f = float.Parse(_str, CultureInfo.InvariantCulture);
 			// With _manage0, a leading-zero integer string is read as a fraction: each digit after
 			// the first divides by 10. Example: "05" parses to 5, then one division gives 0.5;
 			// "005" gives 5 / 100 = 0.05.
