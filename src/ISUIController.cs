@@ -263,17 +263,35 @@ public abstract class ISUIController : MonoBehaviour
             return;
         }
         // check external screen history
-        ISUIScreenHit hit = popHistory();
+        ISUIScreenHit hit = getTopHistoryScreenObject();
         if (hit != null)
         {
-            if (!string.IsNullOrEmpty(_idFromCallback))
+            Action restore = () =>
             {
-                // Same key as ISUIScreenController.PARAM_CALLBACK_VALUE, so the reopened screen
-                // can read which item the caller picked.
-                hit.setParameterValue("--callback--", _idFromCallback);
+                popHistory();
+                if (!string.IsNullOrEmpty(_idFromCallback))
+                {
+                    // Same key as ISUIScreenController.PARAM_CALLBACK_VALUE, so the reopened screen
+                    // can read which item the caller picked.
+                    hit.setParameterValue("--callback--", _idFromCallback);
+                }
+                hit.overrideParams(_overrideParams);
+                showScreenFromHistory(hit);
+            };
+            if (__currentScreen != null)
+            {
+                __currentScreen.canClose((bool _can) =>
+                {
+                    if (_can == true)
+                    {
+                        restore();
+                    }
+                });
             }
-            hit.overrideParams(_overrideParams);
-            showScreenFromHistory(hit);
+            else
+            {
+                restore();
+            }
         }
     }
 
@@ -325,7 +343,7 @@ public abstract class ISUIController : MonoBehaviour
     {
         // Going back does not push the screen being left. It cleans up the hidden views and forces
         // a reload of the restored screen.
-        showScreen(_screenHit.getScreen(), _screenHit.getParams(), false, false, true, true, true);
+        showScreen(_screenHit.getScreen(), _screenHit.getParams(), false, false, true, true, false);
     }
 
     public void clearHistory()
