@@ -104,7 +104,7 @@ public class ISUIScreenHit
             {
                 return false;
             }
-            if (pair.Value.Equals(_params[pair.Key]) == false)
+            if (object.Equals(pair.Value, _params[pair.Key]) == false)
             {
                 return false;
             }
