@@ -75,9 +75,9 @@ public class BSListItem_participant : BSListItem
 			// Entrants not tied to an order are labelled as added manually; linked ones show
 			// nothing here.
 			string				registrationStatus = __item.isLinkedToOrder() ? "" : ISLocalization.Localize("list_item_athlete_info_added_manually", "");
-            BSUser welder = __item.getUser();
+            BSUser user = __item.getUser();
 			// Without a user the fields below stay empty and the country falls back to "aa".
-			if (welder != null)
+			if (user != null)
 			{
 				strSeed = __item.getSeed().ToString();
 
@@ -100,9 +100,9 @@ public class BSListItem_participant : BSListItem
                 }
                 // Roster size picks one of three keys so 0 and 1 get their own wording instead of
                 // a number.
-                if (welder.isTeam())
+                if (user.isTeam())
                 {
-                    int size = welder.getTeamSize();
+                    int size = user.getTeamSize();
                     if (size == 0)
                     {
                         teamStrs.Add(ISLocalization.Localize("list_item_athlete_info_roster_empty", ""));
@@ -132,16 +132,16 @@ public class BSListItem_participant : BSListItem
                 {
                     strName += "#" + id + " ";
                 }
-                strName += welder.getName();
+                strName += user.getName();
         
 				strInfo = "";
-				int age = welder.getAge ();
+				int age = user.getAge ();
 				if (age > 0)
 				{
 					strInfo += ISLocalization.LocalizeAndReplace("list_item_athlete_info_age", age.ToString (), "%v");
 				}
 
-                code = welder.getCountryCode();
+                code = user.getCountryCode();
 			}
 
 			m_seed.setText(strSeed, false);

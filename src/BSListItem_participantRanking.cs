@@ -38,8 +38,8 @@ public class BSListItem_participantRanking : BSListItem
 		string				strInfo = "";
 		string				prizemoney = "";
 		string				code = "aa";
-		BSUser welder = __item.getUser();
-		if (welder != null)
+		BSUser user = __item.getUser();
+		if (user != null)
 		{
 			int	r = __item.getRank();
 			// With no rank widget the rank is prefixed to the name, e.g. "#3 Name".
@@ -68,7 +68,7 @@ public class BSListItem_participantRanking : BSListItem
 				}
 			}
 			
-			strName += welder.getName();
+			strName += user.getName();
 
 			// Team names are cut to 10 characters with "..." so the name field stays short.
 			string team = ISString.EnsureMaxLength(__item.getTeamGroup(), 10, "...");
@@ -102,13 +102,13 @@ public class BSListItem_participantRanking : BSListItem
 			}
 			
 			strInfo = "";
-			int age = welder.getAge ();
+			int age = user.getAge ();
 			if (age > 0)
 			{
 				strInfo += ISLocalization.LocalizeAndReplace("list_item_athlete_info_age", age.ToString (), "%v");
 			}
 			
-			code = welder.getCountryCode();
+			code = user.getCountryCode();
 		}
 
 		if (m_rank != null)
