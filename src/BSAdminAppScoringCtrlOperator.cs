@@ -1503,10 +1503,10 @@ public class BSAdminAppScoringCtrlOperator : BSAdminAppScoringCtrlJudge
         // -1.
         int rankToSend = rankAfter < participantBefore.getRank() ? rankAfter : -1;
 
-        float totalPointsLah = judgingAfter.getTotalPoints();
+        float totalPointsAfter = judgingAfter.getTotalPoints();
         // The total is sent only when it increases, otherwise -1. For example, 12.5 becoming 15.0
         // sends 15.0, and an equal total sends -1.
-        float totalPoints = totalPointsLah > judgingBefore.getTotalPoints() ? totalPointsLah : -1;
+        float totalPoints = totalPointsAfter > judgingBefore.getTotalPoints() ? totalPointsAfter : -1;
 
 
         BSEventMgtFeedEvent eventFinal = BSEventMgtFeedEvent.CreateScoreFinal(__idDivision, __roundId, __heat.getIndexInRound(), _riderIndex, _runIndex, __heat.getTimeRemaining(), _finalScore, _judgesScores, rankToSend, totalPoints);
