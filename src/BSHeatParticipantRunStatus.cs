@@ -187,20 +187,20 @@ public class BSHeatParticipantRunStatus : BSHeatParticipantPriorityStatus
 		// during.
 		if (__interferences != null) {
 			for (int i = 0; i < __interferences.Count; i++) {
-				bool commentPriority = __interferences [i].isPriority ();
-				int interServer = __interferences [i].getScore ();
+				bool interferencePriority = __interferences [i].isPriority ();
+				int interferenceStatus = __interferences [i].getScore ();
 				if (__interferences [i].isBefore ()) {
 					beforeInterference = true;
-					beforePriority = commentPriority;
-					beforeStatus = interServer;
+					beforePriority = interferencePriority;
+					beforeStatus = interferenceStatus;
 				} else if (__interferences [i].isAfter ()) {
 					afterInterference = true;
-					afterPriority = commentPriority;
-					afterStatus = interServer;
+					afterPriority = interferencePriority;
+					afterStatus = interferenceStatus;
 				} else if (__interferences [i].isDuring ()) {
 					duringInterference = true;
-					duringPriority = commentPriority;
-					duringStatus = interServer;
+					duringPriority = interferencePriority;
+					duringStatus = interferenceStatus;
 				}
 			}
 		}
