@@ -258,8 +258,8 @@ public class BSEventMenuController : BSAdminAppScreenPageListCtrl
 	protected void setUserToTeamRaw(BSUser _user, int _seed) {
 
 		//New participant
-		BSOrganizationEventParticipant createEvent = new BSOrganizationEventParticipant(_user.getId(), __event.getDivisionAt(0).getId(), _user, true, _seed);
-        Dictionary<string, string> values = createEvent.getValues();
+		BSOrganizationEventParticipant participant = new BSOrganizationEventParticipant(_user.getId(), __event.getDivisionAt(0).getId(), _user, true, _seed);
+        Dictionary<string, string> values = participant.getValues();
 
         //Update event
         getApp().admin_addEventParticipant(values, (int _error) => {
