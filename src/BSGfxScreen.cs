@@ -94,9 +94,9 @@ public class BSGfxScreen : MonoBehaviour {
 	public void resetOptions() {
 		__options.Clear();
 
-		List<string> should = getOptionsToEdit();
-		for (int i = 0; i < should.Count; i++) {
-			__options.Add(should[i], "");
+		List<string> optionsToEdit = getOptionsToEdit();
+		for (int i = 0; i < optionsToEdit.Count; i++) {
+			__options.Add(optionsToEdit[i], "");
 		}
 	}
 	public int getIndex() {
