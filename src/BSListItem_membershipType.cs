@@ -47,18 +47,18 @@ public class BSListItem_membershipType : BSListItem
 
 			//Nb Participants
 			string nbKey = "membership_menu_type_participants_limit";
-			int other = mbt.getNbParticipants();
+			int nbParticipants = mbt.getNbParticipants();
 			int registrationMax = mbt.getRegistrationMax();
 
 			//No restriction ... e.g test et unlimited users
 			if(registrationMax==0)
 			{
-				nbKey = other>1? "membership_menu_type_participants_nbs" : "membership_menu_type_participants_nb"; // %v
+				nbKey = nbParticipants>1? "membership_menu_type_participants_nbs" : "membership_menu_type_participants_nb"; // %v
 				//  %v  =>  "1 membership" / "%v memberships per team
 			}
 
 			//Add To Description & replace %v with Nb Participants!!
-			descr += ISLocalization.LocalizeAndReplace(nbKey, other)  //%V
+			descr += ISLocalization.LocalizeAndReplace(nbKey, nbParticipants)  //%V
 							.Replace("%m", registrationMax.ToString()); //%M //NOTE: can be 0 (test / unlimited)
 		}
 		else if(__item.getObjectType()=="EventDivision")
