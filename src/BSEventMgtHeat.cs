@@ -437,11 +437,11 @@ public class BSEventMgtHeat : BSObject {
     /// </summary>
     public float getElapsedTime() {
         float _timeRemaining = getTimeRemaining();
-        float _startedTime = getDuration() * 60f;
-        if (_startedTime == 0f) {
+        float _durationSeconds = getDuration() * 60f;
+        if (_durationSeconds == 0f) {
             return _timeRemaining;
         }
-        return Mathf.Clamp(_startedTime - _timeRemaining, 0, _startedTime);
+        return Mathf.Clamp(_durationSeconds - _timeRemaining, 0, _durationSeconds);
     }
 
     public float getElapsedTimeFromLastUpdate(DateTime _compareTo = new DateTime()) {
