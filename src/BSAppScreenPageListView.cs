@@ -91,7 +91,7 @@ public abstract class BSAppScreenPageListView : BSAppScreenPageContentView {
                 if (headerTransform != null) {
                     BSListItem headerScript = headerTransform.GetComponent<BSListItem>();
                     if (headerScript != null) {
-                        BSObject headerItem = headerScript.getItem() as BSObject;
+                        BSObject headerItem = headerScript.getItem();
                         if (headerItem != null) {
                             toggleVisibility(headerItem);
                         }

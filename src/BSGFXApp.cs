@@ -12,7 +12,7 @@ public class BSGFXApp : BSAdminApp {
 
     protected override BSCacheMgr createCacheMgr() {
         // Swaps in the GFX cache manager; getCacheMgr relies on this type.
-        return (BSCacheMgr)new BSGFXCacheMgr();
+        return new BSGFXCacheMgr();
     }
 
     public BSGFXCacheMgr getCacheMgr() {

@@ -99,9 +99,9 @@ public class ISAppConfigMgr  {
     {
         if( getObject( _key ) != null )
         {
-            Int32 o = (Int32)_default;
+            Int32 o = _default;
             __json.GetField(ref o, _key);
-            return (int)o;
+            return o;
         }
 
         return _default;

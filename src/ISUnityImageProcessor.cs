@@ -162,8 +162,8 @@ public class ISUnityImageProcessor
 				// Fractional offset between the two source columns, used as the horizontal blend
 				// weight.
 				var xLerp = x * ratioX-xFloor;
-				newColors[yw + x] = ColorLerpUnclamped(ColorLerpUnclamped(texColors[(int)(y1 + xFloor)], texColors[(int)(y1 + xFloor + 1)], xLerp), 
-					ColorLerpUnclamped(texColors[(int)(y2 + xFloor)], texColors[(int)(y2 + xFloor + 1)], xLerp), 
+				newColors[yw + x] = ColorLerpUnclamped(ColorLerpUnclamped(texColors[y1 + xFloor], texColors[y1 + xFloor + 1], xLerp), 
+					ColorLerpUnclamped(texColors[y2 + xFloor], texColors[y2 + xFloor + 1], xLerp), 
 					y*ratioY-yFloor);
 			}
 		}
