@@ -275,8 +275,7 @@ public abstract class BSAdminAppScoringWidget : MonoBehaviour
         GameObject currentCell = createNewItem(_prefab, ISUIController.PrefabType.ListItem, _layout, _addToLayout, _sendBeforeAddEvent, _typeItem, _id, _parentId, true, _objectType);
         if (currentCell != null)
         {
-            BSListItem cellComponent = currentCell.GetComponent<BSListItem>();
-            return cellComponent;
+            return currentCell.GetComponent<BSListItem>();
         }
         return null;
     }

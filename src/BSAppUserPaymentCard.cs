@@ -61,9 +61,7 @@ public class BSAppUserPaymentCard : BSObject
 
     public override JSONObject exportToJSON()
     {
-        JSONObject json = base.exportToJSON();
-
-        return json;
+        return base.exportToJSON();
     }
 
 

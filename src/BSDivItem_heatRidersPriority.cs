@@ -185,8 +185,6 @@ public class BSDivItem_heatRidersPriority : BSDivItem
 	
 	public static string GetPrefabName(int _nbRiders, int _nbRunMax)
 	{
-		string w = PREFAB_NAME;
-		
-		return w;
+		return PREFAB_NAME;
 	}
 }

@@ -1721,8 +1721,7 @@ public class BSEventMgtAction_round : BSEventMgtAction
 		else
 		{
 			int[] seedingTopSeed = GetSeedingForType(_type, _nbHeats);
-			int[] seeding = GetCompleteSeedingFromTopSeed(seedingTopSeed, _nbAthletesPerHeat, _swapSeed);
-			return seeding;
+			return GetCompleteSeedingFromTopSeed(seedingTopSeed, _nbAthletesPerHeat, _swapSeed);
 		}		
 	}
 

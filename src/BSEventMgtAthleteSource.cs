@@ -300,9 +300,7 @@ public class BSEventMgtAthleteSource : BSObject
 
 	public override List<BSDataFieldDescriptor>	getFields(bool _isNew = false, string _page = "")
 	{
-		List<BSDataFieldDescriptor> formFields = base.getFields (false, _page);
-
-		return formFields;
+		return base.getFields (false, _page);
 	}
 
 	public override Dictionary<string,string>	getValues()

@@ -138,8 +138,7 @@ public class BSEventMgtHeatMgrScoring_workout : BSEventMgtHeatMgrScoring {
 
 
         // Else, easy! All stages are known in advance
-        int nbStages = __stageItems.Count;
-        return nbStages;
+        return __stageItems.Count;
     }
 
     //----------------------------------------------------------------------------------------------------------

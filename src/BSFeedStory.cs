@@ -74,8 +74,7 @@ public class BSFeedStory : BSObject
     /// </summary>
     public override JSONObject exportToJSON()
     {
-        JSONObject json = base.exportToJSON();
-        return json;
+        return base.exportToJSON();
     }
     public override string getObjectType()
     {

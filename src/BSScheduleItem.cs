@@ -65,9 +65,7 @@ public class BSScheduleItem : BSObject
 
 	public override JSONObject exportToJSON()
 	{
-		JSONObject jResult = base.exportToJSON();
-
-		return jResult;
+		return base.exportToJSON();
 	}
 	// --------------------------------------------------------------------------------------------------
 

@@ -40,9 +40,7 @@ public class BSSpot:BSNamedObject
 
 	public override JSONObject exportToJSON()
 	{
-		JSONObject jResult = base.exportToJSON();
-
-		return jResult;
+		return base.exportToJSON();
 	}
 	// --------------------------------------------------------------------------------------------------
 
