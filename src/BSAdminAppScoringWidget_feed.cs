@@ -126,23 +126,23 @@ public class BSAdminAppScoringWidget_feed : BSAdminAppScoringWidget
 		if(__eventFeed != null)
 		{
 			// These event types are dropped before reaching the feed.
-			if(_event.getType() == 51)
+			if(_event.getType() == BSEventMgtFeedEvent.TYPE_SCORE_JUDGE)
 			{
 				return;
 			}
-			if(_event.getType() == 56)
+			if(_event.getType() == BSEventMgtFeedEvent.TYPE_SCORE_JUDGE_TRICK_OVERALL)
 			{
 				return;
 			}
-			if(_event.getType() == 57)
+			if(_event.getType() == BSEventMgtFeedEvent.TYPE_SCORE_JUDGE_TRICK_SCORES)
 			{
 				return;
 			}
-			if(_event.getType() == 53)
+			if(_event.getType() == BSEventMgtFeedEvent.TYPE_SCORE_REMOVE)
 			{
 				return;
 			}
-			if(_event.getType() == 55)
+			if(_event.getType() == BSEventMgtFeedEvent.TYPE_SCORE_REOPEN)
 			{
 				return;
 			}

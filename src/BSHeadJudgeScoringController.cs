@@ -605,8 +605,8 @@ public class BSHeadJudgeScoringController : BSOrganizerAppJudgingActionPageContr
 					
 					// For these types, parameter 1 is overwritten with the current UTC time before
 					// processing.
-					if (eventInfo.getType() == 70 || eventInfo.getType() == 71 ||
-						eventInfo.getType() == 89)
+					if (eventInfo.getType() == BSEventMgtFeedEvent.TYPE_RUN_START || eventInfo.getType() == BSEventMgtFeedEvent.TYPE_RUN_TRICK ||
+						eventInfo.getType() == BSEventMgtFeedEvent.TYPE_RUN_STOP)
 						eventInfo.setParam(ISString.UtcNowToString(), 1);
 
 					ctrl.processEventAndRefresh(eventInfo);
