@@ -347,7 +347,7 @@ public class BSAdminAppScoringCtrl
                 int wJudgingType = wHeatJudging.getJudgingType();
                 // Judging types 2 to 4 are the trick-based ones; inputJudgeScore uses the same range
                 // to route input.
-                wMode = (wJudgingType >= 2) && (wJudgingType <= 4);
+                wMode = (wJudgingType >= BSEventMgtScoringRules_judging.TYPE_TRICKS) && (wJudgingType <= BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL_PTS);
             }
         }
         return wMode;

@@ -116,15 +116,15 @@ public class BSAdminAppScoringCtrlJudge : BSAdminAppScoringCtrl
         int wJudgingType = __heatJudging.getJudgingType();
         // Route by judging type: 2-4 tricks, 5 criteria, 1 time, and any other value a plain
         // score.
-        if ((wJudgingType >= 2) && (wJudgingType <= 4))
+        if ((wJudgingType >= BSEventMgtScoringRules_judging.TYPE_TRICKS) && (wJudgingType <= BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL_PTS))
         {
             inputRunTrickScore(_riderIndex, _runIndex, _judgeIndex, _run, _nbJudges);
         }
-        else if (wJudgingType == 5)
+        else if (wJudgingType == BSEventMgtScoringRules_judging.TYPE_CRITERIA)
         {
             inputRunCriteriaBasedScore(_riderIndex, _runIndex, _judgeIndex, _run, _nbJudges);
         }
-        else if (wJudgingType == 1)
+        else if (wJudgingType == BSEventMgtScoringRules_judging.TYPE_OVERALL_TIME)
         {
             inputRunScoreTime(_riderIndex, _runIndex, _judgeIndex, _run, _nbJudges);
         }
@@ -328,11 +328,11 @@ public class BSAdminAppScoringCtrlJudge : BSAdminAppScoringCtrl
         {
             int wJudgingType = __heatJudging.getJudgingType();
             bool wEnterScore = false;
-            if (wJudgingType == 0)
+            if (wJudgingType == BSEventMgtScoringRules_judging.TYPE_OVERALL)
             {
                 wEnterScore = true;
             }
-            else if (wJudgingType == 1)
+            else if (wJudgingType == BSEventMgtScoringRules_judging.TYPE_OVERALL_TIME)
             {
                 // Verify if time has already been entered for this run
                 BSEventMgtHeatRun wRun = wParticipant_judging.getRunAt(wIndex, false);

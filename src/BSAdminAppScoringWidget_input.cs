@@ -54,7 +54,7 @@ public abstract class BSAdminAppScoringWidget_input : BSAdminAppScoringWidget_he
 			{
 				int judgingType = getScoring().getJudging().getJudgingType();
 				int judingRange = getScoring().getJudging().getOverallRange();
-				__canReadInput = (judgingType == 0 || judgingType == 1);
+				__canReadInput = (judgingType == BSEventMgtScoringRules_judging.TYPE_OVERALL || judgingType == BSEventMgtScoringRules_judging.TYPE_OVERALL_TIME);
 				setReadInputRange(judingRange);
 			}
 			// This always resets the input status, even when reading stays disabled.

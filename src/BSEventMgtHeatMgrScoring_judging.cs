@@ -997,7 +997,7 @@ public class BSEventMgtHeatMgrScoring_judging : BSEventMgtHeatMgrScoring
     }
     public bool isOverallAndTime()
     {
-        return (this.getJudgingType() == 1);
+        return (this.getJudgingType() == BSEventMgtScoringRules_judging.TYPE_OVERALL_TIME);
     }
 
     public void startCrowdJudging(int _riderIndex, int _runIndex, DateTime _time, int _dt)

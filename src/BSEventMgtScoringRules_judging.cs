@@ -140,7 +140,7 @@ public class BSEventMgtScoringRules_judging : BSEventMgtScoringRules
 
 		__turnByTurnOrder = ISAWS.GetValueFromJSONToInt(_json, "scoring_judging_turnbyturn_order", TURNBYTURN_ORDER_RUN_ALL_RIDERS);
 
-		__linesType = ISAWS.GetValueFromJSONToInt(_json, "scoring_judging_lines_type", TYPE_OVERALL);
+		__linesType = ISAWS.GetValueFromJSONToInt(_json, "scoring_judging_lines_type", LINES_TYPE_NONE);
 
 		__linesNb = ISAWS.GetValueFromJSONToInt(_json, "scoring_judging_lines_nb", 1);
 

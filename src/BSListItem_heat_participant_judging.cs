@@ -198,7 +198,7 @@ public class BSListItem_heat_participant_judging : BSListItem_heat_participant
 
             // custom info since there is only one "run"
             if (__heat.getJudging().getNbRunsMax() == 1 && __item.getJudging().getNbRunsDone() >= 1 
-                && __heat.getJudging().getJudgingType() == 1)
+                && __heat.getJudging().getJudgingType() == BSEventMgtScoringRules_judging.TYPE_OVERALL_TIME)
             {
                 // there was only one run (non awaiting!) : build a special info string
                 var runData = __item.getJudging().getRunAt(0); // we know there is only one run

@@ -92,7 +92,7 @@ public class BSPopupInputTricksScore : BSPopupInputJudgeScore
     protected void refreshScores()
     {
         // With types 4 and 5, a trick scored 0 by this judge is flagged as invalid.
-        bool tscCalcTotalBalance = (__rules.getScoringType() == 4 || __rules.getScoringType() == 5);
+        bool tscCalcTotalBalance = (__rules.getScoringType() == BSEventMgtScoringRules_judging.TYPE_TRICKS_OVERALL_PTS || __rules.getScoringType() == BSEventMgtScoringRules_judging.TYPE_CRITERIA);
 
         // no matter if visible or not, we refresh all tricks
         List<float> tricksScores = new List<float>();
@@ -129,7 +129,7 @@ public class BSPopupInputTricksScore : BSPopupInputJudgeScore
 
             // Scales a fixed-range input to the trick base; for example, with a base of 30, an
             // input range of 10 and a total of 6, the result is 18.
-            if (__rules.getScoringType() == 5
+            if (__rules.getScoringType() == BSEventMgtScoringRules_judging.TYPE_CRITERIA
                 && __rules.useCriteriaFixedInput())
             {
                 // normalization
@@ -158,7 +158,7 @@ public class BSPopupInputTricksScore : BSPopupInputJudgeScore
         {
             return __rules.getOverallRange();
         }
-        else if (__rules.getScoringType() == 5)
+        else if (__rules.getScoringType() == BSEventMgtScoringRules_judging.TYPE_CRITERIA)
         {
             if (__rules.useCriteriaFixedInput())
             {
@@ -196,7 +196,7 @@ public class BSPopupInputTricksScore : BSPopupInputJudgeScore
             trickBuf = __trickScores[_index].getTrick();
             scoreIni = trickBuf.getScoreJudge(__judgeIndex);
 
-            if (__rules.getScoringType() == 5)
+            if (__rules.getScoringType() == BSEventMgtScoringRules_judging.TYPE_CRITERIA)
             {
                 lbl = ISString.ToTitleCase(trickBuf.getTrickId());
                 if (__rules.useCriteriaFixedInput())
