@@ -93,14 +93,14 @@ public class BSCrewMember : BSObject
 	{
 		// Roles 3 and 9 are stored as group -1 and roles 7, 8 and 10 as group -2, with the exact
 		// role kept in __subType; any other role has __subType 0.
-		if (_type == 3 || _type == 9)
+		if (_type == BSJudgingNetworkClient.TYPE_PRIORITY || _type == BSJudgingNetworkClient.TYPE_PRIORITY_LED)
 		{
-			__type = -1;
+			__type = BSJudgingNetworkClient.TYPE_GROUP_PRIORITY;
 			__subType = _type;
 		}
-		else if (_type == 8 || _type == 7 || _type == 10)
+		else if (_type == BSJudgingNetworkClient.TYPE_REPLAY_CTRL || _type == BSJudgingNetworkClient.TYPE_REPLAY_RECORDER || _type == BSJudgingNetworkClient.TYPE_REPLAY_VIEWER)
 		{
-			__type = -2;
+			__type = BSJudgingNetworkClient.TYPE_GROUP_REPLAY;
 			__subType = _type;
 		}
 		else
@@ -114,7 +114,7 @@ public class BSCrewMember : BSObject
 	{
 		// Group codes -1 and -2 are never returned; the exact role from __subType is reported
 		// instead.
-		if (__type == -1 || __type == -2)
+		if (__type == BSJudgingNetworkClient.TYPE_GROUP_PRIORITY || __type == BSJudgingNetworkClient.TYPE_GROUP_REPLAY)
 		{
 			return (__subType);
 		}
@@ -142,12 +142,12 @@ public class BSCrewMember : BSObject
 		{
 			// Labels are one-based, so judge index 0 becomes "J1". Roles without a case get an
 			// empty label.
-			case 1: return ("J" + (_index + 1) + "");
-			case 2: return ("PBP");
-			case 3: return ("P");
-			case 9: return ("PLED");
-			case 6: return ("BEACH");
-			case 8: return ("V" + (_index + 1) + "");
+			case BSJudgingNetworkClient.TYPE_JUDGE: return ("J" + (_index + 1) + "");
+			case BSJudgingNetworkClient.TYPE_PBP: return ("PBP");
+			case BSJudgingNetworkClient.TYPE_PRIORITY: return ("P");
+			case BSJudgingNetworkClient.TYPE_PRIORITY_LED: return ("PLED");
+			case BSJudgingNetworkClient.TYPE_BEACH_COMMENTATOR: return ("BEACH");
+			case BSJudgingNetworkClient.TYPE_REPLAY_CTRL: return ("V" + (_index + 1) + "");
 		}
 		return ("");
 	}

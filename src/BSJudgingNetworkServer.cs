@@ -269,16 +269,16 @@ public class BSJudgingNetworkServer : BSJudgingNetworkInterface
 
     protected bool canAddJudge(int _type, int _judgeIndex){
         
-        if(_type == 6 ||
-            _type == 5 ||
-            _type == 7 ||
-            _type == 1){// bypass all judges for those clients
+        if(_type == BSJudgingNetworkClient.TYPE_BEACH_COMMENTATOR ||
+            _type == BSJudgingNetworkClient.TYPE_COMMENTATOR ||
+            _type == BSJudgingNetworkClient.TYPE_REPLAY_RECORDER ||
+            _type == BSJudgingNetworkClient.TYPE_JUDGE){// bypass all judges for those clients
             return true;
         }
         for (int i=0; i < __judges.Count; i++)
         {
             if(__judges[i] != null && __judges[i].getType() == _type){
-                if(_type == 8){
+                if(_type == BSJudgingNetworkClient.TYPE_REPLAY_CTRL){
                      if(__judges[i].getJudgeIndex() == _judgeIndex){
                          // there is already a slot with this type + judge index
                          return false;
