@@ -125,7 +125,7 @@ public class BSListItem_event : BSListItem {
 
         if (m_warningIcon != null) {
             // Status 4 with sub-status 0 swaps the status image for the warning icon.
-            bool processingError = __item.getStatus() == 4 && __item.getSubStatus() == 0;
+            bool processingError = __item.getStatus() == BSDelegationStatus.STATUS_FINISHED && __item.getSubStatus() == BSDelegationStatus.STATUS_SUB_FINISHED_PENDING;
             m_warningIcon.SetActive(processingError);
             if (m_status != null) {
                 m_status.gameObject.SetActive(!processingError);
@@ -140,26 +140,26 @@ public class BSListItem_event : BSListItem {
     public static string GetEventStatus(int _status, int _subStatus, string _statusContent) {
         string content = "";
         switch (_status) {
-            case 0:
+            case BSDelegationStatus.STATUS_DRAFT:
             content = ISLocalization.Localize("list_item_event_status_draft", "");
             break;
-            case 1:
+            case BSDelegationStatus.STATUS_REGISTRATION:
             // An unparsable status content falls back to the default date.
             DateTime statusDate = ISString.ParseDate(_statusContent, default(DateTime));
-            if (_subStatus == 0) {
+            if (_subStatus == BSDelegationStatus.STATUS_SUB_REGISTRATION_WAIT) {
                 content = ISLocalization.LocalizeAndReplace("list_item_event_status_registration_wait", BSDateTime.FormatDate(statusDate, true), "%d");
             } else {
                 content = ISLocalization.LocalizeAndReplace("list_item_event_status_registration_open", BSDateTime.FormatDate(statusDate, true), "%d");
             }
             break;
-            case 2:
+            case BSDelegationStatus.STATUS_PREPARATION:
             content = ISLocalization.Localize("list_item_event_status_preparation", "");
             break;
-            case 3:
-            if (_subStatus == 0) {
+            case BSDelegationStatus.STATUS_WAITINGPERIOD:
+            if (_subStatus == BSDelegationStatus.STATUS_SUB_WAITINGPERIOD_NEXTCALL) {
                 DateTime date = ISString.ParseDate(_statusContent, default(DateTime));
                 content = ISLocalization.LocalizeAndReplace("list_item_event_status_next_call", BSDateTime.FormatDateAndTime(date), "%t");
-            } else if (_subStatus == 1) {
+            } else if (_subStatus == BSDelegationStatus.STATUS_SUB_WAITINGPERIOD_WILLSTART) {
                 DateTime date = ISString.ParseDate(_statusContent, default(DateTime));
                 content = ISLocalization.LocalizeAndReplace("list_item_event_status_will_start", BSDateTime.FormatDateAndTime(date), "%t");
             } else {
@@ -168,7 +168,7 @@ public class BSListItem_event : BSListItem {
                 content = ISLocalization.LocalizeAndReplace("list_item_event_status_running", value, "%v");
             }
             break;
-            case 4:
+            case BSDelegationStatus.STATUS_FINISHED:
             content = ISLocalization.LocalizeAndReplace("list_item_event_status_congratulations", _statusContent, "%v");
             break;
         }

@@ -275,7 +275,7 @@ abstract public class BSOrganizationEvent : BSEntity
 
     {
 
-        return getStatus() == 4 && getSubStatus() == 0;
+        return getStatus() == BSDelegationStatus.STATUS_FINISHED && getSubStatus() == BSDelegationStatus.STATUS_SUB_FINISHED_PENDING;
 
     }
 
@@ -285,7 +285,7 @@ abstract public class BSOrganizationEvent : BSEntity
 
     {
 
-        return getStatus() == 4 && getSubStatus() == 1;
+        return getStatus() == BSDelegationStatus.STATUS_FINISHED && getSubStatus() == BSDelegationStatus.STATUS_SUB_FINISHED_VALIDATED;
 
     }
 
