@@ -295,14 +295,14 @@ public class BSEventMgtAction_round : BSEventMgtAction
 	{
 		if(isSession())
 		{
-			if(__creationStatus == 0)
+			if(__creationStatus == BSEventMgtAction.CREATION_STATUS_INIT)
 			{
 				BSEventMgtAction_round parentRound = getSessionParent();
 				if(parentRound != null)
 				{
-					if(parentRound.getCreationStatus() == 1)
+					if(parentRound.getCreationStatus() == BSEventMgtAction.CREATION_STATUS_LINK_OK)
 					{
-						return 1;
+						return BSEventMgtAction.CREATION_STATUS_LINK_OK;
 					}
 				}
 			}
@@ -315,7 +315,7 @@ public class BSEventMgtAction_round : BSEventMgtAction
 				BSEventMgtAction_round session = getSessionAtIndex(i);
 				if(session != null)
 				{
-					if(session.getCreationStatus() == 2)
+					if(session.getCreationStatus() == BSEventMgtAction.CREATION_STATUS_ADVANCEMENT_OK)
 					{
 						nbReady ++;
 					}
@@ -323,7 +323,7 @@ public class BSEventMgtAction_round : BSEventMgtAction
 			}
 			if(nbReady == getNbSessions())
 			{
-				return 2;
+				return BSEventMgtAction.CREATION_STATUS_ADVANCEMENT_OK;
 			}
 		}
 		return __creationStatus;
