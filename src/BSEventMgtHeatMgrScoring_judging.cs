@@ -133,7 +133,7 @@ public class BSEventMgtHeatMgrScoring_judging : BSEventMgtHeatMgrScoring
     /// </summary>
     public bool hasRunLabelFromCategories()
     {
-        return this.getNbLines() > 1 && __rules.getLinesCalculation() == 1;
+        return this.getNbLines() > 1 && __rules.getLinesCalculation() == BSEventMgtScoringRules_judging.LINES_CALCULATION_SUM;
     }
     /// <summary>
     /// The category name is used only in lines calculation mode 1. Otherwise, or when the name is
@@ -143,7 +143,7 @@ public class BSEventMgtHeatMgrScoring_judging : BSEventMgtHeatMgrScoring
     {
         string       label = "";
 
-        if (__rules.getLinesCalculation() == 1)
+        if (__rules.getLinesCalculation() == BSEventMgtScoringRules_judging.LINES_CALCULATION_SUM)
             label = this.getRunCategoryName(_index);
 
         if (ISString.IsEmpty(label))
