@@ -134,15 +134,15 @@ public class BSGfxDataHeat {
 
 		// Statuses 2 to 4 count as running, 5 as finished and 0 or 1 as upcoming; other values are
 		// none of these.
-		return (__status == 2 || __status == 3 || __status == 4);
+		return (__status == BSEventMgtHeat.STATUS_RUNNING || __status == BSEventMgtHeat.STATUS_PAUSED || __status == BSEventMgtHeat.STATUS_TIMER_OVER);
 	}
 
 	public bool isPast() {
-		return __status == 5;
+		return __status == BSEventMgtHeat.STATUS_FINISHED;
 	}
 
 	public bool isFuture() {
-		return __status == 1 || __status == 0;
+		return __status == BSEventMgtHeat.STATUS_READY || __status == BSEventMgtHeat.STATUS_WAITING;
 	}
 
 	
