@@ -159,6 +159,15 @@ public abstract class BSEventMgtHeatMgrScoring
 		return new List<BSEventMgtHeatParticipant>();
 	}
 
+	/// <summary>
+	/// Sorts _participants with _compare, where _compare(a, b) is never given an empty slot: the empty
+	/// slots (null) go last.
+	/// </summary>
+	protected static void SortEmptyLast(List<BSEventMgtHeatParticipant> _participants, Comparison<BSEventMgtHeatParticipant> _compare)
+	{
+		_participants.Sort((a, b) => (b != null ? (a != null ? _compare(a, b) : 1) : (a != null ? -1 : 0)));
+	}
+
 	protected BSEventMgtHeatParticipant_judging getParticipant_scoring(int _index)
 	{
 		if (__heat != null)

@@ -184,7 +184,7 @@ public class BSEventMgtHeatMgrScoring_bvaldador : BSEventMgtHeatMgrScoring
     {
         List<BSEventMgtHeatParticipant> results = getParticipantsCopy();
         // Sorted best first by comparing b with a; null entries go last.
-        results.Sort((a, b) => (b != null ? (a != null ? b.CompareTo_bvaldador(a) : 1) : (a != null ? -1 : 0)));
+        SortEmptyLast(results, (a, b) => b.CompareTo_bvaldador(a));
 
         int rank = 1;
         // Empty users are ranked from the bottom upward, so with 4 places and one empty user, that

@@ -860,7 +860,7 @@ public class BSEventMgtHeatMgrScoring_judging : BSEventMgtHeatMgrScoring
         List<BSEventMgtHeatParticipant>             result      = this.getParticipantsCopy();
 
         // The comparison is reversed to get descending order. Null entries go last.
-        result.Sort((BSEventMgtHeatParticipant a, BSEventMgtHeatParticipant b) => { return (b != null ? (a != null ? b.CompareTo_scoring(a) : 1) : (a != null ? -1 : 0)); });
+        SortEmptyLast(result, (a, b) => b.CompareTo_scoring(a));
 
         int                                         adv         = _rankToAdvance;
         // When there is no advancing rank, the best-round rank is used, otherwise 0, which turns

@@ -207,7 +207,7 @@ public class BSEventMgtHeatMgrScoring_workout : BSEventMgtHeatMgrScoring {
         // Sorted in descending order by CompareTo_workout by calling it on _b, so the best workout
         // comes first.
         List<BSEventMgtHeatParticipant> result = getParticipantsCopy();
-        result.Sort((BSEventMgtHeatParticipant _a, BSEventMgtHeatParticipant _b) => { return (_b != null) ? ((_a != null) ? _b.CompareTo_workout(_a) : 1) : ((_a != null) ? -1 : 0); });
+        SortEmptyLast(result, (_a, _b) => _b.CompareTo_workout(_a));
 
         // Empty lanes take the last ranks, counting down from the list size, while real riders
         // count up from 1. Example: 5 lanes with 2 empty give ranks 1-3 to riders and 5 and 4 to
