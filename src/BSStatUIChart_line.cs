@@ -32,7 +32,7 @@ public class BSStatUIChart_line : BSStatUIChart
         List<string> lbls = data.getLabels();
 
         // Axis labels and ticks are built on the first call and rebuilt whenever the labels change.
-        if (!__isInit || __lastLabels == null || !__lastLabels.SequenceEqual(lbls))
+        if (!__isInit || !__lastLabels.SequenceEqual(lbls))
         {
             __lastLabels = new List<string>(lbls);
             m_chart.DataSource.Clear();

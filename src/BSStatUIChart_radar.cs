@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 using ChartAndGraph;
 
 /// <summary>
@@ -28,7 +29,7 @@ public class BSStatUIChart_radar : BSStatUIChart
 
         List<string> lbls = data.getLabels();
         // Groups are rebuilt whenever the labels differ from those used last time.
-        if (!__isInit || !sameLabels(lbls))
+        if (!__isInit || !__lastLabels.SequenceEqual(lbls))
         {
             __lastLabels = new List<string>(lbls);
             m_radar.DataSource.ClearCategories();
@@ -79,17 +80,5 @@ public class BSStatUIChart_radar : BSStatUIChart
         }
 
         __isInit = true;
-    }
-
-    private bool sameLabels(List<string> lbls)
-    {
-        if (__lastLabels == null || __lastLabels.Count != lbls.Count)
-            return false;
-        for (int i = 0; i < lbls.Count; i++)
-        {
-            if (__lastLabels[i] != lbls[i])
-                return false;
-        }
-        return true;
     }
 }
