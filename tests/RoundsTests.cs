@@ -175,13 +175,15 @@ public class RoundsTests
         Assert.Equal(new[] { new[] { "s1", "s5" }, new[] { "s4", "s8" }, new[] { "s3", "s7" }, new[] { "s2", "s6" } }, FirstRound(Seeding("top_first", "start_top", "", "1")));
     }
 
-    /// <summary>Semis of 2 heats of 4 sending their first two to a final of 4 (with its values).</summary>
-    static string SemisAndFinal(int _nbParticipants, out BSEventMgtAction_round _semis, out BSEventMgtAction_round _final, Dictionary<string, string> _finalSeeding = null)
+    /// <summary>Semis of 2 heats of 4 sending their first two (or the ranks that _semisOutputs gives, {0} standing for the
+    /// final) to a final of 4 (with its values).</summary>
+    static string SemisAndFinal(int _nbParticipants, out BSEventMgtAction_round _semis, out BSEventMgtAction_round _final, Dictionary<string, string> _finalSeeding = null,
+        string _semisOutputs = "{0},{0},ranking,ranking")
     {
         string div = Competition.AddEvent(out string ev);
         _final = Competition.AddRound(div, "Final", 1, 4, "ranking,ranking,ranking,ranking");
         if (_finalSeeding != null) _final.setValues(_finalSeeding);
-        _semis = Competition.AddRound(div, "Semis", 2, 4, _final.getId() + "," + _final.getId() + ",ranking,ranking");
+        _semis = Competition.AddRound(div, "Semis", 2, 4, string.Format(_semisOutputs, _final.getId()));
         Competition.SaveDraw(div, "8|" + _semis.getId());
         Competition.AddParticipants(div, _nbParticipants);
         Competition.Load(ev);
@@ -192,12 +194,7 @@ public class RoundsTests
     public void RanksApartSentToOneRoundFillItsPlacesOnce()
     {
         // the semis send their firsts and their thirds to the final: two links of one round into it
-        string div = Competition.AddEvent(out string ev);
-        var final = Competition.AddRound(div, "Final", 1, 4, "ranking,ranking,ranking,ranking");
-        var semis = Competition.AddRound(div, "Semis", 2, 4, final.getId() + ",ranking," + final.getId() + ",ranking");
-        Competition.SaveDraw(div, "8|" + semis.getId());
-        Competition.AddParticipants(div, 8);
-        Competition.Load(ev);
+        string div = SemisAndFinal(8, out var semis, out var final, null, "{0},ranking,{0},ranking");
 
         Competition.SetRanks(div, semis.getId(), 0, 4, 3, 2, 1);
         Competition.SetRanks(div, semis.getId(), 1, 1, 2, 3, 4);

@@ -182,27 +182,11 @@ public class TimingTests : IDisposable
         Assert.Contains(TestSetup.TakeLog(), l => l.Contains("Connnection status:offline"));
         Assert.True(ctrl.isOnline());
 
-        Disconnect(w, ctrl, peer);
-        server.Stop();
-    }
-
-    [Fact]
-    public void NetworkReaderReconnectsAfterTheTimingServerResetsTheConnection()
-    {
-        TcpListener server = StartTimingServer();
-        var w = CreateTimingWidget("mylaps_orbits");
-        w.onBtnConnect();
-        BSRaceModelCtrl_reader ctrl = Reader(w);
-        StreamWriter line = Accept(server, out TcpClient peer);
-        line.WriteLine("$A,\"12\",\"12\",1012,\"Ann\",\"Lee\",\"CAN\",\"1\"");
-        Assert.True(TestSetup.StepUntil(() => Racer(ctrl, "12") != null, 3000));
-
-        // the timing server goes away with a reset rather than a close
+        // the timing server goes away with a reset rather than a close: the reader connects again as well
         peer.Client.Close(0);
         line = Accept(server, out peer);
-        line.WriteLine("$F,3,\"00:10:00\",\"10:00:00\",\"00:00:00\",\"Green\"");
-        line.WriteLine("$J,\"12\",\"00:01:02.500\",\"00:01:02.500\"");
-        Assert.True(TestSetup.StepUntil(() => Racer(ctrl, "12").getNbLaps(true) == 1, 3000));
+        line.WriteLine("$J,\"12\",\"00:01:01.000\",\"00:03:05.000\"");
+        Assert.True(TestSetup.StepUntil(() => Racer(ctrl, "12").getNbLaps(true) == 3, 3000));
         Assert.True(ctrl.isOnline());
 
         // once the operator has disconnected, a reset ends the reader for good
@@ -212,6 +196,7 @@ public class TimingTests : IDisposable
         System.Threading.Thread.Sleep(500);
         TestSetup.Step(3);
         Assert.True(ctrl.isOffline());
+        Assert.DoesNotContain(TestSetup.TakeLog(), l => l.StartsWith("Exception"));
         server.Stop();
     }
 
