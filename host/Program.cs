@@ -1,5 +1,6 @@
 // The engine's part: creates a GameObject carrying the app's UI controller (Awake, OnEnable), then steps frames
 // (Start, Update, coroutines) until Application.Quit() or the frame count. The log goes to the console.
+// $BS_FFMPEG, when set, is the ffmpeg that the live-streaming app runs (its install path on other platforms).
 // usage: dotnet run --project host -- <UI controller class> [frames]
 using System;
 using System.Diagnostics;
@@ -23,6 +24,9 @@ static class Program
             return 2;
         }
         int frames = args.Length > 1 ? int.Parse(args[1]) : 300;
+
+        string ffmpeg = Environment.GetEnvironmentVariable("BS_FFMPEG");
+        if (!string.IsNullOrEmpty(ffmpeg)) BSFFMpegPipe.PATH_TO_FFMPEG_WIN = ffmpeg;
 
         new GameObject(type.Name).AddComponent(type);
         var clock = Stopwatch.StartNew();

@@ -122,6 +122,30 @@ public class GfxFeedTests
         Assert.Equal(2, mgr.getCurrentTemplateScreens().Count);
     }
 
+    // Each start of the operator creates its own live video of the event and streams to its key; with no ffmpeg at its
+    // install path the start fails after the command is logged, as the app's does.
+    [Fact]
+    public void EachLiveStreamingStartCreatesALiveVideoAndStreamsToItsKey()
+    {
+        TestSetup.ResetData();
+        BSLiveStreamingAppUI ui = TestSetup.StartApp<BSLiveStreamingAppUI>();
+        TestSetup.StepUntil(() => ui.getCurrentScreenName() != "");
+        var page = (BSLiveStreamingController)typeof(ISUIController).GetMethod("findScreen", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(ui, new object[] { BSLiveStreamingAppUI.SCREEN_NAME_PAGE_LIVE_STREAMING });
+        ui.getApp().cache_setEventId("demo");   // the bundled demo event, which the graphics app also opens
+        TestSetup.TakeLog();
+
+        page.onBtnStart();
+        page.onBtnStart();
+        var log = new System.Collections.Generic.List<string>();
+        Assert.True(TestSetup.StepUntil(() => { log.AddRange(TestSetup.TakeLog()); return log.Count(l => l.StartsWith("Exception:")) == 2; }, 20));
+        var lives = Amazon.Backend.All("video_live").Where(d => (string)d["event_id"] == "demo").Select(d => (string)d["playback_stream_key"]).ToList();
+        Assert.Equal(2, lives.Count);
+        Assert.All(lives, key => Assert.NotEqual("", key));
+        Assert.NotEqual(lives[0], lives[1]);
+        Assert.EndsWith("\"rtmp://live.mux.com/app/" + lives[1] + "\"", log.Last(l => l.StartsWith("Log: ffmpeg ")));
+    }
+
     [Fact]
     public void MissingOrBrokenFeedsAndMissingTemplates()
     {

@@ -328,6 +328,16 @@ namespace Amazon
 					// The stats the backend keeps for a user under a filter key (documents of the family "stats").
 					return All("stats").FirstOrDefault(d => Str(d["user_id"]) == Str(_p["user_id"]) && Str(d["filter_key"]) == Str(_p["filter_key"]))
 						?? throw new Failure(ERROR_NOT_FOUND);
+				case "video_createLive":
+					// A new live video of the event's area on each call (the family video_getLive reads by id), with the
+					// stream id, playback id and stream key that the streaming service makes new for it.
+					return Store("video_live", new JObject
+					{
+						{ "event_id", id }, { "event_area", Str(_p["area"]) }, { "name", Str(_p["name"]) },
+						{ "date_creation", DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) },
+						{ "stream_id", Guid.NewGuid().ToString("N") }, { "playback_id", Guid.NewGuid().ToString("N") },
+						{ "playback_stream_key", Guid.NewGuid().ToString("N") },
+					});
 				case "events_add":
 				{
 					// "division_to_create" is a division's JSON text, made in the new event.
