@@ -335,7 +335,7 @@ public class BSEventMgtHeatMgrScoring_timing : BSEventMgtHeatMgrScoring
 
         // Uses CompareTo_timing: riders with no user go last, forced ranks come before timing, and
         // ties are broken by heat index. Null entries sort last.
-        participants.Sort((BSEventMgtHeatParticipant _a, BSEventMgtHeatParticipant _b) => { return (_a != null) ? _a.CompareTo_timing(_b, sort) : ((_b != null) ? 1 : 0); });
+        SortEmptyLast(participants, (_a, _b) => _a.CompareTo_timing(_b, sort));
 
         for (int i = 0; i < participants.Count; i++) {
             if (participants[i] != null && participants[i].getTiming() != null) {
