@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -58,8 +57,7 @@ public class AppStartTests : System.IDisposable
     {
         BSLauncherAppUI launcher = Start<BSLauncherAppUI>(BSLauncherAppUI.SCREEN_NAME_PAGE_LAUNCHER);
         AssertReachedHost(BSLauncherAppUI.SCREEN_NAME_PAGE_LAUNCHER);
-        var page = (BSLauncherController)typeof(ISUIController).GetMethod("findScreen", BindingFlags.NonPublic | BindingFlags.Instance)
-            .Invoke(launcher, new object[] { BSLauncherAppUI.SCREEN_NAME_PAGE_LAUNCHER });
+        var page = TestSetup.Screen<BSLauncherController>(launcher, BSLauncherAppUI.SCREEN_NAME_PAGE_LAUNCHER);
         GameObject prefab = new GameObject(BSLauncherAppUI.SCREEN_NAME_PAGE_LAUNCHER);
         GameObject formObject = new GameObject("form");
         formObject.SetActive(false);

@@ -130,8 +130,7 @@ public class GfxFeedTests
         TestSetup.ResetData();
         BSLiveStreamingAppUI ui = TestSetup.StartApp<BSLiveStreamingAppUI>();
         TestSetup.StepUntil(() => ui.getCurrentScreenName() != "");
-        var page = (BSLiveStreamingController)typeof(ISUIController).GetMethod("findScreen", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .Invoke(ui, new object[] { BSLiveStreamingAppUI.SCREEN_NAME_PAGE_LIVE_STREAMING });
+        var page = TestSetup.Screen<BSLiveStreamingController>(ui, BSLiveStreamingAppUI.SCREEN_NAME_PAGE_LIVE_STREAMING);
         ui.getApp().cache_setEventId("demo");   // the bundled demo event, which the graphics app also opens
         TestSetup.TakeLog();
 

@@ -288,7 +288,7 @@ public class OrganizerDataTests : IDisposable
 
         // One division through the add page, its age class chosen on the form ("mas"); the page's view and its form
         // (without field widgets) are the engine's part. Leaving the page for the event menu destroys the view.
-        var page = (BSDivisionAddController)typeof(ISUIController).GetMethod("findScreen", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(ui, new object[] { BSAdminAppUI.SCREEN_NAME_PAGE_DIVISION_ADD });
+        var page = TestSetup.Screen<BSDivisionAddController>(ui, BSAdminAppUI.SCREEN_NAME_PAGE_DIVISION_ADD);
         var prefab = new UnityEngine.GameObject(BSAdminAppUI.SCREEN_NAME_PAGE_DIVISION_ADD);
         prefab.SetActive(false);
         BSDivisionAddView view = prefab.AddComponent<BSDivisionAddView>();

@@ -72,6 +72,13 @@ static class TestSetup
         Amazon.LocalData.Reset();
     }
 
+    /// <summary>The app's screen controller for a screen code, as the app finds it when it shows that screen.</summary>
+    public static T Screen<T>(ISUIController _ui, string _code) where T : class
+    {
+        return (T)typeof(ISUIController).GetMethod("findScreen", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(_ui, new object[] { _code });
+    }
+
     public static void Step(int _frames = 1)
     {
         for (int i = 0; i < _frames; i++) Engine.Step();
