@@ -200,14 +200,13 @@ public class BSHeadJudgeScoringController : BSOrganizerAppJudgingActionPageContr
 		initHeaders("");
 		getUICtrl().initTopBarActionBtn(BSTopBarController.BtnAction.SettingsRight, "popup_headjudge_config", "right");
 		
-		// Must run before initFromParams, so it uses the mode left from the previous open, not the
-		// mode passed now.
-		startServer();
-		
 		getView().open();
 		
 		// Sets the mode and any pending rider change before loadHeats reads them.
 		initFromParams(_params);
+		
+		// Runs after initFromParams, so it uses the mode passed now.
+		startServer();
 
 		__app.onScreenOpened(getScreenCode());
 		

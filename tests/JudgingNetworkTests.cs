@@ -139,6 +139,32 @@ public class JudgingNetworkTests : System.IDisposable
     }
 
     [Fact]
+    public void HeadJudgeScoringStartsServerOnlyInScoringMode()
+    {
+        TestSetup.ResetData();
+        BSJudgingNetworkMgr headMgr = CreateMgr("head judge network");
+        GameObject go = new GameObject("BSOrganizerAppUI");
+        __objects.Add(go);
+        go.SetActive(false);
+        BSOrganizerAppUI ui = go.AddComponent<BSOrganizerAppUI>();
+        ui.m_networkMgr = headMgr;
+        go.SetActive(true);
+        Assert.True(TestSetup.StepUntil(() => ui.getCurrentScreenName() != "", NET));
+        GameObject prefab = new GameObject(BSAdminAppUI.SCREEN_NAME_PAGE_HEADJUDGE_SCORING);
+        __objects.Add(prefab);
+        BSHeadJudgeScoringView view = prefab.AddComponent<BSHeadJudgeScoringView>();
+        view.m_layout = view.m_judges = prefab.AddComponent<ISUIVerticalLayout>();
+        ui.findHeadJudgeCtrl().setView(prefab);
+
+        // Opened in review mode, the page starts no head judge; reloaded in scoring mode, it starts one.
+        ui.showPage_scoring(true);
+        Assert.True(TestSetup.StepUntil(() => ui.getCurrentScreenName() == BSAdminAppUI.SCREEN_NAME_PAGE_HEADJUDGE_SCORING, NET));
+        Assert.Null(headMgr.getHeadJudge());
+        ui.showScreen(BSAdminAppUI.SCREEN_NAME_PAGE_HEADJUDGE_SCORING, new Dictionary<string, object> { { BSHeadJudgeScoringController.PARAM_REVIEW_MODE, false } }, true, false, false, true);
+        Assert.True(TestSetup.StepUntil(() => headMgr.getHeadJudge() != null && headMgr.getHeadJudge().isActive(), NET));
+    }
+
+    [Fact]
     public void HeadJudgeChecksVersionAndSeatOfEachJudge()
     {
         BSJudgingNetworkServer server = StartHeadJudge(CreateMgr("head judge network"));
