@@ -320,10 +320,13 @@ public class BSStatsChartData_radar : BSStatsChartData
                 if ((j < __values.Count) && (i < _max.Length) && (i < __values[j].Count))
                 {
                     // Clamp01 keeps results in 0..1 when a value exceeds the given max or is
-                    // negative.
-                    local_value = Mathf.Clamp01(__values[j][i] / _max[i]);
+                    // negative. A max of 0 leaves the value at 0.
+                    if (_max[i] != 0)
+                    {
+                        local_value = Mathf.Clamp01(__values[j][i] / _max[i]);
+                    }
+                    __valuesNormalized[j][i] = local_value;
                 }
-                __valuesNormalized[j][i] = local_value;
             }
         }
 
@@ -345,8 +348,8 @@ public class BSStatsChartData_radar : BSStatsChartData
                 if ((j < __values.Count) && (i < __values[j].Count))
                 {
                     local_value = Mathf.Clamp01(__values[j][i] / _max);
+                    __valuesNormalized[j][i] = local_value;
                 }
-                __valuesNormalized[j][i] = local_value;
             }
         }
 
@@ -382,10 +385,12 @@ public class BSStatsChartData_radar : BSStatsChartData
         {
             for (int j = 0; j < __values.Count; j++)
             {
-                // Reads __values[j][i] directly, so each series needs a value for every labelled
-                // axis.
-                float local_normalized = __values[j][i] / local_max;
-                __valuesNormalized[j][i] = local_normalized;
+                // A series with fewer values than labels keeps 0 on the axes it lacks.
+                if (i < __values[j].Count)
+                {
+                    float local_normalized = __values[j][i] / local_max;
+                    __valuesNormalized[j][i] = local_normalized;
+                }
             }
         }
     }

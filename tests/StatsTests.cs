@@ -64,6 +64,27 @@ public class StatsTests
     }
 
     [Fact]
+    public void NormalizingGivesZeroOnAZeroMaxAxisAndOnTheAxesAShortSeriesLacks()
+    {
+        // Before any wave, every rider's wave count is 0, the max of its axis.
+        BSOrganizerApp app = EventFixture.Load("surf", EventFixture.JUDGING, 2);
+        EventFixture.Feed(app, BSEventMgtFeedEvent.CreateHeatStart("d1", "r1", 0, 900, 3));
+        BSStatsChartData_radar waves = Chart<BSStatsChartData_radar>(EventFixture.Heat(app), BSStatsAnalyzer.Stats.Waves);
+        Assert.All(waves.getValues(true), _row => Assert.Equal(new List<float> { 0, 0, 0, 0 }, _row));
+
+        // A rider with two values on a chart of three labels, against per-axis maxima, then one shared max.
+        BSStatsChartData_radar chart = new BSStatsChartData_radar();
+        chart.setLabels("a", "b", "c");
+        chart.addValues("u1", BSStatUIChartMaterialConfiguration.Style.green, 4f, 8f);
+        chart.addValues("u2", BSStatUIChartMaterialConfiguration.Style.green, 2f, 4f, 6f);
+        chart.normalize(new float[] { -1, -1, 10 });
+        Assert.Equal(new List<float> { 1, 1 }, chart.getValues(true)[0]);
+        Assert.Equal(new List<float> { 0.5f, 0.5f, 0.6f }, chart.getValues(true)[1]);
+        chart.normalize(8f);
+        Assert.Equal(new List<float> { 0.5f, 1 }, chart.getValues(true)[0]);
+    }
+
+    [Fact]
     public void TimedHeatChartsEachRidersGapToTheLapLeader()
     {
         BSOrganizerApp app = EventFixture.Load("mtb", TIMING, 3);
