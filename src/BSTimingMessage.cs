@@ -241,15 +241,15 @@ public class BSTimingMessage
 	public static BSTimingMessage CreateCompetitorInfo(string _racerId, string _firstName, string _lastName, string _transponder = "", string _class = "", string _nationality = "") {
 		string type = TYPE_COMPETITOR_INFO;
 		Dictionary<string, string> dict = new Dictionary<string, string>();
-		dict.Add(PARAM_NUMBER, _racerId);
-		// The racer id goes into both number and registration, so lookups by either key find the
-		// same racer.
+		// Added in the protocol's field order, which toStactProtocolString writes. The racer id goes
+		// into both registration and number, so lookups by either key find the same racer.
 		dict.Add(PARAM_REG_NUMBER, _racerId);
+		dict.Add(PARAM_NUMBER, _racerId);
+		dict.Add(PARAM_TRANS_NUMBER, _transponder);
 		dict.Add(PARAM_FIRST_NAME, _firstName);
 		dict.Add(PARAM_LAST_NAME, _lastName);
-		dict.Add(PARAM_TRANS_NUMBER, _transponder);
-		dict.Add(PARAM_CLASS, _class);
 		dict.Add(PARAM_NATIONALITY, _nationality);
+		dict.Add(PARAM_CLASS, _class);
 		return new BSTimingMessage(type, dict);
 	}
     

@@ -228,6 +228,9 @@ public class TimingTests : IDisposable
         WriteFile(path, TracksideXml("S2", Person("12", 1, "1:05.000", "LEE, ANN")));
         Assert.True(TestSetup.StepUntil(() => !ctrl.getRaceModel().isRunning(), 3000));
         Disconnect(w, ctrl);
+        // the log writes each racer's info in the protocol's field order: registration, number, transponder, names, nationality, class
+        Assert.Contains(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "timing_log"), "timing_log_*.txt"),
+            _file => File.ReadAllText(_file).Contains("€A,12,12,1012,Ann,Lee,,1"));
     }
 
     // A timing heat of two racers whose timing-system ids are 12 and 7, as the heat is stored.
