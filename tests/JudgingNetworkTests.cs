@@ -70,31 +70,38 @@ public class JudgingNetworkTests : System.IDisposable
         return mgr;
     }
 
-    [Fact]
-    public void JudgeScoreReachesHeadJudgeHeat()
+    // The Organizer app as its scene starts it (the network manager assigned to the UI controller before Awake), on new
+    // data, the test giving the head judge's scoring page its prefab.
+    BSOrganizerAppUI OrganizerWithScoringPage(BSJudgingNetworkMgr _headMgr)
     {
         TestSetup.ResetData();
-        // The Organizer app as its scene starts it: the network manager assigned to the UI controller before Awake.
-        BSJudgingNetworkMgr headMgr = CreateMgr("head judge network");
         GameObject go = new GameObject("BSOrganizerAppUI");
         __objects.Add(go);
         go.SetActive(false);
         BSOrganizerAppUI ui = go.AddComponent<BSOrganizerAppUI>();
-        ui.m_networkMgr = headMgr;
+        ui.m_networkMgr = _headMgr;
         go.SetActive(true);
         Assert.True(TestSetup.StepUntil(() => ui.getCurrentScreenName() != "", NET));
-        BSOrganizerApp app = ui.getApp();
-        // Event ev1, division d1: one heat of two riders scored by one judge.
-        BSEventMgtHeat heat = EventFixture.Backup(app, "surf", "\"scoring_type\":\"judging\",\"scoring_judging_nb_judges\":1", 2);
-
-        // The head judge's scoring page for ev1, the test giving it its prefab: the page starts the head judge and
-        // takes the next heat to score, up to the operator widget's prefab.
-        ui.setSelectedEvent("ev1");
         GameObject prefab = new GameObject(BSAdminAppUI.SCREEN_NAME_PAGE_HEADJUDGE_SCORING);
         __objects.Add(prefab);
         BSHeadJudgeScoringView view = prefab.AddComponent<BSHeadJudgeScoringView>();
         view.m_layout = view.m_judges = prefab.AddComponent<ISUIVerticalLayout>();
         ui.findHeadJudgeCtrl().setView(prefab);
+        return ui;
+    }
+
+    [Fact]
+    public void JudgeScoreReachesHeadJudgeHeat()
+    {
+        BSJudgingNetworkMgr headMgr = CreateMgr("head judge network");
+        BSOrganizerAppUI ui = OrganizerWithScoringPage(headMgr);
+        BSOrganizerApp app = ui.getApp();
+        // Event ev1, division d1: one heat of two riders scored by one judge.
+        BSEventMgtHeat heat = EventFixture.Backup(app, "surf", "\"scoring_type\":\"judging\",\"scoring_judging_nb_judges\":1", 2);
+
+        // The head judge's scoring page for ev1: the page starts the head judge and takes the next heat to score, up
+        // to the operator widget's prefab.
+        ui.setSelectedEvent("ev1");
         ui.showPage_scoring(false);
         List<string> log = new List<string>();
         Assert.True(TestSetup.StepUntil(() => { log.AddRange(TestSetup.TakeLog()); return log.Contains("Error: [ISUIController] Can't create prefab: ui/scoring_items/" + BSAdminAppScoringWidget_judgeOperator.PREFAB_NAME); }, NET));
@@ -109,7 +116,7 @@ public class JudgingNetworkTests : System.IDisposable
         BSAdminAppScoringWidget_judgeOperator widget = wgo.AddComponent<BSAdminAppScoringWidget_judgeOperator>();
         widget.m_nbJudges = wgo.AddComponent<ISDropdown>();
         widget.m_isLandscape = ISUnityUtils.IsOrientationPortrait() != heat.inverseRunParticipants();
-        ((List<BSAdminAppScoringWidget>)typeof(BSOrganizerAppJudgingActionPageView).GetField("__scoringWidgets", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).Add(widget);
+        ((List<BSAdminAppScoringWidget>)typeof(BSOrganizerAppJudgingActionPageView).GetField("__scoringWidgets", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ui.findHeadJudgeCtrl().getView())).Add(widget);
         widget.getScoring().setReviewMode(false);
         widget.setHeat("ev1", heat);
 
@@ -141,20 +148,8 @@ public class JudgingNetworkTests : System.IDisposable
     [Fact]
     public void HeadJudgeScoringStartsServerOnlyInScoringMode()
     {
-        TestSetup.ResetData();
         BSJudgingNetworkMgr headMgr = CreateMgr("head judge network");
-        GameObject go = new GameObject("BSOrganizerAppUI");
-        __objects.Add(go);
-        go.SetActive(false);
-        BSOrganizerAppUI ui = go.AddComponent<BSOrganizerAppUI>();
-        ui.m_networkMgr = headMgr;
-        go.SetActive(true);
-        Assert.True(TestSetup.StepUntil(() => ui.getCurrentScreenName() != "", NET));
-        GameObject prefab = new GameObject(BSAdminAppUI.SCREEN_NAME_PAGE_HEADJUDGE_SCORING);
-        __objects.Add(prefab);
-        BSHeadJudgeScoringView view = prefab.AddComponent<BSHeadJudgeScoringView>();
-        view.m_layout = view.m_judges = prefab.AddComponent<ISUIVerticalLayout>();
-        ui.findHeadJudgeCtrl().setView(prefab);
+        BSOrganizerAppUI ui = OrganizerWithScoringPage(headMgr);
 
         // Opened in review mode, the page starts no head judge; reloaded in scoring mode, it starts one.
         ui.showPage_scoring(true);
