@@ -403,15 +403,11 @@ public class BSEventMgtFeedEvent : BSObject
 		return __type == TYPE_EVENT_STATUS;
 	}
 	
-	/// <summary>
-	/// TYPE_HEAT_RESET is counted as a finished status here alongside the true finish types.
-	/// </summary>
 	public bool isHeatStatusFinished()
 	{
 		return __type == TYPE_HEAT_FINISHED 
 			|| __type == TYPE_HEAT_FORCE_FINISHED
 			|| __type == TYPE_HEAT_SKIPPED
-			|| __type == TYPE_HEAT_RESET
 			|| __type == TYPE_HEAT_FINISHED_PENDING;
 	}
 

@@ -336,8 +336,8 @@ public class BSListItem_heat_participant_judging : BSListItem_heat_participant
             var judging = __item.getJudging();
 
             // With more than two counted runs or with penalty deductions, a single calculation
-            // string replaces the two best values. This needs __heat to be non-null.
-            if (nbRunsToCount > 2 || __heat.getJudging().hasPenaltyDeductions())
+            // string replaces the two best values.
+            if (nbRunsToCount > 2 || (__heat != null && __heat.isJudging() && __heat.getJudging().hasPenaltyDeductions()))
             {
                 // replace labels by calculation display
                 bestDescriptionValue = judging.getScoreCalculation();

@@ -419,6 +419,11 @@ public class BSParticipantListController : BSAdminAppScreenEventPageController
 	public void saveSeeding()
 	{
 		saveSeedingRaw((int _error) => { 
+			// A failed save keeps the edited seeds on screen and says so.
+			if (_error != 0) {
+				getUICtrl().popupInformation("participant_edit_popup_error_title", "participant_list_popup_seeding_error");
+				return;
+			}
 			setSelectedParticipant(null);
 			reloadContent(true);
 		});

@@ -119,6 +119,10 @@ public abstract class BSPopupInputJudgeScore : ISPopupModule
     protected override void init(Dictionary<string, object> _params)
     {
         reset();
+        // The popup instance is reused, so the last showing's run and callbacks are dropped.
+        __run = null;
+        __callback = null;
+        __callbackRun = null;
 
         if (_params.ContainsKey(PARAM_RULES))
         {

@@ -762,12 +762,9 @@ public class ISUtils
 		return _local.ToString();
 	}
 
-	/// <summary>
-	/// Returns true for even numbers, because the test is remainder 0.
-	/// </summary>
 	public static bool IsOdd(int _number)
 	{
-		return _number % 2 == 0;
+		return _number % 2 != 0;
 	}
 
 	public static string CreateIOSAppUrl(string _appId)
