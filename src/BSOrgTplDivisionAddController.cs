@@ -12,6 +12,11 @@ public class BSOrgTplDivisionAddController : BSAdminAppScreenPageFormCtrl
 	public const string PARAM_ID_ORGANIZATION = "id_organization";
 	public const string PARAM_ITEM_COPY = "item_copy";
 
+	/// <summary>
+	/// Maps each organisation age-class id to its universal id, filled when the age classes load.
+	/// </summary>
+	protected Dictionary<string, string> __classesUniversalAgeClass = new Dictionary<string, string>();
+
 	protected string __idOrg = "";
 
 	//****************************************************//
@@ -96,8 +101,26 @@ public class BSOrgTplDivisionAddController : BSAdminAppScreenPageFormCtrl
 	protected void loadAdditionalData(Action<Dictionary<string, object>> _callback)
 	{
 		Dictionary<string, object> moreParams = new Dictionary<string, object>();
-		// Queued rather than called directly, so the form builds after openRaw has returned.
-		ISEventProcessor.QueueEvent<Dictionary<string, object>>(_callback, moreParams);
+
+		getApp().org_getAgeClassesToDictionary(__idOrg,
+		(Dictionary<string, string> _classes, Dictionary<string, string> _universalIds) => {
+
+			// With no age classes the form never opens; the user is sent to create one instead.
+			if (_classes.Count == 0)
+			{
+				getUICtrl().popupInformation("org_tpl_division_add_popup_noageclass_title", "org_tpl_division_add_popup_noageclass_content", () => {
+					getUICtrl().showPage_org_ageClass_add(__idOrg, false);
+				});
+			}
+			else
+			{
+				__classesUniversalAgeClass = _universalIds;
+
+				// The form reads the selectable age classes from this key.
+				moreParams.Add("org_age_classes", _classes);
+				ISEventProcessor.QueueEvent<Dictionary<string, object>>(_callback, moreParams);
+			}
+		});
 	}
 
 	//****************************************************//
@@ -105,7 +128,11 @@ public class BSOrgTplDivisionAddController : BSAdminAppScreenPageFormCtrl
 	//****************************************************//
 	protected override void applyChanges(Dictionary<string, string> _values)
 	{
-		// The form values are sent as they are; no age-class mapping is done on add.
+		// An absent or unknown age class gives an empty division id, which overwrites any submitted
+		// value.
+		string idOrgClass = _values.ContainsKey("id_org_ageclass") ? _values["id_org_ageclass"] : "";
+		_values["id_division"] = __classesUniversalAgeClass.ContainsKey(idOrgClass) ? __classesUniversalAgeClass[idOrgClass] : "";
+
 		getApp().org_addTplDivision(_values,
 		(int _error) => {
 			if (_error == 0)

@@ -55,6 +55,21 @@ public class OrganizerDataTests : IDisposable
         return d;
     }
 
+    // A form page's view, made as the engine makes it (its form without field widgets, all fields at once) and handed
+    // to the page's controller.
+    T FormView<T>(string _screen) where T : BSAppScreenPageFormView
+    {
+        var prefab = new UnityEngine.GameObject(_screen);
+        prefab.SetActive(false);
+        T view = prefab.AddComponent<T>();
+        view.m_form = prefab.AddComponent<BSForm>();
+        view.m_form.m_fields = new BSFormField[0];
+        view.m_stepByStep = false;
+        prefab.SetActive(true);
+        TestSetup.Screen<ISUIScreenController>(ui, _screen).setView(prefab);
+        return view;
+    }
+
     // Sign-up as the sign-up screen runs it, up to the confirm-email page that the session start shows.
     void SignUp(string _email, string _orgName, string _password = "secret1")
     {
@@ -174,6 +189,18 @@ public class OrganizerDataTests : IDisposable
         Assert.Equal("Open", Wait<List<BSOrganizationTplDivision>>(cb => app.org_getListTplDivision(orgId, cb))[0].getDivisionName());
         Assert.Equal(0, Wait<int>(cb => app.org_deleteTplDivision(stored.getId(), cb)));
         Assert.Empty(Wait<List<BSOrganizationTplDivision>>(cb => app.org_getListTplDivision(orgId, cb)));
+
+        // One template through the add page, its organization age class chosen on the form: the page stores the
+        // class's universal id as the division. Opened from home, the page has no screen to go back to once saved.
+        Assert.Equal(0, Wait<int>(cb => app.org_addAgeClass(orgId, "mas", "Masters", cb)));
+        string ageClassId = Assert.Single(Wait<List<BSOrganizationDivision>>(cb => app.org_getAgeClasses(orgId, cb))).getId();
+        var view = FormView<BSOrgTplDivisionAddView>(BSAdminAppUI.SCREEN_NAME_PAGE_ORG_TPL_DIVISION_ADD);
+        ui.showPage_org_tplDivision_add(orgId);
+        Assert.True(TestSetup.StepUntil(() => view.getFormValues().Count > 0, 3000));
+        view.setFormValues(D("name", "Masters", "id_sport", "surf", "id_org_ageclass", ageClassId));
+        view.onFormSubmit();
+        Assert.True(TestSetup.StepUntil(() => Amazon.Backend.All("org_tpldivision").Any(), 3000));
+        Assert.Equal("mas", Assert.Single(Wait<List<BSOrganizationTplDivision>>(cb => app.org_getListTplDivision(orgId, cb))).getDivisionId());
     }
 
     [Fact]
@@ -288,15 +315,7 @@ public class OrganizerDataTests : IDisposable
 
         // One division through the add page, its age class chosen on the form ("mas"); the page's view and its form
         // (without field widgets) are the engine's part. Leaving the page for the event menu destroys the view.
-        var page = TestSetup.Screen<BSDivisionAddController>(ui, BSAdminAppUI.SCREEN_NAME_PAGE_DIVISION_ADD);
-        var prefab = new UnityEngine.GameObject(BSAdminAppUI.SCREEN_NAME_PAGE_DIVISION_ADD);
-        prefab.SetActive(false);
-        BSDivisionAddView view = prefab.AddComponent<BSDivisionAddView>();
-        view.m_form = prefab.AddComponent<BSForm>();
-        view.m_form.m_fields = new BSFormField[0];
-        view.m_stepByStep = false;
-        prefab.SetActive(true);
-        page.setView(prefab);
+        var view = FormView<BSDivisionAddView>(BSAdminAppUI.SCREEN_NAME_PAGE_DIVISION_ADD);
         ui.showPage_division_add(eventId);
         Assert.True(TestSetup.StepUntil(() => ui.getCurrentScreenName() == BSAdminAppUI.SCREEN_NAME_PAGE_DIVISION_ADD, 10));
         view.setFormValues(D("id_sport", "surf", "id_division", "mas"));
