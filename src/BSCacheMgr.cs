@@ -199,7 +199,8 @@ public class BSCacheMgr
 
     public void setAuthPassword( string _value )
     {
-        setString( CACHE_KEY_AUTHPASSWORD, _value );
+        // Kept only when the user asked to be remembered.
+        setString( CACHE_KEY_AUTHPASSWORD, getAuthRemember() ? _value : "" );
     }
 
     public string getAuthPassword()

@@ -135,6 +135,7 @@ public class OrganizerDataTests : IDisposable
         Assert.True(app.isUserSignedIn() && app.isUserEmailConfirmed());
         Assert.Equal(orgId, app.cache_getSelectedOrg());
         Assert.Equal(email, app.cache_getAuthEmail());
+        Assert.Equal("", app.cache_getAuthPassword());      // not to be remembered, the password is not kept
     }
 
     // ------------------------------------------------------------ organizations and their settings
