@@ -779,9 +779,9 @@ public class ISString
 		try
 		{
 			TimeSpan tsPeak = _tz.GetUtcOffset(d);
-			// The offset is subtracted, so a time read as local to _tz becomes UTC. Example: 12:00
-			// with a +02:00 offset gives 10:00.
-			d = d - tsPeak;
+			// The offset is added, so the UTC time becomes local to _tz. Example: 12:00 with a
+			// +02:00 offset gives 14:00.
+			d = d + tsPeak;
 		}
 		catch { Debug.LogWarning("Error getting the timezone offset"); }
 

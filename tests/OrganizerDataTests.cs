@@ -265,10 +265,12 @@ public class OrganizerDataTests : IDisposable
         List<BSEvent> found = Wait<List<BSEvent>>(cb => app.admin_getListOfEvents(cb));
         Assert.Equal(new[] { eventId, otherId }.OrderBy(x => x), found.Select(e => e.getId()).OrderBy(x => x));
 
-        Assert.Equal(0, Wait<int>(cb => app.admin_editEvent(eventId, D("name", "Spring Pro 2024", "info_where", "North beach"), cb)));
+        Assert.Equal(0, Wait<int>(cb => app.admin_editEvent(eventId, D("name", "Spring Pro 2024", "info_where", "North beach", "spot_id", "3"), cb)));
         BSEvent ev = Wait<BSEvent>(cb => app.event_getInfo(eventId, true, true, cb));
         Assert.Equal("Spring Pro 2024", ev.getName());
         Assert.Equal(orgId, ev.getOrganizationId());
+        // Its UTC start, 08:00, is 18:00 at its spot, Bells Beach, on Australian winter time.
+        Assert.Equal(new DateTime(2024, 6, 1, 18, 0, 0), ev.getDateStart());
 
         // The status goes to the event and its division; the live filter keeps the unfinished events.
         BSEventDivision division = new BSEventDivision(eventId, BSApp.Sport.surf, BSAgeClass.Gender.man, 0, 99, false);
